@@ -1,0 +1,6 @@
+public class AppRestartCommand : ICommand
+{
+    public void Execute()
+    {
+    }
+} // class AppRestartCommand

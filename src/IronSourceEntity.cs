@@ -1,0 +1,7 @@
+public class IronSourceEntity
+{
+    public IronSourceData data;
+
+
+    public int code;
+}

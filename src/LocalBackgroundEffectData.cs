@@ -1,0 +1,6 @@
+public class LocalBackgroundEffectData
+{
+    public string LevelId;
+
+    public string EffectName;
+}

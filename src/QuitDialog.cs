@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class QuitDialog : Dialog
+{
+    public void OnQuit()
+    {
+        Application.Quit();
+    }
+
+    public void OnCancel()
+    {
+        CloseDialog();
+    }
+}

@@ -1,0 +1,6 @@
+using Newtonsoft.Json;
+
+public abstract class ServerData
+{
+    public abstract string ToJson();
+}
