@@ -1,0 +1,106 @@
+// Stand-in for Unity's coroutine types: Coroutine, the yield instructions and AsyncOperation.
+// The player loop (Engine) steps them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour m_Owner;
+        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal readonly string m_Name;
+        internal object m_Wait;
+        internal float m_ResumeAt;
+        internal bool m_Done;
+        internal int m_LastFrame = -1;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            m_Owner = owner;
+            m_Stack.Push(routine);
+            m_Name = routine.GetType().Name;
+        }
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public virtual void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        public float waitTime;
+        float m_Until = -1f;
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (m_Until < 0) m_Until = Time.realtimeSinceStartup + waitTime;
+                return Time.realtimeSinceStartup < m_Until;
+            }
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting { get { return !m_Predicate(); } }
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting { get { return m_Predicate(); } }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal Func<bool> m_IsDone = () => true;
+        internal Func<float> m_Progress;
+        bool m_AllowSceneActivation = true;
+        internal Action<bool> m_OnAllowChanged;
+
+        public bool isDone { get { return m_IsDone(); } }
+
+        public float progress { get { return m_Progress != null ? m_Progress() : (isDone ? 1f : 0f); } }
+
+        public int priority { get; set; }
+
+        public bool allowSceneActivation
+        {
+            get { return m_AllowSceneActivation; }
+            set
+            {
+                m_AllowSceneActivation = value;
+                if (m_OnAllowChanged != null) m_OnAllowChanged(value);
+            }
+        }
+
+        public event Action<AsyncOperation> completed;
+
+        internal void RaiseCompleted()
+        {
+            if (completed != null) completed(this);
+        }
+    }
+}
