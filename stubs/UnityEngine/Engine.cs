@@ -44,6 +44,7 @@ namespace UnityEngine
                 if (b.m_Started && b.isActiveAndEnabled) Call(b, "Update");
             RunInvokes();
             RunCoroutines();
+            if (Tick != null) Tick();
             foreach (var b in s_Behaviours.ToArray())
                 if (b.m_Started && b.isActiveAndEnabled) Call(b, "LateUpdate");
             RunDestroys();
@@ -92,6 +93,9 @@ namespace UnityEngine
             Networking.UnityWebRequest.ResetState();
             ResetHooks?.Invoke();
         }
+
+        /// <summary>Other stand-ins that run on the player loop (tweens) step here, once a frame after the coroutines.</summary>
+        public static event Action Tick;
 
         /// <summary>Other stand-ins clear their state here on Reset.</summary>
         public static event Action ResetHooks;
