@@ -1,0 +1,12 @@
+/// <summary>
+/// State of a config request (BusinessBehaviorData.RequestUrlState / RequestTextState).
+/// </summary>
+public enum RequestState
+{
+    None,
+    Requesting,
+    RequestSuccess,
+    RequestFail,
+    RequestTimeOut,
+    Error
+}
