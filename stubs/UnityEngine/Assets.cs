@@ -193,9 +193,20 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
     }
 
+    /// <summary>Assets of the build's Resources folders: gamedata/Resources/&lt;path&gt;.* beside the program
+    /// (only text assets are shipped).</summary>
     public static class Resources
     {
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static T Load<T>(string path) where T : Object { return null; }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            var folder = Path.Combine(AppContext.BaseDirectory, "gamedata", "Resources", Path.GetDirectoryName(path) ?? "");
+            var name = Path.GetFileName(path);
+            if (typeof(T) != typeof(TextAsset) || !Directory.Exists(folder)) return null;
+            var file = Directory.GetFiles(folder).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+            if (file == null) return null;
+            return (T)(Object)new TextAsset(File.ReadAllBytes(file)) { name = name };
+        }
     }
 }
