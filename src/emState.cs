@@ -1,0 +1,15 @@
+/// <summary>
+/// Steps of a word-library update (AssetBundleManager).
+/// </summary>
+public enum emState
+{
+    None,
+    Initialize,
+    VerifyURL,
+    DownloadMainConfig,
+    UpdateAssetBundle,
+    CopyCacheFile,
+    Dispose,
+    Done,
+    Error,
+}
