@@ -9,7 +9,7 @@ using System.Text;
 
 public static class DESEncrypt
 {
-    private const string Key = "wMnia#08";
+    private const string Key = "wGm7#kQ2";
 
     public static string DesDecryptECB(string cipherText)
     {
