@@ -1,4 +1,3 @@
-using Constant;
 using UnityEngine;
 using UnityEngine.UI;
 

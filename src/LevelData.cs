@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MILELOR.GameFramework;
 using Newtonsoft.Json;
-using Text;
 using UnityEngine;
 
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-using Database;
 
 using BetaLog;
 

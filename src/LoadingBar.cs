@@ -4,7 +4,6 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using UnityEngine.UI;
-using Database;
 using BetaLog;
 
 using UnityEngine.SceneManagement;

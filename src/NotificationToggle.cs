@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Timers;
-using BarebonesLogger;
 using UnityEngine;
 using UnityEngine.UI;
 

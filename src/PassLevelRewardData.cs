@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Text;
 using UnityEngine;
 
 public class PassLevelRewardData

@@ -6,9 +6,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Extension;
 using UnityEngine.Purchasing.Security;
-using DordeRex;
 using System.Linq;
-using Wordland;
 
 public class PurchaserManager : MonoBehaviour, IStoreListener
 {

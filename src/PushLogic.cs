@@ -1,4 +1,3 @@
-using BarebonesLogger;
 using EventUtil;
 using UnityEngine;
 
