@@ -33,6 +33,13 @@ public enum IapType {
     e_MoreItemsSale = 51,
     e_PiggyBank = 99,
     e_LimitSale = 100,
+
+    /// <summary>
+    /// Not types of their own: the bounds of the sale-pack range (the promotions and the
+    /// subscription) that IapStore filters by purchase state; e_Normal and e_NoAds lie below it.
+    /// </summary>
+    e_OneScoldChespest = e_Promotion,
+    e_PowerMax = e_Promotion_6,
 }
 
 /// <summary>

@@ -312,21 +312,3 @@ public class IapItem
     }
 
 }
-
-// 模板类型
-public enum IapType
-{
-    e_Pack = 0,
-    e_BestIap = 1,
-    e_UniqueOffer = 2,
-    e_Starter = 3,
-    e_FreeHint = 4,
-    e_Promotion = 5,
-    e_Promotion_3 = 6,
-    e_Promotion_6 = 7,
-    e_Subscription = 8,
-    e_Promotion_4 = 9,
-    e_Promotion_1 = 10,
-    e_Promotion_2 = 11, 
-    e_Promotion_5 = 12
-}

@@ -7,6 +7,7 @@ public class JsUserConfigADs
     public JsLackCoinRewardVideoConfig LackCoinRewardVideoConfig;//缺钱时的视频激励
     public JsBonusWordRewardVideoConfig BonusWordRewardVideoConfig;//奖励字视频激励
     public JsSubworldRewardVideoConfig SubworldRewardVideoConfig;//子世界通关视频激励
+    public JsWrongWordRewardVideoConfig WrongWordRewardVideoConfig;//错词视频激励
     public int VideoCycleHours;//视频激励广告刷新间隔
     public int VideoMaxCount;//视频激励广告最大数量
     public int InterstitialShopOpenTimes;//弹商店页打开次数

@@ -58,7 +58,40 @@ public partial class Sound : MonoBehaviour
     GP_Fireworks,
     Gift_open,
     Coin_get,
-    Botton_no
+    Botton_no,
+    // Values the game plays; appended so the numbers above stay.
+    Bonus,
+    Bonus_Gift_Get,
+    Bonus_Progress_Get,
+    Close,
+    CoinCollect,
+    CompleteSuccess,
+    Correct,
+    endrag,
+    greenBoxUnlocked,
+    Hint,
+    HintCost,
+    HintHit,
+    Incorrect,
+    PIGGY_BREAK,
+    SoundButton,
+    SuperHint,
+    swap,
+    Win,
+    WinPanelClose,
+    WordHintScan
+  }
+
+  /// <summary>
+  /// Combo levels (ComboManager's combo index 0-4); each value is its index into comboClips.
+  /// </summary>
+  public enum Combo : byte
+  {
+    First,
+    Second,
+    Third,
+    Fourth,
+    Fifth
   }
 
   void Awake()
