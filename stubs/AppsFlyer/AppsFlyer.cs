@@ -22,6 +22,7 @@ public static class AppsFlyer
             ValidateListenerObject = null;
             ValidateSuccessMethod = null;
             ValidateFailureMethod = null;
+            TrackedEvents.Clear();
         };
     }
 
@@ -66,6 +67,14 @@ public static class AppsFlyer
             };
             receiver.SendMessage("didReceiveConversionData", data.ToString(Newtonsoft.Json.Formatting.None));
         });
+    }
+
+    /// <summary>In-app events tracked (name and values), in order.</summary>
+    public static readonly System.Collections.Generic.List<string> TrackedEvents = new System.Collections.Generic.List<string>();
+
+    public static void trackRichEvent(string eventName, System.Collections.Generic.Dictionary<string, string> eventValues)
+    {
+        TrackedEvents.Add(eventName + " " + string.Join(",", eventValues));
     }
 
     /// <summary>Records the receiver of in-app purchase validation results.</summary>

@@ -45,6 +45,7 @@ namespace Facebook.Unity
             {
                 IsInitialized = false;
                 AccessToken.CurrentAccessToken = null;
+                LoggedPurchases.Clear();
             };
         }
 
@@ -75,6 +76,14 @@ namespace Facebook.Unity
                 AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"), LocalUserId);
                 if (callback != null) callback(new LoginResult(AccessToken.CurrentAccessToken));
             });
+        }
+
+        /// <summary>Purchases logged as app events (price and currency), in order.</summary>
+        public static readonly List<string> LoggedPurchases = new List<string>();
+
+        public static void LogPurchase(float priceAmount, string priceCurrency, Dictionary<string, object> parameters)
+        {
+            LoggedPurchases.Add(priceAmount + " " + priceCurrency);
         }
 
         public static void LogOut()

@@ -234,8 +234,8 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t)) return false;
-            if (t.IsValueType) return t.Assembly == s_StubAssembly || t.IsSerializable;
-            return t.IsSerializable && !t.IsGenericType && !typeof(IEnumerable).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t);
+            if (t.IsValueType) return t.Assembly == s_StubAssembly || Attribute.IsDefined(t, typeof(SerializableAttribute));
+            return Attribute.IsDefined(t, typeof(SerializableAttribute)) && !t.IsGenericType && !typeof(IEnumerable).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t);
         }
 
         static bool TryCopyValue(object value, Type type, Dictionary<object, object> map, out object result)
