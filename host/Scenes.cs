@@ -1,0 +1,256 @@
+// The host's scene table: what Unity's scene files would hold. For each scene it creates the
+// objects that the game finds rather than creates (the start objects of "Init", HomeStart in
+// "Home", the level screen in "Main") and the prefabs they instantiate. Inspector references to
+// the game's own components are wired to the scene's object of that type; the other inspector
+// references get blank placeholders (an empty child object, a blank component, blank art).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public static void Build(string scene)
+    {
+        switch (scene)
+        {
+            case "Init": Init(); break;
+            case "Home": Home(); break;
+            case "Main": MainScene(); break;
+        }
+        Wire(SceneManager.GetActiveScene().GetRootGameObjects());
+    }
+
+    static void Init()
+    {
+        Add<AppStart>("AppStart");
+        var ui = Add<UiManager>("UiManager");
+        ui.BaseDialogs = DialogPrefabs();
+        ui.MessageDialog = Add<MessageDialog>("MessageDialog", ui.transform);
+        var sound = Add<Sound>("Sound");
+        sound.otherClips = Clips(Enum.GetValues(typeof(Sound.Others)).Length);
+        sound.buttonClips = Clips(Enum.GetValues(typeof(Sound.Button)).Length);
+        sound.comboClips = Clips(Enum.GetValues(typeof(Sound.Combo)).Length);
+        sound.settlementClips = Clips(3);
+        sound.switchLetters = Clips(3);
+        var music = Add<Music>("Music");
+        music.musicClips = Clips(Enum.GetValues(typeof(Music.Type)).Length);
+        Add<ConsoleManager>("ConsoleManager");
+        Add<LoadingBar>("LoadingBar");
+        Add<AppsFlyerTrackerCallbacks>("AppsFlyerTrackerCallbacks");
+    }
+
+    static void Home()
+    {
+        Add<HomeStart>("HomeStart");
+        var canvas = new GameObject("HomeCanvas").transform;
+        Add<GamePlayButton>("PlayButton", canvas);
+        Add<OpenDialogButton>("SettingButton", canvas).Type = DialogType.SettingDialog;
+        Add<FbLoginButton>("FbLoginButton", canvas);
+        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", canvas).transform);
+        Add<BackgroundChanger>("Background", canvas);
+    }
+
+    static void MainScene()
+    {
+        var master = Add<PlayMaster>("PlayMaster");
+        master.ArtParam = ArtParams();
+        var game = Add<ClassicGame>("ClassicGame", master.transform);
+        var cell = Prefab.Create("Cell", go => Wire(go.AddComponent<Cell>()));
+        var block = Prefab.Create("Block", go => Wire(go.AddComponent<Block>()));
+        var word = Prefab.Create("WordContent", go => Wire(go.AddComponent<WordContent>()));
+        var area = Prefab.Create("GameArea", go =>
+        {
+            var a = go.AddComponent<GameArea>();
+            a.cellPrefab = cell.GetComponent<Cell>();
+            a.blockPrefab = block.GetComponent<Block>();
+            a.wordContentPrefab = word.GetComponent<WordContent>();
+            Wire(a);
+        });
+        game.cellPrefab = cell.GetComponent<Cell>();
+        game.blockPrefab = block.GetComponent<Block>();
+        game.wordContentPrefab = word.GetComponent<WordContent>();
+        game.gameAreaPrefab = area.GetComponent<GameArea>();
+
+        var bottom = new GameObject("BottomArea", typeof(CanvasGroup)).transform;
+        bottom.SetParent(master.transform);
+        Add<SkillManager>("SkillManager", bottom);
+        Add<NormalHint>("hint1", bottom);
+        Add<FingerHint>("hint2", bottom);
+        Add<WordHint>("hint3", bottom);
+        Add<SuperHint>("hint4", bottom);
+        var combos = Add<ComboManager>("ComboManager", master.transform);
+        combos.ComboGameObjectList = Enumerable.Range(0, 5).Select(i => Add<Combo>("Combo" + i, combos.transform).gameObject).ToArray();
+        foreach (var c in combos.ComboGameObjectList) c.SetActive(false);
+        var bonus = Add<BonuswordComponent>("BonuswordComponent", master.transform);
+        Add<CircleProgressBar>("ProgressBar", bonus.transform);
+        Add<BonusView>("BonusView", bonus.transform);
+        Add<RuntimeEffectPool>("RuntimeEffectPool");
+        Add<ForbidenCtrlCover>("ForbidenCtrlCover", master.transform);
+        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", master.transform).transform);
+        Add<BlankAreaScript>("BlankArea", master.transform);
+
+        var win = Add<WinDialog>("WinDialog", master.transform);
+        Add<LevelRewardCtrl>("LevelReward", Add<LevelWinContent>("WinContent", win.transform).transform);
+        var gift = Add<LevelRewardGiftContent>("GiftContent", win.transform);
+        gift.CoinComponent = Add<ClaimCoinComponent>("Coins", gift.transform);
+        gift.GiftCoin = Add<LevelRewardGiftItem>("GiftCoin", gift.transform);
+        gift.GiftHint1 = Add<LevelRewardGiftItem>("GiftHint1", gift.transform);
+        gift.GiftHint2 = Add<LevelRewardGiftItem>("GiftHint2", gift.transform);
+        gift.GiftHint3 = Add<LevelRewardGiftItem>("GiftHint3", gift.transform);
+        gift.GiftHint4 = Add<LevelRewardGiftItem>("GiftHint4", gift.transform);
+        win.gameObject.SetActive(false);
+
+        var guide = Add<UserGuid>("UserGuid", master.transform);
+        guide.SwitchTwoLettersGuidance = Guide<FirstLevelGuide>(guide, "SwitchTwoLettersGuidance");
+        guide.FirstLevelStepTwoGuide = Guide<FirstLevelStepTwoGuide>(guide, "FirstLevelStepTwoGuide");
+        guide.SwitchOnlyLettersGuidance = Guide<TwoAreaGuide>(guide, "SwitchOnlyLettersGuidance");
+        guide.BuyCoinsRemoveAdGuidanc = Guide<BuyCoinsRemoveAdGuidance>(guide, "BuyCoinsRemoveAdGuidanc");
+        guide.FillBonusGuidance = Guide<FillBonusGuidance>(guide, "FillBonusGuidance");
+        guide.GetBonusWordGuidance = Guide<GetBonusWordGuidance>(guide, "GetBonusWordGuidance");
+        guide.UseHintGuidance = Guide<UseHintGuidance>(guide, "UseHintGuidance");
+        guide.PickSpaceGuidance = Guide<PickSpaceGuidance>(guide, "PickSpaceGuidance");
+        guide.RevealsWordsGuidance = Guide<RevealsWordsGuidance>(guide, "RevealsWordsGuidance");
+        guide.LightningGuidance = Guide<LightningGuidance>(guide, "LightningGuidance");
+        guide.FixedLetterGuidance = Guide<FixedLettersGuidance>(guide, "FixedLetterGuidance");
+        guide.GroupHintGuidance = Guide<GroupHintGuidance>(guide, "GroupHintGuidance");
+        guide.Hand = new GameObject("Hand", typeof(CanvasGroup));
+        guide.Hand.transform.SetParent(guide.transform);
+        guide.maskImage = Add<Image>("Mask", guide.transform);
+        guide.maskImage.gameObject.AddComponent<CanvasGroup>();
+    }
+
+    static GameObject Guide<T>(UserGuid owner, string name) where T : NoviceGuide
+    {
+        var go = Add<T>(name, owner.transform).gameObject;
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>One prefab per DialogType, in enum order, carrying the Dialog class of that type
+    /// (a type with no class in the game gets an empty slot).</summary>
+    static GameObject[] DialogPrefabs()
+    {
+        var classes = new Dictionary<DialogType, Type>
+        {
+            { DialogType.Shop, typeof(StoreDialog) }, { DialogType.HowtoPlay, typeof(HowToPlayDialog) },
+            { DialogType.Rate, typeof(RateDialog) }, { DialogType.RewardVideoDialog, typeof(RewardVideoDialog) },
+            { DialogType.FbLoginSuccess, typeof(FbLoginSuccessDialog) }, { DialogType.FbLoginFail, typeof(FbLoginFailDialog) },
+            { DialogType.SettingDialog, typeof(SettingDialog) }, { DialogType.ShopSuccessDialog, typeof(ShopSuccessDialog) },
+            { DialogType.LimitSale, typeof(LimitSaleDialog) }, { DialogType.RateGift, typeof(RateGiftDialog) },
+            { DialogType.SubscriptionDialog, typeof(SubscriptionDialog) }, { DialogType.SubscriptionPrivilegeDialog, typeof(SubscriptionPrivilegeDialog) },
+            { DialogType.ShopPiggyBankDialog, typeof(PiggyBankDialog) }, { DialogType.ShopAccountSuccessDialog, typeof(ShopAccountSuccessDialog) },
+            { DialogType.PiggyBankAccountDialog, typeof(PiggyBankAccountDialog) }, { DialogType.PromoteSmallDialog, typeof(PromoteDialog) },
+            { DialogType.PromoteLargeDialog, typeof(PromoteDialog) }, { DialogType.HelpDialog, typeof(HelpDialog) },
+            { DialogType.PushDialog, typeof(PushDialog) }, { DialogType.PushDisAbleDialog, typeof(PushDialog) },
+            { DialogType.PushContinueDialog, typeof(PushDialog) }, { DialogType.SyncServerProgressDialog, typeof(SyncServerDataDialog) },
+            { DialogType.SyncServerTipsDialog, typeof(SyncServerTipDialog) }, { DialogType.BonusDialog, typeof(BonusDialog) },
+            { DialogType.FbLoginTipDialog, typeof(FbLoginTipsDialog) }, { DialogType.PrivacyPolicyDialog, typeof(PrivacyPolicyDialog) },
+            { DialogType.ConsoleDialog, typeof(ConsoleDialog) }, { DialogType.CommingSoonDialog, typeof(CommingSoonDialog) },
+            { DialogType.AnswerDialog, typeof(AnswerDialog) }, { DialogType.QuitDialog, typeof(QuitDialog) },
+        };
+        var prefabs = new GameObject[Enum.GetValues(typeof(DialogType)).Length];
+        foreach (var pair in classes)
+        {
+            prefabs[(int)pair.Key] = Prefab.Create(pair.Key.ToString(), go =>
+            {
+                go.AddComponent<Canvas>();
+                go.AddComponent<CanvasScaler>();
+                Wire(go.AddComponent(pair.Value));
+            });
+        }
+        return prefabs;
+    }
+
+    static ArtParam ArtParams()
+    {
+        var art = ScriptableObject.CreateInstance<ArtParam>();
+        art.passiveCellMoveTime = 0.2f;
+        art.activeCellMoveTime = 0.15f;
+        art.newfindBonusWordFlyTime = 0.5f;
+        art.LevelCellAppearIntervalTime = 0.02f;
+        art.CellCorrectEffectIntervalTime = 0.05f;
+        art.NormalHintFlyTime = 0.4f;
+        art.ScanerDelay = 0.1f;
+        art.ScanerInterval = 0.1f;
+        art.ScanerScaleTime = 0.2f;
+        art.ScanerScaleRatio = 1.2f;
+        art.areaHintDelayTime = 0.5f;
+        foreach (var f in typeof(ArtParam).GetFields().Where(f => f.FieldType == typeof(AnimationCurve)))
+            f.SetValue(art, AnimationCurve.Linear(0, 0, 1, 1));
+        return art;
+    }
+
+    static AudioClip[] Clips(int count)
+    {
+        return Enumerable.Range(0, count).Select(i => new AudioClip { name = "clip" + i }).ToArray();
+    }
+
+    static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    // ---- inspector references ----
+
+    static readonly Assembly Game = typeof(AppStart).Assembly;
+
+    /// <summary>Wires the inspector references of the game's components under these roots: a
+    /// reference to a game component goes to the one object of that type among them (or in the
+    /// scene); other references that are still empty get blank placeholders.</summary>
+    static void Wire(IEnumerable<GameObject> roots)
+    {
+        var all = roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).ToList();
+        foreach (var component in all.Where(c => c.GetType().Assembly == Game).ToList())
+        {
+            foreach (var field in SerializedFields(component.GetType()))
+            {
+                if (field.GetValue(component) as UnityEngine.Object != null) continue;
+                var type = field.FieldType;
+                if (typeof(Component).IsAssignableFrom(type) && type.Assembly == Game)
+                {
+                    var matches = all.Where(c => type.IsInstanceOfType(c)).ToList();
+                    if (matches.Count == 1) field.SetValue(component, matches[0]);
+                    continue;
+                }
+                var blank = Blank(type, field.Name, component.transform);
+                if (blank != null) field.SetValue(component, blank);
+            }
+        }
+    }
+
+    static void Wire(Component prefabRoot) { Wire(new[] { prefabRoot.gameObject }); }
+
+    static IEnumerable<FieldInfo> SerializedFields(Type type)
+    {
+        for (var t = type; t != null && t.Assembly == Game; t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                    yield return f;
+    }
+
+    static UnityEngine.Object Blank(Type type, string name, Transform parent)
+    {
+        if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly != Game))
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            if (type == typeof(GameObject)) return go;
+            if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+            return go.AddComponent(type);
+        }
+        if (typeof(ScriptableObject).IsAssignableFrom(type)) return ScriptableObject.CreateInstance(type);
+        if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(AnimationClip) || type == typeof(Texture2D))
+        {
+            var asset = type == typeof(Texture2D) ? new Texture2D(1, 1) : (UnityEngine.Object)Activator.CreateInstance(type);
+            asset.name = name;
+            return asset;
+        }
+        return null;
+    }
+}
