@@ -2,8 +2,11 @@
 // loads the first scene "Init", and runs frames at the game's frame rate until the game quits or
 // the limit given on the command line passes. Each scene's objects come from the scene table
 // (Scenes.cs). The log goes to standard output.
-//   dotnet run --project host -- [--seconds N] [--frames N] [--no-server] [--data DIR]
+// A --tap Type.Method plays one tap of the player: once an active object with the game's
+// component Type exists, its button handler Method runs (e.g. PrivacyPolicyDialog.OnClickContinue).
+//   dotnet run --project host -- [--seconds N] [--frames N] [--no-server] [--data DIR] [--tap Type.Method]
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -17,11 +20,13 @@ public static class Program
         double seconds = double.MaxValue;
         long frames = long.MaxValue;
         bool server = true;
+        var taps = new List<string>();
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--seconds") seconds = double.Parse(args[++i]);
             else if (args[i] == "--frames") frames = long.Parse(args[++i]);
             else if (args[i] == "--no-server") server = false;
+            else if (args[i] == "--tap") taps.Add(args[++i]);
             else if (args[i] == "--data") Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.GetFullPath(args[++i]));
         }
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
@@ -50,6 +55,15 @@ public static class Program
             int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
             var next = TimeSpan.FromSeconds((frame + 1.0) / fps);
             Engine.Frame(1f / fps);
+            foreach (var tap in taps.ToArray())
+            {
+                var parts = tap.Split('.');
+                var target = UnityEngine.Object.FindObjectOfType(typeof(AppStart).Assembly.GetType(parts[0])) as Component;
+                if (target == null) continue;
+                Console.WriteLine("[Host] tap " + tap);
+                target.SendMessage(parts[1]);
+                taps.Remove(tap);
+            }
             var wait = next - clock.Elapsed;
             if (wait > TimeSpan.Zero) Thread.Sleep(wait);
         }

@@ -165,15 +165,14 @@ public class BusinessConfigManager : MonoBehaviour
 
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.RequestTextState = RequestState.RequestSuccess;
             DebugInfo("商业化配置加载成功");
+            EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataRequestSuccess);
         }
         else
         {
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.RequestTextState = RequestState.RequestFail;
             DebugInfo("商业化配置加载失败");
+            EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataRequestFail);
         }
-
-        
-        EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataRequestSuccess);
     }
 
     private void OnRequestConfigError(string error)
@@ -217,7 +216,7 @@ public class BusinessConfigManager : MonoBehaviour
         catch (Exception ex)
         {
             DebugInfo("解析失败，如果有本地文件，先删除本地文件");
-            var initUrl = AppFacade.Instance.GetDataManager().IapData.data.initUrl;
+            var initUrl = AppFacade.Instance.GetDataManager().PlayerData.IapNetUrl;
             AppFacade.Instance.GetDownloadManager().DelLocalFile(initUrl);
             Log.Exception(ex);
         }

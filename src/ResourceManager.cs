@@ -451,9 +451,8 @@ public class ResourceManager : MonoBehaviour
         if (!bundles.ContainsKey(abname))
         {
             string uri = Path.Combine(url, abname);
-            // All dependencies finish before this bundle's request starts; the same callBack is
-            // also passed to each dependency load.
-            yield return StartCoroutine(LoadDependenciesAsync(manifest, url, abname, callBack));
+            // All dependencies finish before this bundle's request starts.
+            yield return StartCoroutine(LoadDependenciesAsync(manifest, url, abname, null));
             WWW www = new WWW(uri);
             yield return www;
             // A failed download is not cached, so a later call tries again.
@@ -515,7 +514,7 @@ public class ResourceManager : MonoBehaviour
         for (int i = 0; i < dependencies.Length; i++)
         {
             // Wait all dependencies foreach to Load success.
-            yield return StartCoroutine(LoadAssetBundleAsync(manifest, url, dependencies[i], callBack));
+            yield return StartCoroutine(LoadAssetBundleAsync(manifest, url, dependencies[i], null));
         }
     }
     #endregion

@@ -188,6 +188,12 @@ public class GameServer : IDisposable
                     return Json(JsonConvert.SerializeObject(new { code = 0, data = new { initUrl = Encrypt((string)init["initUrl"]) } }));
                 case "onlineimg":
                     return FileOr404(DataFile("onlineimg.json"));
+                case "validateReceipt":
+                    return ValidateReceipt(request.Form);
+                case "completeLevel":
+                case "useLocalLevel":
+                    SaveProgress(request.Form.GetValueOrDefault("level", "0"));
+                    return Json("{\"code\":0}");
                 case "checkCurTime":
                     return Json(JsonConvert.SerializeObject(new { code = 0, data = new { time = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString() } }));
             }
@@ -215,6 +221,34 @@ public class GameServer : IDisposable
             var file = Path.Combine(m_StateDir, "errorlog.txt");
             lock (m_Lock) return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
         }
+    }
+
+    /// <summary>Checks a Google Play receipt as the billing stand-in signs it (Base64 SHA-256 of
+    /// the purchase json): code 0 genuine, 1 not genuine, 2 order already validated.</summary>
+    Response ValidateReceipt(Dictionary<string, string> form)
+    {
+        var json = form.GetValueOrDefault("json", "");
+        string signature;
+        using (var sha = SHA256.Create()) signature = Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(json)));
+        string orderId = null;
+        try { orderId = (string)JObject.Parse(json)["orderId"]; } catch (JsonException) { }
+        if (orderId == null || signature != form.GetValueOrDefault("signature", ""))
+            return Json(JsonConvert.SerializeObject(new { code = 1, order_id = orderId, msg = false }));
+        var orders = Path.Combine(m_StateDir, "orders.txt");
+        lock (m_Lock)
+        {
+            if (File.Exists(orders) && File.ReadAllLines(orders).Contains(orderId))
+                return Json(JsonConvert.SerializeObject(new { code = 2, order_id = orderId, msg = true }));
+            File.AppendAllText(orders, orderId + "\n");
+        }
+        return Json(JsonConvert.SerializeObject(new { code = 0, order_id = orderId, msg = true }));
+    }
+
+    /// <summary>The player's progress that the game reported: the level and when.</summary>
+    void SaveProgress(string level)
+    {
+        var progress = new { level = int.Parse(level), last_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+        lock (m_Lock) File.WriteAllText(Path.Combine(m_StateDir, "progress.json"), JsonConvert.SerializeObject(progress));
     }
 
     Response FileOr404(string file)
