@@ -27,20 +27,21 @@ public static class Scenes
     static void Init()
     {
         Add<AppStart>("AppStart");
+        // UiManager keeps its object across scenes: the singletons under it stay with it.
         var ui = Add<UiManager>("UiManager");
         ui.BaseDialogs = DialogPrefabs();
         ui.MessageDialog = Add<MessageDialog>("MessageDialog", ui.transform);
-        var sound = Add<Sound>("Sound");
+        var sound = Add<Sound>("Sound", ui.transform);
         sound.otherClips = Clips(Enum.GetValues(typeof(Sound.Others)).Length);
         sound.buttonClips = Clips(Enum.GetValues(typeof(Sound.Button)).Length);
         sound.comboClips = Clips(Enum.GetValues(typeof(Sound.Combo)).Length);
         sound.settlementClips = Clips(3);
         sound.switchLetters = Clips(3);
-        var music = Add<Music>("Music");
+        var music = Add<Music>("Music", ui.transform);
         music.musicClips = Clips(Enum.GetValues(typeof(Music.Type)).Length);
-        Add<ConsoleManager>("ConsoleManager");
+        Add<ConsoleManager>("ConsoleManager", ui.transform);
+        Add<AppsFlyerTrackerCallbacks>("AppsFlyerTrackerCallbacks", ui.transform);
         Add<LoadingBar>("LoadingBar");
-        Add<AppsFlyerTrackerCallbacks>("AppsFlyerTrackerCallbacks");
     }
 
     static void Home()
@@ -50,7 +51,7 @@ public static class Scenes
         Add<GamePlayButton>("PlayButton", canvas);
         Add<OpenDialogButton>("SettingButton", canvas).Type = DialogType.SettingDialog;
         Add<FbLoginButton>("FbLoginButton", canvas);
-        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", canvas).transform);
+        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", canvas).transform).gameObject.AddComponent<Text>();
         Add<BackgroundChanger>("Background", canvas);
     }
 
@@ -61,14 +62,15 @@ public static class Scenes
         var game = Add<ClassicGame>("ClassicGame", master.transform);
         var cell = Prefab.Create("Cell", go => Wire(go.AddComponent<Cell>()));
         var block = Prefab.Create("Block", go => Wire(go.AddComponent<Block>()));
-        var word = Prefab.Create("WordContent", go => Wire(go.AddComponent<WordContent>()));
+        var word = Prefab.Create("WordContent", go => Fitted(Wire(go.AddComponent<WordContent>()).Layout));
         var area = Prefab.Create("GameArea", go =>
         {
             var a = go.AddComponent<GameArea>();
             a.cellPrefab = cell.GetComponent<Cell>();
             a.blockPrefab = block.GetComponent<Block>();
             a.wordContentPrefab = word.GetComponent<WordContent>();
-            Wire(a);
+            a.hintBGImage = Child("HintBG", a.transform, typeof(CanvasGroup));
+            Fitted(Wire(a).Layout);
         });
         game.cellPrefab = cell.GetComponent<Cell>();
         game.blockPrefab = block.GetComponent<Block>();
@@ -78,10 +80,8 @@ public static class Scenes
         var bottom = new GameObject("BottomArea", typeof(CanvasGroup)).transform;
         bottom.SetParent(master.transform);
         Add<SkillManager>("SkillManager", bottom);
-        Add<NormalHint>("hint1", bottom);
-        Add<FingerHint>("hint2", bottom);
-        Add<WordHint>("hint3", bottom);
-        Add<SuperHint>("hint4", bottom);
+        foreach (var hint in new[] { typeof(NormalHint), typeof(FingerHint), typeof(WordHint), typeof(SuperHint) })
+            new GameObject("hint" + (bottom.childCount), typeof(Button), hint).transform.SetParent(bottom);
         var combos = Add<ComboManager>("ComboManager", master.transform);
         combos.ComboGameObjectList = Enumerable.Range(0, 5).Select(i => Add<Combo>("Combo" + i, combos.transform).gameObject).ToArray();
         foreach (var c in combos.ComboGameObjectList) c.SetActive(false);
@@ -90,7 +90,7 @@ public static class Scenes
         Add<BonusView>("BonusView", bonus.transform);
         Add<RuntimeEffectPool>("RuntimeEffectPool");
         Add<ForbidenCtrlCover>("ForbidenCtrlCover", master.transform);
-        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", master.transform).transform);
+        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", master.transform).transform).gameObject.AddComponent<Text>();
         Add<BlankAreaScript>("BlankArea", master.transform);
 
         var win = Add<WinDialog>("WinDialog", master.transform);
@@ -106,6 +106,7 @@ public static class Scenes
 
         var guide = Add<UserGuid>("UserGuid", master.transform);
         guide.SwitchTwoLettersGuidance = Guide<FirstLevelGuide>(guide, "SwitchTwoLettersGuidance");
+        guide.SwitchTwoLettersGuidance.GetComponent<FirstLevelGuide>().Hand = Child("Hand", guide.SwitchTwoLettersGuidance.transform, typeof(CanvasGroup));
         guide.FirstLevelStepTwoGuide = Guide<FirstLevelStepTwoGuide>(guide, "FirstLevelStepTwoGuide");
         guide.SwitchOnlyLettersGuidance = Guide<TwoAreaGuide>(guide, "SwitchOnlyLettersGuidance");
         guide.BuyCoinsRemoveAdGuidanc = Guide<BuyCoinsRemoveAdGuidance>(guide, "BuyCoinsRemoveAdGuidanc");
@@ -117,8 +118,7 @@ public static class Scenes
         guide.LightningGuidance = Guide<LightningGuidance>(guide, "LightningGuidance");
         guide.FixedLetterGuidance = Guide<FixedLettersGuidance>(guide, "FixedLetterGuidance");
         guide.GroupHintGuidance = Guide<GroupHintGuidance>(guide, "GroupHintGuidance");
-        guide.Hand = new GameObject("Hand", typeof(CanvasGroup));
-        guide.Hand.transform.SetParent(guide.transform);
+        guide.Hand = Child("Hand", guide.transform, typeof(CanvasGroup));
         guide.maskImage = Add<Image>("Mask", guide.transform);
         guide.maskImage.gameObject.AddComponent<CanvasGroup>();
     }
@@ -189,6 +189,13 @@ public static class Scenes
         return Enumerable.Range(0, count).Select(i => new AudioClip { name = "clip" + i }).ToArray();
     }
 
+    static GameObject Child(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
     static T Add<T>(string name, Transform parent = null) where T : Component
     {
         var go = new GameObject(name);
@@ -224,7 +231,13 @@ public static class Scenes
         }
     }
 
-    static void Wire(Component prefabRoot) { Wire(new[] { prefabRoot.gameObject }); }
+    static T Wire<T>(T prefabRoot) where T : Component
+    {
+        Wire(new[] { prefabRoot.gameObject });
+        return prefabRoot;
+    }
+
+    static void Fitted(Component layout) { layout.gameObject.AddComponent<ContentSizeFitter>(); }
 
     static IEnumerable<FieldInfo> SerializedFields(Type type)
     {

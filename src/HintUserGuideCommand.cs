@@ -27,7 +27,9 @@ public class HintUserGuideCommand : ICommand
     void OnLoadProductText(TextAsset asset)
     {
         Log.Info("HintUserGuide config" + asset.text);
-        AppFacade.Instance.GetDataManager().HintUserGuideData.hintUserGuideOnlineData = JsonConvert.DeserializeObject<HintUserGuideOnlineData>(asset.text);
+        // The shipped config is the default: it does not replace the online one that came first.
+        if (AppFacade.Instance.GetDataManager().HintUserGuideData.hintUserGuideOnlineData == null)
+            AppFacade.Instance.GetDataManager().HintUserGuideData.hintUserGuideOnlineData = JsonConvert.DeserializeObject<HintUserGuideOnlineData>(asset.text);
     }
 
     void LoadOnlingConfig()

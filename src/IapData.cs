@@ -75,6 +75,7 @@ public class IapStore
         if (!string.IsNullOrEmpty(data.SaleSloganShowLevel)) { this.SaleSloganShowLevel = Convert.ToUInt16(data.SaleSloganShowLevel); }
 
         if (!string.IsNullOrEmpty(data.PiggyBankMaxCount)) { this.PiggyBankMaxCount = Convert.ToUInt16(data.PiggyBankMaxCount); }
+        if (!string.IsNullOrEmpty(data.PiggyBankBeginLevel)) { this.PiggyBankBeginLevel = Convert.ToUInt16(data.PiggyBankBeginLevel); }
 
         // The flag is stored as an integer string: "0" gives false and any other integer, such as
         // "2", gives true, while text like "true" makes int.Parse throw.

@@ -433,7 +433,7 @@ public class LevelData : IData
     {
         if (word.Length < 3)
             return false;
-        if (ExtraWordList.ContainsKey((byte) word.Length))
+        if (ExtraWordList.ContainsKey((byte) (word.Length-3)))
         {
             List<string> list = ExtraWordList[(byte) (word.Length-3)];
             return list.Contains(word.ToLower());

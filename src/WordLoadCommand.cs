@@ -1,9 +1,8 @@
 /*
  * Loads the word library at start-up (the downloaded "online" bundles first, then the shipped
  * ones): the level count of each chapter, then the current chapter, its current level and that
- * level's areas, and the bonus words. The bonus words are the chapter's answer words, grouped by
- * length: a word of another level that the player spells in a row is a bonus word. Once the
- * chapter is in, the start-up chain goes on with sdk_load.
+ * level's areas, and the chapter's bonus words (grouped by length: group 0 holds the 3-letter
+ * words). Once the chapter is in, the start-up chain goes on with sdk_load.
  */
 using System.Collections.Generic;
 using BetaLog;
@@ -32,30 +31,10 @@ public class WordLoadCommand : ICommand
 
     private void LoadExtraWords(LevelData levelData)
     {
-        Dictionary<byte, List<string>> words = new Dictionary<byte, List<string>>();
-        foreach (LevelInfo level in levelData.chapterData.levels)
+        List<string[]> groups = levelData.chapterData.extraWords;
+        for (int i = 0; i < groups.Count; i++)
         {
-            foreach (AreaInfo area in level.areaList)
-            {
-                foreach (string answer in area.answers)
-                {
-                    string word = answer.ToLower();
-                    List<string> list;
-                    if (!words.TryGetValue((byte)word.Length, out list))
-                    {
-                        list = new List<string>();
-                        words.Add((byte)word.Length, list);
-                    }
-                    if (!list.Contains(word))
-                    {
-                        list.Add(word);
-                    }
-                }
-            }
-        }
-        foreach (var pair in words)
-        {
-            levelData.AddExtraWordToList(pair.Key, pair.Value);
+            levelData.AddExtraWordToList((byte)i, new List<string>(groups[i]));
         }
     }
 }

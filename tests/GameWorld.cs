@@ -1,3 +1,4 @@
+global using Object = UnityEngine.Object;
 // Runs the game in-process as the host does: a fresh data folder, the game-server stand-in on
 // loopback (or none), the host's scene table, and frames on demand.
 using System.Diagnostics;
