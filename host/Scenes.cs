@@ -53,6 +53,7 @@ public static class Scenes
         Add<FbLoginButton>("FbLoginButton", canvas);
         Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", canvas).transform).gameObject.AddComponent<Text>();
         Add<BackgroundChanger>("Background", canvas);
+        LimitSaleButton(canvas);
     }
 
     static void MainScene()
@@ -92,6 +93,7 @@ public static class Scenes
         Add<ForbidenCtrlCover>("ForbidenCtrlCover", master.transform);
         Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", master.transform).transform).gameObject.AddComponent<Text>();
         Add<BlankAreaScript>("BlankArea", master.transform);
+        LimitSaleButton(master.transform);
 
         var win = Add<WinDialog>("WinDialog", master.transform);
         Add<LevelRewardCtrl>("LevelReward", Add<LevelWinContent>("WinContent", win.transform).transform);
@@ -162,7 +164,64 @@ public static class Scenes
                 Wire(go.AddComponent(pair.Value));
             });
         }
+        OfferItems(prefabs);
         return prefabs;
+    }
+
+    // ---- offers: the limited-sale button and the items of the offer dialogs ----
+
+    /// <summary>The limited-sale button with its countdown, shown while the sale lasts.</summary>
+    static void LimitSaleButton(Transform parent)
+    {
+        var sale = Add<ShopLimitSaleButton>("LimitSaleButton", parent);
+        sale.button = Add<Button>("Button", sale.transform);
+        sale.clockText = Add<ShopClockText>("Clock", sale.button.transform);
+    }
+
+    /// <summary>The items that the promotion, limited-sale, subscription and piggy-bank dialogs hold.</summary>
+    static void OfferItems(GameObject[] prefabs)
+    {
+        foreach (var type in new[] { DialogType.PromoteSmallDialog, DialogType.PromoteLargeDialog })
+        {
+            var promote = prefabs[(int)type].GetComponent<PromoteDialog>();
+            promote.promotionItem = Item<ShopSaleItem>(promote.transform);
+        }
+        var sale = prefabs[(int)DialogType.LimitSale].GetComponent<LimitSaleDialog>();
+        sale.promotionItem = Item<ShopLimitSaleItem>(sale.transform);
+        sale.clockText = Item<ShopClockText>(sale.transform);
+        var subscription = prefabs[(int)DialogType.SubscriptionDialog].GetComponent<SubscriptionDialog>();
+        subscription.promotionItem = Item<ShopSubscriptionItem>(subscription.transform, go => go.GetComponent<ShopSubscriptionItem>().m_textPrice = Add<LinkImageText>("Price", go.transform));
+        var piggy = prefabs[(int)DialogType.ShopPiggyBankDialog].GetComponent<PiggyBankDialog>();
+        // The break offer is the item that goes on to the settlement (the account dialog).
+        piggy.promotionItemList.Add(Item<ShopPoggyBankAccountItem>(piggy.transform, go => go.GetComponent<ShopPiggyBankItem>().sprites = Enumerable.Range(0, 5).Select(i => new Sprite { name = "cat" + i }).ToArray()));
+        piggy.claimItem = Item<ShopPiggyBankClaimItem>(piggy.transform, go =>
+        {
+            var claim = go.GetComponent<ShopPiggyBankClaimItem>();
+            claim.claimObject = Child("Claim", go.transform);
+            claim.claimButton = Add<Button>("ClaimButton", claim.claimObject.transform);
+        });
+    }
+
+    /// <summary>A dialog's item: a button with the item component (and, for a shop item, the coin
+    /// burst that flies to the coin counter), built as a prefab part and put under the dialog.</summary>
+    static T Item<T>(Transform dialog, Action<GameObject> build = null) where T : Component
+    {
+        var item = Prefab.Create(typeof(T).Name, go =>
+        {
+            // The item before its button: it still finds the button when both are destroyed.
+            go.AddComponent<T>();
+            if (typeof(ShopBaseItem).IsAssignableFrom(typeof(T)))
+            {
+                go.AddComponent<Button>();
+                var coins = Add<ClaimCoinComponent>("Coins", go.transform);
+                coins.CoinCollect = Child("CoinCollect", coins.transform, typeof(ParticleTarget));
+                coins.CoinCollect.SetActive(false);
+            }
+            if (build != null) build(go);
+            Wire(new[] { go });
+        });
+        item.transform.SetParent(dialog, false);
+        return item.GetComponent<T>();
     }
 
     static ArtParam ArtParams()

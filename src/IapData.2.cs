@@ -109,6 +109,10 @@ public class IapItem
                 piggybankfreecd[i] = Convert.ToInt32(data.piggybankfreecd[i]);
             }
         }
+        if (!string.IsNullOrEmpty(data.coinaccumulation))
+        {
+            this.coinaccumulation = float.Parse(data.coinaccumulation);
+        }
         if (!string.IsNullOrEmpty(data.accumulationlimit))
         {
             this.accumulationlimit = Convert.ToInt32(data.accumulationlimit);

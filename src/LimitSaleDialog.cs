@@ -56,6 +56,10 @@ public class LimitSaleDialog : PromoteDialog
 
     void OnLimitSaleEnd()
     {
-        CloseDialog();
+        // 只关闭正在显示的自己，被隐藏时关闭会关掉当前的其他弹窗
+        if (gameObject.activeSelf)
+        {
+            CloseDialog();
+        }
     }
 }

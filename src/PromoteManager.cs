@@ -19,6 +19,16 @@ public class PromoteManager : MonoBehaviour
         EventUtil.EventDispatcher.AddEventListener(GlobalEvents.SubscriptionBeginTimer, OnSubscriptionTimerBegin);
     }
 
+    private void Start()
+    {
+        // 线上商业化配置可能在本管理器加入之前就已加载完，此时事件已错过
+        RequestState state = AppFacade.Instance.GetDataManager().BusinessBehaviorData.RequestTextState;
+        if (state != RequestState.None && state != RequestState.Requesting)
+        {
+            OnLoadBusinessData();
+        }
+    }
+
     private void OnDisable()
     {
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.BusinessConfigDataRequestSuccess, OnLoadBusinessData);
@@ -35,6 +45,7 @@ public class PromoteManager : MonoBehaviour
             isShow = true;
             OnPurchaseInitSuccessful();
             BeginSubscriptionTimer();
+            ShowClaimFreeHintDialog();
         }
 
     }
@@ -47,11 +58,11 @@ public class PromoteManager : MonoBehaviour
         {
             ShowPromoteDialog();
 
-            if(AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData == null)
+            IapStore iapStore = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.IapStore;
+            if (iapStore == null)
             {
                 return;
             }
-            IapStore iapStore = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.IapStore;
             int myUnlimitedMaxLevel = AppFacade.Instance.GetDataManager().LevelData.unlockAbsLevel;
             if (!AppFacade.Instance.GetDataManager().PiggyBankData.IsActive && myUnlimitedMaxLevel >= iapStore.PiggyBankBeginLevel && AppFacade.Instance.GetDataManager().PiggyBankData.Level == 0)
             {
@@ -84,7 +95,7 @@ public class PromoteManager : MonoBehaviour
         AppFacade.Instance.GetDataManager().ShopData.PromotePopupProgress = 0;
         AppFacade.Instance.GetDataManager().ShopData.LimitSaleIsActive = false;
         AppFacade.Instance.GetDataManager().ShopData.LimitSaleActiveTime = new DateTime(1970, 1, 1);
-        AppFacade.Instance.GetDataManager().BusinessBehaviorData.PreviousPayMoneyTime = DateTime.Now;
+        PromoteChangeTime = DateTime.Now;
 
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.LimitSaleTagChange);
     }
@@ -100,8 +111,13 @@ public class PromoteManager : MonoBehaviour
             return;
         }
         IapStore iapStore = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.IapStore;
-        //距上次付费的天数
-        int intervalDays = (DateTime.Now - AppFacade.Instance.GetDataManager().BusinessBehaviorData.PreviousPayMoneyTime).Days;
+        //距上次付费（或上次更换促销）的天数
+        DateTime changeTime = AppFacade.Instance.GetDataManager().BusinessBehaviorData.PreviousPayMoneyTime;
+        if (PromoteChangeTime > changeTime)
+        {
+            changeTime = PromoteChangeTime;
+        }
+        int intervalDays = (DateTime.Now - changeTime).Days;
 
         if (iapStore != null)
         {
@@ -116,7 +132,7 @@ public class PromoteManager : MonoBehaviour
                 if (intervalDays >= Convert.ToInt32(iapStore.SpecialOfferChangeAfterDays))
                 {
                     AddPopupProgress();
-                    AppFacade.Instance.GetDataManager().BusinessBehaviorData.PreviousPayMoneyTime = DateTime.Now;
+                    PromoteChangeTime = DateTime.Now;
                 }
             }
 
@@ -153,7 +169,8 @@ public class PromoteManager : MonoBehaviour
         switch (iapItem.iapType)
         {
             case IapType.e_LimitSale:
-                break;
+                ShowLimitSaleDialog(iapItem);
+                return true;
             case IapType.e_Promotion_1:
             case IapType.e_Promotion_2:
                 ShowPromoteDialog<PromoteDialog>(DialogType.PromoteSmallDialog, iapItem);
@@ -194,7 +211,7 @@ public class PromoteManager : MonoBehaviour
                 totalHours += 0.5f * halfHourTimes;
                 totalHours += oneHourTimes;
                 TimeSpan totalSpan = new TimeSpan((long)(totalHours * 3.6e+10f));
-                AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime(totalSpan.Hours, Mathf.Clamp(totalSpan.Minutes + 1, 0, 60));
+                AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime((int)totalSpan.TotalHours, Mathf.Clamp(totalSpan.Minutes + 1, 0, 60));
                 AppFacade.Instance.GetDataManager().SkillData.PurchaseHintHalfTime = DateTime.Now;
             }
         }
@@ -259,11 +276,11 @@ public class PromoteManager : MonoBehaviour
             return true;
         }
         //每完成指定关卡数弹出
-        if (AppFacade.Instance.GetDataManager().PlayerData.CompleteLevelPerDay != 0 && AppFacade.Instance.GetDataManager().PlayerData.CompleteLevelPerDay % Convert.ToInt32(iapStore.SpecialOfferPopupCompleteLevel) == 0)
+        if (iapStore.SpecialOfferPopupCompleteLevel != 0 && AppFacade.Instance.GetDataManager().PlayerData.CompleteLevelPerDay != 0 && AppFacade.Instance.GetDataManager().PlayerData.CompleteLevelPerDay % Convert.ToInt32(iapStore.SpecialOfferPopupCompleteLevel) == 0)
             return true;
 
         // 达到间隔时间弹出
-        if (!AppFacade.Instance.GetDataManager().PlayerData.IsPopupSpecialOffer && AppFacade.Instance.GetDataManager().PlayerData.LoginDays != 0 && AppFacade.Instance.GetDataManager().PlayerData.LoginDays % Convert.ToInt32(iapStore.SpecialOfferPopupGapDay) == 0)
+        if (iapStore.SpecialOfferPopupGapDay != 0 && !AppFacade.Instance.GetDataManager().PlayerData.IsPopupSpecialOffer && AppFacade.Instance.GetDataManager().PlayerData.LoginDays != 0 && AppFacade.Instance.GetDataManager().PlayerData.LoginDays % Convert.ToInt32(iapStore.SpecialOfferPopupGapDay) == 0)
         {
             AppFacade.Instance.GetDataManager().PlayerData.IsPopupSpecialOffer = true;
             return true;
@@ -342,7 +359,7 @@ public class PromoteManager : MonoBehaviour
         //获取相关时间
         IapStore iapStore = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.IapStore;
         TimeSpan buySpan = DateTime.Now - AppFacade.Instance.GetDataManager().ShopData.LimitSaleActiveTime;
-        TimeSpan existSpan = TimeSpan.FromHours(Convert.ToInt32(iapStore.LimitedOfferExistTime));
+        TimeSpan existSpan = TimeSpan.FromHours(iapStore.LimitedOfferExistTime);
         TimeSpan remainSpan = existSpan - buySpan;
         int remainingTime = (int)remainSpan.TotalSeconds;
         while (remainingTime > 0)
@@ -355,6 +372,7 @@ public class PromoteManager : MonoBehaviour
             yield return new WaitForSeconds(1f);
             remainingTime--;
         }
+        limitSaleRemainingTime = 0;
         AddPopupProgress();
         AppFacade.Instance.GetDataManager().ShopData.LimitSaleIsActive = false;
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.LimitSaleEnd);
@@ -364,10 +382,23 @@ public class PromoteManager : MonoBehaviour
     {
         IapStore iapStore = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.IapStore;
         TimeSpan BuySpan = DateTime.Now - AppFacade.Instance.GetDataManager().ShopData.LimitSaleActiveTime;
-        return BuySpan.TotalHours - Convert.ToInt32(iapStore.LimitedOfferExistTime) > Convert.ToInt32(iapStore.LimitedOfferGapTime);
+        return BuySpan.TotalHours - iapStore.LimitedOfferExistTime > iapStore.LimitedOfferGapTime;
     }
 
     public void BeginSubscriptionTimer()
     {
+        if (AppFacade.Instance.GetDataManager().PlayerData.IsSubscription)
+        {
+            EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.SubscriptionBeginTimer);
+        }
+    }
+
+    /// <summary>
+    /// 上次更换促销的时间（与上次付费时间分开保存）
+    /// </summary>
+    private DateTime PromoteChangeTime
+    {
+        get { return Utils.GetUPlayerPrefsDate("PromoteChangeTime", new DateTime(1970, 1, 1)); }
+        set { Utils.SetUPlayerPrefsDate("PromoteChangeTime", value); }
     }
 }

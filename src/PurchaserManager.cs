@@ -330,6 +330,7 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
                 PurchaseNonConsumable(iapItem);
                 break;
             case ProductType.Subscription:
+                PurchaseSubscription(iapItem);
                 break;
         }
         AppFacade.Instance.GetDataManager().ShopData.ClickShopItem = false;
@@ -369,13 +370,13 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
     {
         if (item.iapType == IapType.e_PiggyBank)
         {
-            int piggybankmultiple = Convert.ToInt32(item.piggybankmultiple);
-            int piggybankCurrency = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance * piggybankmultiple;
+            int piggybankCurrency = Mathf.FloorToInt(AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance * item.piggybankmultiple);
             item.productCoins = piggybankCurrency;
             AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(piggybankCurrency);
             AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance = 0;
             AppFacade.Instance.GetDataManager().PiggyBankData.CreditBalance = piggybankCurrency;
-            AppFacade.Instance.GetDataManager().PiggyBankData.ShowingIapList.Clear();
+            AppFacade.Instance.GetDataManager().PiggyBankData.ShowingIapList = new List<IapItem>();
+            AppFacade.Instance.GetDataManager().PiggyBankData.Level++;
             AppFacade.Instance.GetDataManager().PiggyBankData.AccountLevel = 0;
             AppFacade.Instance.GetDataManager().PiggyBankData.PurchaseCount++;
             var businessData = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData;
@@ -417,6 +418,22 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
         {
             AppFacade.Instance.GetAdManager().DisableAD();
             UiManager.Instance.ShowMessage(Language.Get("RESTORE_SUCCESSFUL"));
+        }
+    }
+
+    //订阅：设置订阅状态并开始定时发放提示
+    private void PurchaseSubscription(IapItem item)
+    {
+        if (!AppFacade.Instance.GetDataManager().PlayerData.IsSubscription)
+        {
+            AppFacade.Instance.GetDataManager().PlayerData.IsSubscription = true;
+            EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.SubscriptionBeginTimer);
+        }
+        if (AppFacade.Instance.GetDataManager().ShopData.ClickShopItem)
+        {
+            PurchaseHint(item);
+            AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(item.productCoins);
+            EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PurchaseSuccessful, item);
         }
     }
 

@@ -65,7 +65,7 @@ public class ShopLimitSaleButton : MonoBehaviour
         {
             button.gameObject.SetActive(false);
         }
-        else if((DateTime.Now - AppFacade.Instance.GetDataManager().ShopData.LimitSaleActiveTime).TotalHours < Convert.ToInt32(iapStore.LimitedOfferExistTime))
+        else if((DateTime.Now - AppFacade.Instance.GetDataManager().ShopData.LimitSaleActiveTime).TotalHours < iapStore.LimitedOfferExistTime)
         {
             button.gameObject.SetActive(true);
         }

@@ -2,9 +2,9 @@
  * Shows a piggy-bank slot whose saved coins can be claimed for free once they reach a limit and a
  * server-timed cooldown has passed. When no free claim has been used yet, the claim area appears
  * right away. Otherwise the server time is fetched, and the code either shows the claim area or
- * starts a once-a-second countdown. Claim moves the piggy balance into the player's currency,
- * counts the claim, then fetches the server time again so the new claim time is stored before the
- * cooldown view is rebuilt through the same time handler.
+ * starts a once-a-second countdown. Claim fetches the server time first: only once the new claim
+ * time is stored does it move the piggy balance into the player's currency and count the claim,
+ * and the cooldown view is then rebuilt through the same time handler.
  */
 using System;
 using System.Collections.Generic;
@@ -26,6 +26,7 @@ public class ShopPiggyBankClaimItem : ShopBaseItem
     private TimeSpan span;
     private DateTime serverTime;
     private long seconds;
+    private bool clockRunning;
 
     protected override void Start()
     {
@@ -112,7 +113,13 @@ public class ShopPiggyBankClaimItem : ShopBaseItem
         {
             seconds = 0L;
             span = cdTime - freeTime;
-            TimersManager.SetLoopableTimer(this, 1f, delegate { OnClockText(); });
+            // One loop timer per item: a later reply only resets span, so the countdown never
+            // ticks twice a second.
+            if (!clockRunning)
+            {
+                clockRunning = true;
+                TimersManager.SetLoopableTimer(this, 1f, delegate { OnClockText(); });
+            }
             claimObject.SetActive(false);
             textClock.gameObject.SetActive(true);
         }
@@ -126,14 +133,7 @@ public class ShopPiggyBankClaimItem : ShopBaseItem
     {
         // Disabled at once so one cooldown period allows one claim.
         claimButton.interactable = false;
-        var currencyBalance = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
-        AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(currencyBalance);
-        AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance = 0;
-        // Records the claimed amount in CreditBalance so a success dialog can read it.
-        AppFacade.Instance.GetDataManager().PiggyBankData.CreditBalance = currencyBalance;
-        AppFacade.Instance.GetDataManager().PiggyBankData.FreeClaimTimes++;
-        imageSlider.DOFillAmount(0f, 0.2f);
-        EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PiggyBankClaim);
+        // Paid in OnClaimTime, after the claim time is stored: a failed time request pays nothing.
         AppFacade.Instance.GetDownloadManager().GetStringWithTimeOut(
             "http://game.example/api/wordMania/checkCurTime", OnClaimTime, OnError, 3f);
     }
@@ -150,6 +150,14 @@ public class ShopPiggyBankClaimItem : ShopBaseItem
         var timeStamp = 0L;
         long.TryParse(serverTimeData.data.time, out timeStamp);
         AppFacade.Instance.GetDataManager().PiggyBankData.ClaimTime = Utils.GetDateTime(timeStamp);
+        var currencyBalance = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
+        AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(currencyBalance);
+        AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance = 0;
+        // Records the claimed amount in CreditBalance so a success dialog can read it.
+        AppFacade.Instance.GetDataManager().PiggyBankData.CreditBalance = currencyBalance;
+        AppFacade.Instance.GetDataManager().PiggyBankData.FreeClaimTimes++;
+        imageSlider.DOFillAmount(0f, 0.2f);
+        EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PiggyBankClaim);
         // Reuses the same reply to rebuild the claim area and countdown against the claim time
         // just stored.
         OnGetTimeSuccess(text, responseHeaders);

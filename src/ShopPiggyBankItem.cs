@@ -37,7 +37,8 @@ public class ShopPiggyBankItem : ShopBaseItem
         var level = AppFacade.Instance.GetDataManager().PiggyBankData.Level;
         var coins = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
         textMultiple.text = iapItem.piggybankmultiple.ToString();
-        textCoins.text = (coins * iapItem.piggybankmultiple).ToString();
+        // Floored as the purchase floors it, so the offer shows exactly the coins it pays.
+        textCoins.text = Mathf.FloorToInt(coins * iapItem.piggybankmultiple).ToString();
         textMore.text = CaculateSaleMore();
         // The sprites array needs an entry for every level index.
         imageCat.sprite = sprites[level];

@@ -57,11 +57,19 @@ public class SubscriptionDialog : PromoteDialog
         UiManager.Instance.ShowDialog(DialogType.SubscriptionPrivilegeDialog, DialogShow.REPLACE_CURRENT);
     }
 
+    private bool closing;
+
     public override void CloseDialog()
     {
 
         // The base close and the close event are scheduled 0.4 s later on this object, while the
-        // banner and activity panel come back immediately, before the dialog is gone.
+        // banner and activity panel come back immediately, before the dialog is gone. A second
+        // close within that time is ignored, so it cannot close the dialog underneath.
+        if (closing)
+        {
+            return;
+        }
+        closing = true;
         Timer.Schedule(this, 0.4f, () =>
         {
             base.CloseDialog();
