@@ -19,7 +19,8 @@ public class AdData
     Dictionary<string, int> _showTimesDic;
     int _videoShowTimes;
     /// <summary>
-    /// On first run this defaults to the current time, so the first cycle begins at the first Init.
+    /// On first run this defaults to the current time and is saved, so the first cycle begins at
+    /// the first Init and survives restarts.
     /// </summary>
     DateTime _lastResetDate;
 
@@ -30,6 +31,10 @@ public class AdData
         _showTimesDic = Utils.GetUPlayerPrefsObject<Dictionary<string, int>>(PrefKey_ShowTimesDic, new Dictionary<string, int>());
         _videoShowTimes = UPlayerPrefs.GetInt(PrefKey_VideoShowTimes, 0);
         _lastResetDate = Utils.GetUPlayerPrefsDate(PrefKey_LastResetDatetime, DateTime.Now);
+        if (!UPlayerPrefs.HasKey(PrefKey_LastResetDatetime))
+        {
+            Utils.SetUPlayerPrefsDate(PrefKey_LastResetDatetime, _lastResetDate);
+        }
         _wrongWordVideoCloseTimesOneDay = UPlayerPrefs.GetInt( PrefKey_WrongWord_RewardVideoDlg_CloseTimes, 0);
     }
     
@@ -90,6 +95,11 @@ public class AdData
     /// Kept only in memory; it is not saved to prefs and starts at zero.
     /// </summary>
     public int WrongWordVideoShowTimesOneLevel { get; set; }
+
+    /// <summary>
+    /// Wrong answers since the level start, the last right answer or the last hint; memory only.
+    /// </summary>
+    public int WrongTimesOneLevel { get; set; }
         
     public int WrongWordVideoCloseTimesOneDay
     {

@@ -1,12 +1,12 @@
 /*
  * Gates and triggers interstitial, banner and rewarded video ads through ADUtil, combining remote
- * ad configuration, player data and locally persisted view counts. Start registers listeners for
- * purchases, config loads and player-tag changes, then defers Init by 20 seconds; Init applies the
- * user tag and the ad-removal flag and hooks the reward callback. Each rewarded placement has an
- * IsAvailable check that runs the shared network and cache gate, then the shared placement rules,
- * then its own extra rules. The Show methods repeat only the network and cache gate. Finished
- * videos come back through RewardVideoStateManager, which leads to the view being counted in
- * AdData.
+ * ad configuration, player data and locally persisted view counts. Start initialises the ad
+ * library and registers listeners for purchases, config loads, player-tag changes and the banner
+ * events, then defers Init by 20 seconds; Init applies the user tag and the ad-removal flag and
+ * hooks the reward callback. Each rewarded placement has an IsAvailable check that runs the shared
+ * network and cache gate, then the shared placement rules, then its own extra rules. The Show
+ * methods repeat only the network and cache gate. Finished videos come back through
+ * RewardVideoStateManager, which leads to the view being counted in AdData and the reward paid.
  */
 using UnityEngine;
 using System.Collections;
@@ -32,6 +32,7 @@ public class AdManager : MonoBehaviour
     void Start()
     {
         AdEvents.Init(gameObject);
+        ADUtil.InitAdlib(!AppFacade.Instance.GetDataManager().PlayerData.IsRemoveAd);
         rewardVideoStateManager.OnStart();
 
         // Persisted counts are loaded before the config listeners are added, so
@@ -45,6 +46,11 @@ public class AdManager : MonoBehaviour
         EventUtil.EventDispatcher.AddEventListener(GlobalEvents.BusinessConfigDataRequestSuccess, OnConfigDataGot);
         EventUtil.EventDispatcher.AddEventListener(GlobalEvents.BusinessConfigDataRequestFail, OnConfigDataGot);
         BusinessBehaviorData.PlayerTagChangedEvent += OnPlayerTagChanged;
+        EventUtil.EventDispatcher.AddEventListener(GlobalEvents.ShowBanner, OnShowBannerEvent);
+        EventUtil.EventDispatcher.AddEventListener(GlobalEvents.HideBanner, HideBanner);
+        // The local config, and at times the fetched one, was applied before this component
+        // started, so the current config's limits are applied now too.
+        OnConfigDataGot();
 
         // Until this timer fires, the user tag, the ad-removal state and the reward handler are
         // not applied.
@@ -87,6 +93,8 @@ public class AdManager : MonoBehaviour
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.BusinessConfigDataRequestSuccess, OnConfigDataGot);
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.BusinessConfigDataRequestFail, OnConfigDataGot);
         BusinessBehaviorData.PlayerTagChangedEvent -= OnPlayerTagChanged;
+        EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.ShowBanner, OnShowBannerEvent);
+        EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.HideBanner, HideBanner);
     }
 
     /**AD configuration*/
@@ -155,25 +163,25 @@ public class AdManager : MonoBehaviour
     /**********************************/
 	public void OnLevelStart()
 	{
-		// The per-level wrong-word counter starts at zero with each level.
+		// The per-level wrong-word counters start at zero with each level.
 		Data.WrongWordVideoShowTimesOneLevel = 0;
+		Data.WrongTimesOneLevel = 0;
     }
 
     /// <summary>
-    /// A right answer or a used hint resets the counter and each wrong answer adds one;
-    /// WrongWordVideoIsAvailable compares it to MaxShowTimesPerLevel, so with a limit of 3, three
-    /// wrong answers in a row block the video until a right answer or hint.
+    /// A right answer or a used hint resets the wrong-answer counter and each wrong answer adds one;
+    /// WrongWordVideoIsAvailable checks it against FirstWrongTimes and RepeatInterval.
     /// </summary>
     public void OnPlayerMakeAnswer(bool isRight)
     {
         // reset at right;
         if (isRight)
         {
-            Data.WrongWordVideoShowTimesOneLevel = 0;
+            Data.WrongTimesOneLevel = 0;
         }
         else
         {
-            Data.WrongWordVideoShowTimesOneLevel++;
+            Data.WrongTimesOneLevel++;
             if (WrongWordVideoIsAvailable())
             {
             }
@@ -182,7 +190,7 @@ public class AdManager : MonoBehaviour
     
     public void OnHintUsed()
     {
-        Data.WrongWordVideoShowTimesOneLevel = 0;
+        Data.WrongTimesOneLevel = 0;
     }
     
 	public void OnShopClosed()
@@ -208,8 +216,7 @@ public class AdManager : MonoBehaviour
     /**插页广告**/
     public void ShowInterstitial()
     {
-        // The default location counts as a level-complete interstitial, which the rules below
-        // treat as tag 0.
+        // The default location is the level-complete interstitial.
         ShowInterstitial("complete");
     }
 
@@ -222,24 +229,11 @@ public class AdManager : MonoBehaviour
             return;
         }
 
-        // level here is a location tag, not the player's level: 0 for the level-complete call, 1
-        // for any other location.
-        int level;
-        //来自过关之后加载插页广告
-        if (location == "complete")
-        {
-            level = 0;
-        }
-        //来自玩家手动加载
-        else
-        {
-            level = 1;
-        }
+        int level = AppFacade.Instance.GetDataManager().LevelData.currentLevel;
 
-        // Blocked only when the tag is below InterstitialBeginLevel and the shop has also been
-        // opened fewer times than InterstitialShopOpenTimes. Example: BeginLevel 1 and
-        // ShopOpenTimes 3 block a complete call after 2 shop opens but let it show after 3; a tag
-        // of 1 is never below a BeginLevel of 1.
+        // Blocked only when the current level is below InterstitialBeginLevel and the shop has
+        // also been opened fewer times than InterstitialShopOpenTimes. Example: BeginLevel 8 and
+        // ShopOpenTimes 2 block a call at level 3 after 1 shop open but let it show after 2.
         if (level < ADsConfig.InterstitialBeginLevel && 
             AppFacade.Instance.GetDataManager().PlayerData.OpenShopTimes < ADsConfig.InterstitialShopOpenTimes) 
         {
@@ -333,8 +327,8 @@ public class AdManager : MonoBehaviour
 
     /// <summary>
     /// Base rules in order: placement present and shown, cycle views below VideoMaxCount, current
-    /// level at least BeginLevel, then the state manager check; the first failing rule is logged
-    /// and gives false.
+    /// level at least BeginLevel, then the cooldown check unless ignoreCD; the first failing rule
+    /// is logged and gives false.
     /// </summary>
     bool IsVideoLocationMatchBaseCondition(string location, BaseRewardVideoConfig config, bool ignoreCD = false)
     {
@@ -359,9 +353,8 @@ public class AdManager : MonoBehaviour
 			return false;
 		}
 		
-		// A true result from the state manager for this location and VideoWaitTime makes the
-		// placement unavailable.
-		if (rewardVideoStateManager.IsLocationAvalible(location, config.VideoWaitTime))
+		// The placement stays unavailable until VideoWaitTime seconds have passed since its last show.
+		if (!ignoreCD && !rewardVideoStateManager.IsLocationAvalible(location, config.VideoWaitTime))
 		{
 			BetaLog.Log.Info (location + " invalid - in cd");
 			return false;
@@ -407,10 +400,10 @@ public class AdManager : MonoBehaviour
             return false;
         }
 
-        // Fails only when PromoteDialogCloseTimes exceeds CloseTimes, so equal counts pass: with
-        // CloseTimes 2, a close count of 2 passes and 3 fails.
-        if (ADsConfig.LackCoinRewardVideoConfig.CloseTimes < 
-			AppFacade.Instance.GetDataManager().PlayerData.PromoteDialogCloseTimes)
+        // Offered only once the promote dialog was closed CloseTimes times: with CloseTimes 2, a
+        // close count of 1 fails and 2 passes.
+        if (AppFacade.Instance.GetDataManager().PlayerData.PromoteDialogCloseTimes <
+			ADsConfig.LackCoinRewardVideoConfig.CloseTimes)
 		{
 			BetaLog.Log.Info ("lackcoin reward video invalid - promote close not reach " + AppFacade.Instance.GetDataManager().PlayerData.PromoteDialogCloseTimes + "/" + ADsConfig.LackCoinRewardVideoConfig.CloseTimes);
 			return false;
@@ -487,10 +480,9 @@ public class AdManager : MonoBehaviour
             return false;
         }
 
-        int wrongTimes = 0;
-        // With wrongTimes at 0, wrongInterval is the negated FirstWrongTimes: FirstWrongTimes 3
-        // gives -3 and fails, while 0 gives 0 and passes any nonzero RepeatInterval. A
-        // RepeatInterval of 0 throws DivideByZeroException once wrongInterval is not negative.
+        int wrongTimes = adData.WrongTimesOneLevel;
+        // Offered at the FirstWrongTimes-th wrong answer and then every RepeatInterval more: with 6
+        // and 4, at 6, 10, 14... A RepeatInterval of 0 throws DivideByZeroException.
         int wrongInterval = wrongTimes - ADsConfig.WrongWordRewardVideoConfig.FirstWrongTimes;
         // 判断错误次数
         if (wrongInterval < 0 || wrongInterval % ADsConfig.WrongWordRewardVideoConfig.RepeatInterval != 0)
@@ -603,8 +595,7 @@ public class AdManager : MonoBehaviour
 
     void OnRewardVideoRewarded(string eventName, RewardVideoPlacement placement)
     {
-        // Placements without a branch below, including the wrong-word one, keep these defaults: no
-        // hint and 25 coins.
+        // Placements without a branch below keep these defaults: no hint and 25 coins.
         bool isHintReward = false;
         int rewardCoin = 25;
         
@@ -635,6 +626,12 @@ public class AdManager : MonoBehaviour
                 isHintReward = ADsConfig.BonusWordRewardVideoConfig.RewardHint;
                 rewardCoin = ADsConfig.BonusWordRewardVideoConfig.RewardCoin;
             }
+            else if (eventName.Equals(REWARD_WrongWord)) 
+            {
+                isHintReward = ADsConfig.WrongWordRewardVideoConfig.RewardHint;
+                rewardCoin = ADsConfig.WrongWordRewardVideoConfig.RewardCoin;
+                adData.WrongWordVideoShowTimesOneLevel++;
+            }
         }
         
         // Every rewarded view counts toward the shared cycle limit and its placement tally; a null
@@ -646,6 +643,16 @@ public class AdManager : MonoBehaviour
     IEnumerator RewardedVideoCoroutine(bool isHintReward, int rewardCoin, string eventName)
     {
         yield return new WaitForSeconds(0.1f);
+        // A hint reward is one normal hint; otherwise the configured coins are paid.
+        if (isHintReward)
+        {
+            AppFacade.Instance.GetDataManager().SkillData.AddNormalHintCount(1);
+        }
+        else
+        {
+            AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(rewardCoin);
+        }
+        BetaLog.Log.Info(eventName + " rewarded - hint " + isHintReward + ", coins " + rewardCoin);
     }
 
     /**banner*/
@@ -665,6 +672,18 @@ public class AdManager : MonoBehaviour
             return false;
         }
         return true;
+    }
+
+    /// <summary>
+    /// GlobalEvents.ShowBanner (raised as the store and subscription dialogs close) brings the
+    /// banner back only where IsBannerAvailable allows it.
+    /// </summary>
+    void OnShowBannerEvent()
+    {
+        if (IsBannerAvailable())
+        {
+            ShowBanner();
+        }
     }
 
     public void ShowBanner()

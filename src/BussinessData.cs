@@ -168,6 +168,16 @@ public class UserConfigADs
         this.InterstitialBeginLevel = data.InterstitialBeginLevel;
         this.InterstitialMaxCount = data.InterstitialMaxCount;
         this.BannerBeginLevel = data.BannerBeginLevel;
+        this.ShopRewardVideoConfig = new ShopRewardVideoConfig(data.ShopRewardVideoConfig);
+        this.GamePlayRewardVideoConfig = new GamePlayRewardVideoConfig(data.GamePlayRewardVideoConfig);
+        this.LackCoinRewardVideoConfig = new LackCoinRewardVideoConfig(data.LackCoinRewardVideoConfig);
+        this.BonusWordRewardVideoConfig = new BonusWordRewardVideoConfig(data.BonusWordRewardVideoConfig);
+        this.SubworldRewardVideoConfig = new SubworldRewardVideoConfig(data.SubworldRewardVideoConfig);
+        // A config without the wrong-word block leaves it null, which AdManager treats as closed.
+        if (data.WrongWordRewardVideoConfig != null)
+        {
+            this.WrongWordRewardVideoConfig = new WrongWordRewardVideoConfig(data.WrongWordRewardVideoConfig);
+        }
        
     }
 
