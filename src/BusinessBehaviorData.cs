@@ -491,16 +491,19 @@ public class BusinessBehaviorData : IData
         {
             BetaLog.Log.Info("用户分组：直接在配置中highiap");
             SetPlayerTag(PlayerTagEnum.highiap.ToString());
+            return;
         }
         if (CheckUserChannelIdIsSuperHighIap())
         {
             BetaLog.Log.Info("用户分组：直接在配置中superhighiap");
             SetPlayerTag(PlayerTagEnum.superhighiap.ToString());
+            return;
         }
         if (CheckUserChannelIdIsLowCampaignIap())
         {
             BetaLog.Log.Info("用户分组：直接在配置中lowiap");
             SetPlayerTag(PlayerTagEnum.lowcampaign.ToString());
+            return;
         }
         if (!AppFacade.Instance.GetDataManager().AdData.IsHasConversionData)
         {
@@ -653,7 +656,7 @@ public class BusinessBehaviorData : IData
     /// <returns></returns>
     bool CheckUserIsUserFreeTag(string conditions)
     {
-        if (string.IsNullOrEmpty(conditions) && (!AppFacade.Instance.GetDataManager().tagData.loadonlineConfig))
+        if (string.IsNullOrEmpty(conditions) || (!AppFacade.Instance.GetDataManager().tagData.loadonlineConfig))
         {
             return false;
         }

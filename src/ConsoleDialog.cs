@@ -173,6 +173,7 @@ public class ConsoleDialog : MonoBehaviour {
             }
 
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.PlayerTag = tag;
+            EventDispatcher.TriggerEvent(GlobalEvents.PlayTagChange);
             // console 三番五次检测这个，暂时写到这吧
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.UseConsole = true;
 
@@ -218,6 +219,7 @@ public class ConsoleDialog : MonoBehaviour {
                     break;
             }
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.PlayerTag = tag;
+            EventDispatcher.TriggerEvent(GlobalEvents.PlayTagChange);
             // console 三番五次检测这个，暂时写到这吧
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.UseConsole = true;
             //保存数据，不让游戏切换
@@ -248,6 +250,7 @@ public class ConsoleDialog : MonoBehaviour {
             }
 
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.PlayerTag = tag;
+            EventDispatcher.TriggerEvent(GlobalEvents.PlayTagChange);
         });
         ConsoleItem.Add("解锁四道具", () =>
         {

@@ -13,7 +13,7 @@ public class LocalInfo
     {
         if (!UPlayerPrefs.HasKey("InstallTime"))
         {
-            UPlayerPrefs.SetString("InstallTime", DateTime.UtcNow.ToString());
+            UPlayerPrefs.SetString("InstallTime", DateTime.Now.ToString());
         }
         loginday = JsonConvert.DeserializeObject<List<string>>(UPlayerPrefs.GetString("PlayerLoginDay", string.Empty));
         if (loginday == null)
@@ -33,7 +33,7 @@ public class LocalInfo
             }
             else
             {
-                UPlayerPrefs.SetString("InstallTime",DateTime.UtcNow.ToString());
+                UPlayerPrefs.SetString("InstallTime",DateTime.Now.ToString());
                 return DateTime.Parse(UPlayerPrefs.GetString("InstallTime", string.Empty));
             }
         }
@@ -45,7 +45,7 @@ public class LocalInfo
         int continueDay = UPlayerPrefs.GetInt("PlayerContinueLoginDays", 1);
         if (loginday != null && loginday.Count > 0 && loginday.Last() != today)
         {
-            UPlayerPrefs.SetInt("PlayerContinueLoginDays", continueDay + 1);
+            UPlayerPrefs.SetInt("PlayerContinueLoginDays", loginday.Last() == DateTime.Today.AddDays(-1).ToString() ? continueDay + 1 : 1);
         }
         if (loginday != null && !loginday.Contains(today))
         {
@@ -56,7 +56,7 @@ public class LocalInfo
 
     public int GetContinueLoginDays()
     {
-        return UPlayerPrefs.GetInt("PlayerContinueLoginDays");
+        return UPlayerPrefs.GetInt("PlayerContinueLoginDays", 1);
     }
 
     public int GetTotalLoginDays()
@@ -72,7 +72,7 @@ public class LocalInfo
 
     public int GetinstallDays()
     {
-        return (int)DateTime.UtcNow.Subtract(InstallDateTime).TotalDays;
+        return (int)DateTime.Now.Subtract(InstallDateTime).TotalDays;
     }
 
     /// <summary>

@@ -79,6 +79,7 @@ public class PlayerData : IData {
         m_FbLogined = UPlayerPrefs.GetBool("PlayerFaceBookLogined", false);
         mapDailyGuidIsShowed = UPlayerPrefs.GetBool("PlayerMapDailyGuidIsShowed", false);
         m_IsSubscription = UPlayerPrefs.GetBool("Player_Subscription", false);
+        m_IsPopupSpecialOffer = UPlayerPrefs.GetBool("Player_sop", false);
 
         m_MusicIsOn = UPlayerPrefs.GetBool("Music_State", true);
         m_SfxIsOn = UPlayerPrefs.GetBool("Sfx_State", true);

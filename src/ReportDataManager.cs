@@ -244,7 +244,7 @@ public static class ReportDataManager
 		} else if (price > 20 && price <= 30)
 		{
 			localPrice = 30;
-		} else if (price > 50)
+		} else if (price > 30)
 		{
 			localPrice = 50;
 		}

@@ -1,8 +1,9 @@
 // Stand-in for the AppsFlyer Unity plugin (install attribution): the static AppsFlyer calls record
 // what they are given; loadConversionData answers, on the following frame, with organic
-// conversion data sent to the named GameObject's didReceiveConversionData, as the native SDK
-// does through UnitySendMessage. AppsFlyerTrackerCallbacks is the plugin's receiver component:
-// its message methods raise its static events. Engine.Reset clears both.
+// conversion data (or a test's ConversionData) sent to the named GameObject's
+// didReceiveConversionData, as the native SDK does through UnitySendMessage.
+// AppsFlyerTrackerCallbacks is the plugin's receiver component: its message methods raise its
+// static events. Engine.Reset clears both.
 using System;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -22,6 +23,7 @@ public static class AppsFlyer
             ValidateListenerObject = null;
             ValidateSuccessMethod = null;
             ValidateFailureMethod = null;
+            ConversionData = null;
             TrackedEvents.Clear();
         };
     }
@@ -37,6 +39,10 @@ public static class AppsFlyer
     public static string ValidateSuccessMethod { get; private set; }
     public static string ValidateFailureMethod { get; private set; }
 
+    /// <summary>Test switch: the conversion data that loadConversionData answers (JSON); null answers
+    /// an organic install. Engine.Reset sets it back to null.</summary>
+    public static string ConversionData;
+
     public static void setIsDebug(bool shouldEnable) { IsDebug = shouldEnable; }
 
     public static void setIsSandbox(bool isSandbox) { IsSandbox = isSandbox; }
@@ -47,7 +53,7 @@ public static class AppsFlyer
 
     public static void setAndroidIdData(string androidIdData) { AndroidIdData = androidIdData; }
 
-    /// <summary>Next frame, sends an organic install's conversion data to the object of that name.</summary>
+    /// <summary>Next frame, sends the install's conversion data (organic unless a test set ConversionData) to the object of that name.</summary>
     public static void loadConversionData(string callbackObject)
     {
         ConversionDataObject = callbackObject;
@@ -65,7 +71,7 @@ public static class AppsFlyer
                 { "af_message", "organic install" },
                 { "install_time", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff") }
             };
-            receiver.SendMessage("didReceiveConversionData", data.ToString(Newtonsoft.Json.Formatting.None));
+            receiver.SendMessage("didReceiveConversionData", ConversionData ?? data.ToString(Newtonsoft.Json.Formatting.None));
         });
     }
 
