@@ -88,6 +88,8 @@ public class AssetBundleManager : MonoBehaviour
         {
             return false;
         }
+        IsDone = false;
+        ErrorCode = emErrorCode.None;
         StartCoroutine(Updating(time));
         return true;
     }

@@ -168,6 +168,9 @@ public class GameServer : IDisposable
     static Response Text(string text) { return new Response(200, "text/plain", Encoding.UTF8.GetBytes(text)); }
     static readonly Response NotFound = new Response(404, "text/plain", Encoding.UTF8.GetBytes("not found"));
 
+    /// <summary>The word-library file servers (GameSettings): both serve the packed library in serverdata/wordlib/.</summary>
+    static readonly string[] WordLibHosts = { "res1.puzzlehost.example", "res2.puzzlehost.example" };
+
     string DataFile(params string[] parts) { return Path.Combine(new[] { m_DataDir }.Concat(parts).ToArray()); }
 
     Response Route(Request request)
@@ -210,6 +213,12 @@ public class GameServer : IDisposable
             return Json("{\"code\":0}");
         }
         if (path.StartsWith("/img/")) return new Response(200, "image/png", BlankPng);
+        var wordLib = "/wordMania/android/";
+        if (request.Method == "GET" && WordLibHosts.Contains(request.Url.Host) && path.StartsWith(wordLib))
+        {
+            var file = DataFile("wordlib", path.Substring(wordLib.Length));
+            return File.Exists(file) ? new Response(200, "application/octet-stream", File.ReadAllBytes(file)) : NotFound;
+        }
         return NotFound;
     }
 
