@@ -57,6 +57,7 @@ public static class Scenes
 
     static void MainScene()
     {
+        Child("Main Camera", null, typeof(Camera)).tag = "MainCamera";
         var master = Add<PlayMaster>("PlayMaster");
         master.ArtParam = ArtParams();
         var game = Add<ClassicGame>("ClassicGame", master.transform);
@@ -97,6 +98,7 @@ public static class Scenes
         Add<LevelRewardCtrl>("LevelReward", Add<LevelWinContent>("WinContent", win.transform).transform);
         var gift = Add<LevelRewardGiftContent>("GiftContent", win.transform);
         gift.CoinComponent = Add<ClaimCoinComponent>("Coins", gift.transform);
+        gift.CoinComponent.CoinCollect = Prefab.Create("CoinCollect", go => go.AddComponent<ParticleTarget>());
         gift.GiftCoin = Add<LevelRewardGiftItem>("GiftCoin", gift.transform);
         gift.GiftHint1 = Add<LevelRewardGiftItem>("GiftHint1", gift.transform);
         gift.GiftHint2 = Add<LevelRewardGiftItem>("GiftHint2", gift.transform);

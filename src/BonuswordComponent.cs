@@ -96,8 +96,12 @@ public class BonuswordComponent : MonoBehaviour
     {
 
         int length = word.Length;
-        int score = 1;
-        AppFacade.Instance.GetDataManager().bonusData.bonusonlineData.bonus_length.TryGetValue(length, out score);
+        int score;
+        BonusOnlineData bonusonlineData = AppFacade.Instance.GetDataManager().bonusData.bonusonlineData;
+        if (bonusonlineData == null || !bonusonlineData.bonus_length.TryGetValue(length, out score))
+        {
+            score = 1;
+        }
 
         // 有额外奖励
         if (GetHasExtraForWord(word))
@@ -216,8 +220,12 @@ public class BonuswordComponent : MonoBehaviour
             FirstFindBonus();
         }
 
-        int score = 1;
-        AppFacade.Instance.GetDataManager().bonusData.bonusonlineData.bonus_length.TryGetValue(wordLength, out score);
+        int score;
+        BonusOnlineData bonusonlineData = AppFacade.Instance.GetDataManager().bonusData.bonusonlineData;
+        if (bonusonlineData == null || !bonusonlineData.bonus_length.TryGetValue(wordLength, out score))
+        {
+            score = 1;
+        }
         // 额外星数
         score += exScore;
 

@@ -464,6 +464,7 @@ public class Cell : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         });
 
         PlayMaster.instance.classicGame.comboManager.AddASwitchCount();
+        PlayMaster.instance.classicGame.swichTimes++;
 
         PlayMaster.instance.SetCellClickSelected(null);
         if (!gameArea.IsFinish())

@@ -96,7 +96,7 @@ public class ClassicGame : MonoBehaviour
         set
         {
             groupGuideClicked = value;
-            UPlayerPrefs.SetBool("noviceguidance_withingroup", true);
+            UPlayerPrefs.SetBool("noviceguidance_withingroup", value);
         }
     }
 
@@ -124,6 +124,7 @@ public class ClassicGame : MonoBehaviour
 
         startTime = DateTime.Now;
         swichTimes = 0;
+        AppFacade.Instance.GetDataManager().LevelData.bonusWordFindedCount = 0;
 
         ReportDataManager.GamePlay_Loading_Level();
     }
@@ -202,20 +203,19 @@ public class ClassicGame : MonoBehaviour
         {
             levelSaveData = JsonConvert.DeserializeObject<LevelSaveData>(savedLevelData);
             List<Block> allblocks = GetAllBlocks();
-            if (!CheckLevelSaveData(levelSaveData, allblocks))
+            if (CheckLevelSaveData(levelSaveData, allblocks))
             {
-                return;
-            }
-            for (int i = 0; i < allblocks.Count; i++)
-            {
-                Cell c = allblocks[i].cell;
-                if (levelSaveData.letterStatusList[i].finish)
+                for (int i = 0; i < allblocks.Count; i++)
                 {
-                    c.SetFinish();
-                }
+                    Cell c = allblocks[i].cell;
+                    if (levelSaveData.letterStatusList[i].finish)
+                    {
+                        c.SetFinish();
+                    }
 
-                c.letter = levelSaveData.letterStatusList[i].letter;
-                c.letterText.text = c.letter.ToString();
+                    c.letter = levelSaveData.letterStatusList[i].letter;
+                    c.letterText.text = c.letter.ToString();
+                }
             }
         }
         else
@@ -253,6 +253,7 @@ public class ClassicGame : MonoBehaviour
         }
         if (allChars.Count > 0)
         {
+            AppFacade.Instance.GetDataManager().LevelData.ClearLevelSaveData();
             return false;
         }
 

@@ -372,6 +372,12 @@ public class LevelData : IData
             LoadChapter((bool isLoad) =>
             {
                 LoadLevel(currentLevel = 0);
+                // The new chapter's bonus words replace the old chapter's.
+                ExtraWordList = null;
+                for (int i = 0; i < chapterData.extraWords.Count; i++)
+                {
+                    AddExtraWordToList((byte)i, new List<string>(chapterData.extraWords[i]));
+                }
 
                 if (callback != null)
                 {

@@ -1,11 +1,13 @@
 /*
  * Owns the level-count gift target shown on the win dialog (LevelRewardCtrl). Levels are counted
  * as LevelData.unlockAbsLevel, the number of levels passed. When the pass-level reward table is
- * loaded (local, then online) the target is kept if it is still ahead, and otherwise (or when the
- * online table replaces the local one) it is taken from the table: the next reward after the
- * levels passed. The first time, progress starts at the levels passed so far. When the target is
+ * loaded (local, then online) the target is kept if it is still ahead (a target equal to the levels
+ * passed is the level being played), and otherwise (or when the online table replaces the local
+ * one) it is taken from the table: the next reward from the level being played, after the last
+ * reward claimed. The first time, progress starts at the levels passed so far. When the target is
  * reached, CompleteCurrentRewardTask records it as the last reward level and moves to the next one.
  */
+using System;
 using BetaLog;
 using UnityEngine;
 
@@ -33,9 +35,9 @@ public class LevelRewardManager : MonoBehaviour
             playerData.LastLevelRewardLevel = passedLevel;
         }
         var rewardData = playerData.LevelRewardData;
-        if (!isLocal || rewardData == null || rewardData.level <= passedLevel)
+        if (!isLocal || rewardData == null || rewardData.level < passedLevel)
         {
-            SetNextRewardTask(passedLevel + 1);
+            SetNextRewardTask(Math.Max(passedLevel, playerData.LastLevelRewardLevel + 1));
         }
         else
         {

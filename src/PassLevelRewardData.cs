@@ -23,7 +23,7 @@ public class PassLevelRewardData
             int passDis = curPassedLevel +1 - LoopStartLevel;
             int passCount = passDis / LoopInterval ;
             int rewardIndex = passCount % loopRewards.Count;
-            LevelRewardData data = loopRewards[rewardIndex];
+            LevelRewardData data = Copy(loopRewards[rewardIndex]);
             data.level = LoopStartLevel + LoopInterval *  (passCount + 1) - 1;
             return data;
         }
@@ -36,8 +36,9 @@ public class PassLevelRewardData
                     //level大于这关
                     if (item.level - 1  >= curPassedLevel)
                     {
-                        item.level -- ;
-                        return item;
+                        LevelRewardData data = Copy(item);
+                        data.level -- ;
+                        return data;
                     }
                 }
             }
@@ -45,6 +46,19 @@ public class PassLevelRewardData
         return null;
     }
 
+    // A copy: the table's entries keep their configured levels.
+    private static LevelRewardData Copy(LevelRewardData item)
+    {
+        return new LevelRewardData
+        {
+            level = item.level,
+            coins = item.coins,
+            hint1Count = item.hint1Count,
+            hint2Count = item.hint2Count,
+            hint3Count = item.hint3Count,
+            hint4Count = item.hint4Count
+        };
+    }
 }
 
 public class LevelRewardData

@@ -4,6 +4,8 @@
  * awaited, and moves UI objects between three layers: the base layer, the prior layer drawn above
  * the dim mask, and the highest layer above everything. The callers put objects back themselves.
  */
+using System.Collections.Generic;
+using BetaLog;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,8 +42,17 @@ public class PlayMaster : MonoBehaviour
 
     void Start()
     {
-        AppFacade.Instance.GetDataManager().LevelData.Init();
+        LevelData levelData = AppFacade.Instance.GetDataManager().LevelData;
+        levelData.Init();
         classicGame.Init();
+
+        Log.Info("PlayMaster: level " + (levelData.currentAbsLevel + 1) + " (chapter " + levelData.currentChapter + ") laid out in " + classicGame.gameAreaList.Count + " areas");
+        for (int i = 0; i < classicGame.gameAreaList.Count; i++)
+        {
+            GameArea area = classicGame.gameAreaList[i];
+            List<string> rows = area.wordContentList.ConvertAll(content => content.GetFinishAnswer());
+            Log.Info("PlayMaster: area " + (i + 1) + " rows " + string.Join(" ", rows.ToArray()) + " (answers " + string.Join(" ", area.answerList.ToArray()) + ")");
+        }
     }
 
     void OnDestroy()

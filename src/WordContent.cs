@@ -379,11 +379,11 @@ public class WordContent : MonoBehaviour
             }
         }
 
-        foreach (char c in charList)
+        for (int where = 0; where < charList.Count; where++)
         {
+            char c = charList[where];
             if (c != '-')
             {
-                int where = charList.IndexOf(c);
                 foreach (string s in prepAnswers)
                 {
                     if (s.Length == blockList.Count)
@@ -443,11 +443,11 @@ public class WordContent : MonoBehaviour
             }
         }
 
-        foreach (char c in charList)
+        for (int where = 0; where < charList.Count; where++)
         {
+            char c = charList[where];
             if (c != '-')
             {
-                int where = charList.IndexOf(c);
                 foreach (string s in prepAnswers)
                 {
                     if (s.Length == blockList.Count)

@@ -2,7 +2,7 @@
  * Loads the word library at start-up (the downloaded "online" bundles first, then the shipped
  * ones): the level count of each chapter, then the current chapter, its current level and that
  * level's areas, and the chapter's bonus words (grouped by length: group 0 holds the 3-letter
- * words). Once the chapter is in, the start-up chain goes on with sdk_load.
+ * words). Once the chapter is in (or found missing), the start-up chain goes on with sdk_load.
  */
 using System.Collections.Generic;
 using BetaLog;
@@ -20,9 +20,14 @@ public class WordLoadCommand : ICommand
     private void OnLoadChapter(bool isLoad)
     {
         LevelData levelData = AppFacade.Instance.GetDataManager().LevelData;
-        levelData.LoadLevel(levelData.currentLevel);
-        levelData.Init();
-        LoadExtraWords(levelData);
+        // Past the last chapter there is none to load: the start goes on, and Home's play button
+        // opens the coming-soon dialog.
+        if (isLoad)
+        {
+            levelData.LoadLevel(levelData.currentLevel);
+            levelData.Init();
+            LoadExtraWords(levelData);
+        }
         Log.Info("Word library loaded: chapter " + levelData.currentChapter + " level " + levelData.currentLevel);
 
         CommandBinder.DispatchBinding("sdk_load");
