@@ -47,6 +47,11 @@ public static class Program
             Console.WriteLine("[Host] no game server: every request fails");
         }
 
+        // The billing stand-in sells each product at its Play Console price (the price list's).
+        var priceList = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "playconsole", "iap_android.json")));
+        foreach (var product in priceList["listProduct"])
+            UnityEngine.Purchasing.StandInStore.Prices[(string)product["id"]] = (string)product["productLocalizedPrice"];
+
         SceneManager.SceneBuilder = Scenes.Build;
         SceneManager.LoadScene("Init");
         var clock = Stopwatch.StartNew();

@@ -51,7 +51,7 @@ public static class Scenes
         Add<GamePlayButton>("PlayButton", canvas);
         Add<OpenDialogButton>("SettingButton", canvas).Type = DialogType.SettingDialog;
         Add<FbLoginButton>("FbLoginButton", canvas);
-        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", canvas).transform).gameObject.AddComponent<Text>();
+        Add<CurrencyBallance>("CoinBalance", StoreEntrance(Add<CoinEntrance>("CoinEntrance", canvas))).gameObject.AddComponent<Text>();
         Add<BackgroundChanger>("Background", canvas);
     }
 
@@ -90,7 +90,7 @@ public static class Scenes
         Add<BonusView>("BonusView", bonus.transform);
         Add<RuntimeEffectPool>("RuntimeEffectPool");
         Add<ForbidenCtrlCover>("ForbidenCtrlCover", master.transform);
-        Add<CurrencyBallance>("CoinBalance", Add<CoinEntrance>("CoinEntrance", master.transform).transform).gameObject.AddComponent<Text>();
+        Add<CurrencyBallance>("CoinBalance", StoreEntrance(Add<CoinEntrance>("CoinEntrance", master.transform))).gameObject.AddComponent<Text>();
         Add<BlankAreaScript>("BlankArea", master.transform);
 
         var win = Add<WinDialog>("WinDialog", master.transform);
@@ -160,9 +160,50 @@ public static class Scenes
                 go.AddComponent<Canvas>();
                 go.AddComponent<CanvasScaler>();
                 Wire(go.AddComponent(pair.Value));
+                ShopDialog(go);
             });
         }
         return prefabs;
+    }
+
+    /// <summary>The coin counter opens the store when tapped.</summary>
+    static Transform StoreEntrance(CoinEntrance entrance)
+    {
+        entrance.gameObject.AddComponent<OpenDialogButton>().Type = DialogType.Shop;
+        return entrance.transform;
+    }
+
+    /// <summary>The store's scroll view and its row prefabs (in ShopItemType order); the success
+    /// dialog's hint counts each sit in a row of their own (a row is hidden when its count is 0).</summary>
+    static void ShopDialog(GameObject go)
+    {
+        var store = go.GetComponent<StoreDialog>();
+        if (store != null)
+        {
+            store.scrollRect.content = (RectTransform)store.scrollContent;
+            store.scrollRect.viewport = (RectTransform)Child("Viewport", store.scrollRect.transform).transform;
+            store.listPrefabs = new List<GameObject>
+            {
+                Prefab.Create("SpaceGift"), Prefab.Create("SpaceDiscountGift"),
+                ShopItem<ShopNormalItem>("FestivalItem"), ShopItem<ShopNormalItem>("NormalItem"), ShopItem<ShopNormalItem>("AdItem"),
+                ShopItem<ShopSaleItem>("HintItem"), ShopItem<ShopSaleItem>("HintCoinItem"),
+                Prefab.Create("MoreOffersButton", b => b.AddComponent<Button>()),
+            };
+        }
+        var success = go.GetComponent<ShopSuccessDialog>();
+        if (success != null)
+            foreach (var text in new[] { success.NormalHintText, success.FingerHintText, success.WordHintText, success.SuperHintText })
+                text.transform.SetParent(Child(text.name + "Row", go.transform).transform, false);
+    }
+
+    static GameObject ShopItem<T>(string name) where T : ShopBaseItem
+    {
+        return Prefab.Create(name, go =>
+        {
+            go.AddComponent<Button>();
+            Add<ClaimCoinComponent>("Coins", go.transform).CoinCollect = Prefab.Create("CoinCollect", c => c.AddComponent<ParticleTarget>());
+            Wire(go.AddComponent<T>());
+        });
     }
 
     static ArtParam ArtParams()

@@ -534,14 +534,16 @@ public class IapServerPruduct
 
     }
     /// <summary>
-    /// Only the prices and the coin count are copied, and productLocalizedPrice goes into
-    /// productPrice. Convert.ToInt32 turns a null productCoins into 0 but throws on an empty or
-    /// non-numeric string.
+    /// The id, the prices and the coin count are copied, and productLocalizedPrice goes into
+    /// productPrice; the item grants no hints. Convert.ToInt32 turns a null productCoins into 0
+    /// but throws on an empty or non-numeric string.
     /// </summary>
     public IapItem ConvertToIapItem()
     {
         IapItem iapItem = new IapItem
         {
+            productId = id,
+            curHintProduct = new HintProduct(null),
             productDollarPrice = productDollarPrice,
             productPrice = productLocalizedPrice,
             productCoins = Convert.ToInt32(productCoins)

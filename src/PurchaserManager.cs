@@ -38,6 +38,7 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
 
     private void Start()
     {
+        OnLoadBusinessData();//启动时本地商业化配置已经加载, 线上配置也可能已经到达
         if (m_StoreController == null)
             InitializePurchasing();
         AppFacade.Instance.GetNetWorkManager().SetHandler((int)NetWorkType.VALIDATE_RECEIPT, OnValidateReceipt);
@@ -160,14 +161,15 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
             IAppleExtensions apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
             apple.RestoreTransactions((result) =>
             {
-                ReportDataManager.RestoreFail();
+                if (!result)
+                    ReportDataManager.RestoreFail();
                 DebugInfo("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
             });
             ReportDataManager.RestoreStart();
         }
         else
         {
-            UiManager.Instance.ShowMessage(Language.Get("RestorePurchases FAIL. Not supported on this platform."));
+            UiManager.Instance.ShowMessage(Language.Get("Purchase_Failed_Des4"));
             ReportDataManager.RestoreFailPlatformError();
             DebugInfo("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
         }
@@ -204,11 +206,11 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
     {
         if (args.purchasedProduct != null)//验证
         {
-            m_PendingProducts.Add(args.purchasedProduct);
             LogTag.LogNetWorkInfo("receipt:" + args.purchasedProduct.receipt);
             UnifiedReceipt unified = JsonConvert.DeserializeObject<UnifiedReceipt>(args.purchasedProduct.receipt);
             if (unified != null && !string.IsNullOrEmpty(unified.Payload))
             {
+                m_PendingProducts.Add(args.purchasedProduct);
                 UnityChannelPurchaseReceipt unityReceipt = JsonConvert.DeserializeObject<UnityChannelPurchaseReceipt>(unified.Payload);
                 Request.OpValidateReceipt(unityReceipt.json, unityReceipt.signature);
                 return PurchaseProcessingResult.Pending;
@@ -231,7 +233,7 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
         }
         if (receiptData == null)
         {
-            EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PurchaseFailed);
+            OnValidateFailed();
             return;
         }
         ResponsesCode code = (ResponsesCode)receiptData.code;
@@ -240,7 +242,10 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
             case ResponsesCode.ValidateReceiptSuccess:
                 pendingProduct = m_PendingProducts.Find(x => x.transactionID == receiptData.order_id);
                 if (pendingProduct == null)
+                {
+                    OnValidateFailed();
                     break;
+                }
                 m_PendingProducts.Remove(pendingProduct);
                 if (receiptData.msg)//是不是假单
                 {
@@ -256,13 +261,15 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
+                    OnValidateFailed();
                     UiManager.Instance.ShowMessage(Language.Get("Purchase_Failed_Des7"));
                     LogTag.LogNetWorkInfo("校验失败,这是一个假单.");
                 }
                 break;
             case ResponsesCode.ValidateReceiptAuthenticationFail:
             case ResponsesCode.ValidateReceiptOrderRepeat:
-                EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PurchaseFailed);
+                m_PendingProducts.RemoveAll(x => x.transactionID == receiptData.order_id);
+                OnValidateFailed();
                 UiManager.Instance.ShowMessage(Language.Get("Purchase_Failed_Des7"));
                 break;
             case ResponsesCode.LoginFail:
@@ -276,12 +283,19 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
                     }
                     else
                     {
-                        EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PurchaseFailed);
+                        OnValidateFailed();
                         UiManager.Instance.ShowMessage(Language.Get("Purchase_Failed_Des7"));
                     }
                 }
                 break;
         }
+    }
+
+    //校验没有通过: 通知商店结束等待, 下次发货不再当作点击购买
+    private void OnValidateFailed()
+    {
+        EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PurchaseFailed);
+        AppFacade.Instance.GetDataManager().ShopData.ClickShopItem = false;
     }
 
     private IapItem HandlePendingPurchase(Product product)
