@@ -26,7 +26,8 @@ public class ShopPiggyBankItem : ShopBaseItem
 
     protected override void OnDestroy()
     {
-        GetComponentInChildren<Button>().onClick.RemoveListener(BuyProduct);
+        // Inactive by now when the dialog is being destroyed.
+        GetComponentInChildren<Button>(true).onClick.RemoveListener(BuyProduct);
         EventUtil.EventDispatcher.RemoveEventListener<IapItem>(GlobalEvents.PurchaseSuccessful, OnPurchaseSucceed);
         EventUtil.EventDispatcher.RemoveEventListener(GlobalEvents.PurchaseFailed, OnPurchaseFailed);
     }

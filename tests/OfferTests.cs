@@ -1,5 +1,6 @@
 // Offers: the promotions that PromoteManager pops on "Main" loads, the limited sale, the piggy bank
 // (break and free claim) and the subscription, on the shipped and served business configs.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
@@ -11,13 +12,21 @@ public class OfferTests
 {
     static DataManager Data => AppFacade.Instance.GetDataManager();
 
+    /// <summary>The store controller is static in PurchaserManager: a new process starts without one.</summary>
+    static void NewProcess()
+    {
+        foreach (var name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+            typeof(PurchaserManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
     /// <summary>First start: the privacy notice accepted, "Main" open and the served business config applied.</summary>
     static DataManager StartInMain(GameWorld world)
     {
+        NewProcess();
         world.Start();
         StartUpTests.AcceptPrivacyNotice(world);
-        var ok = world.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && AppFacade.Instance.GetPromoteManager()?.isShow == true);
-        Assert.True(ok, SceneManager.GetActiveScene().name + " pm=" + (AppFacade.Instance.GetPromoteManager() != null) + " state=" + Data?.BusinessBehaviorData.RequestUrlState + " ex=" + string.Join("\n", Engine.LoggedExceptions));
+        Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && AppFacade.Instance.GetPromoteManager()?.isShow == true
+            && AppFacade.Instance.GetPurchaserManager().IsInitialized()));
         return Data;
     }
 
@@ -82,6 +91,7 @@ public class OfferTests
 
         // A later start, two seconds before the sale's 24 hours are over.
         data.ShopData.LimitSaleActiveTime = DateTime.Now.AddHours(-24).AddSeconds(2);
+        NewProcess();
         world.Restart();
         Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && AppFacade.Instance.GetPromoteManager()?.isShow == true));
         button = Object.FindObjectOfType<ShopLimitSaleButton>();
@@ -191,6 +201,7 @@ public class OfferTests
         world.Frames(2);
         Assert.Equal(hints + 1, data.SkillData.WordHintRemainCount);
 
+        NewProcess();
         world.Restart();
         Assert.True(world.RunUntil(() => AppFacade.Instance.GetPromoteManager()?.isShow == true));
         world.Frames(60);
