@@ -235,8 +235,7 @@ public static class Scenes
         var subscription = prefabs[(int)DialogType.SubscriptionDialog].GetComponent<SubscriptionDialog>();
         subscription.promotionItem = Item<ShopSubscriptionItem>(subscription.transform, go => go.GetComponent<ShopSubscriptionItem>().m_textPrice = Add<LinkImageText>("Price", go.transform));
         var piggy = prefabs[(int)DialogType.ShopPiggyBankDialog].GetComponent<PiggyBankDialog>();
-        // The break offer is the item that goes on to the settlement (the account dialog).
-        piggy.promotionItemList.Add(Item<ShopPoggyBankAccountItem>(piggy.transform, go => go.GetComponent<ShopPiggyBankItem>().sprites = Enumerable.Range(0, 5).Select(i => new Sprite { name = "cat" + i }).ToArray()));
+        piggy.promotionItemList.Add(Item<ShopPiggyBankItem>(piggy.transform, go => go.GetComponent<ShopPiggyBankItem>().sprites = Enumerable.Range(0, 5).Select(i => new Sprite { name = "cat" + i }).ToArray()));
         piggy.claimItem = Item<ShopPiggyBankClaimItem>(piggy.transform, go =>
         {
             var claim = go.GetComponent<ShopPiggyBankClaimItem>();

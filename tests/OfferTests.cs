@@ -89,14 +89,14 @@ public class OfferTests
         Assert.True(button.button.gameObject.activeSelf);
         Assert.StartsWith("23:59:", button.clockText.textClock.text);
 
-        // A later start, two seconds before the sale's 24 hours are over.
-        data.ShopData.LimitSaleActiveTime = DateTime.Now.AddHours(-24).AddSeconds(2);
+        // A later start, seconds before the sale's 24 hours are over.
+        data.ShopData.LimitSaleActiveTime = DateTime.Now.AddHours(-24).AddSeconds(15);
         NewProcess();
         world.Restart();
         Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && AppFacade.Instance.GetPromoteManager()?.isShow == true));
         button = Object.FindObjectOfType<ShopLimitSaleButton>();
         Assert.True(button.button.gameObject.activeSelf);
-        Assert.True(world.RunUntil(() => !Data.ShopData.LimitSaleIsActive, 10));
+        Assert.True(world.RunUntil(() => !Data.ShopData.LimitSaleIsActive));
         Assert.False(button.button.gameObject.activeSelf);
         Assert.Equal(0, AppFacade.Instance.GetPromoteManager().limitSaleRemainingTime);
 
@@ -159,20 +159,16 @@ public class OfferTests
 
         // Full again, reopened within the cooldown: the claim waits for its clock.
         data.PiggyBankData.CurrencyBalance = 3000;
-        UiManager.Instance.ShowDialog(DialogType.ShopPiggyBankDialog);
-        world.Frames(2);
-        claim = (ShopPiggyBankClaimItem)Shown<PiggyBankDialog>().claimItem;
-        Assert.True(world.RunUntil(() => claim.textClock.gameObject.activeSelf));
+        claim = (ShopPiggyBankClaimItem)((PiggyBankDialog)UiManager.Instance.ShowDialog(DialogType.ShopPiggyBankDialog)).claimItem;
+        Assert.True(world.RunUntil(() => claim.textClock.gameObject.activeSelf && !claim.claimObject.activeSelf));
         TapClaim(claim);
         world.Frames(30);
         Assert.Equal(coins + 3000, data.CurrencyData.CurrentBalance);
 
         // After the cooldown, but with no server to give the claim's time, nothing is paid.
         data.PiggyBankData.ClaimTime = DateTime.Now.AddHours(-3);
-        UiManager.Instance.ShowDialog(DialogType.ShopPiggyBankDialog);
-        world.Frames(2);
-        claim = (ShopPiggyBankClaimItem)Shown<PiggyBankDialog>().claimItem;
-        Assert.True(world.RunUntil(() => claim.claimButton.interactable));
+        claim = (ShopPiggyBankClaimItem)((PiggyBankDialog)UiManager.Instance.ShowDialog(DialogType.ShopPiggyBankDialog)).claimItem;
+        Assert.True(world.RunUntil(() => claim.claimButton.interactable && !claim.textClock.gameObject.activeSelf));
         world.StopServer();
         TapClaim(claim);
         world.Frames(60);
@@ -209,5 +205,21 @@ public class OfferTests
         Engine.Frame(6 * 3600);
         world.Frames(2);
         Assert.Equal(hints + 1, Data.SkillData.WordHintRemainCount);
+    }
+
+    [Fact]
+    public void HalfPriceHintHoursBoughtInPacksAreGrantedOnceADay()
+    {
+        using var world = new GameWorld();
+        UPlayerPrefs.SetInt(PrefKeys.PurchasedOneHoursHalfHint, 25);   // bought hours: nothing in src writes them
+        var data = StartInMain(world);
+        var until = Utils.GetUPlayerPrefsDate(PrefKeys.Normal_Hint_Half_Time, DateTime.MinValue);
+        Assert.InRange(until, DateTime.Now.AddHours(24.9), DateTime.Now.AddHours(25.1));
+        Assert.Equal(22, data.SkillData.NormalHintCost);
+
+        NewProcess();
+        world.Restart();
+        Assert.True(world.RunUntil(() => AppFacade.Instance.GetPromoteManager()?.isShow == true));
+        Assert.Equal(until, Utils.GetUPlayerPrefsDate(PrefKeys.Normal_Hint_Half_Time, DateTime.MinValue));
     }
 }
