@@ -2,9 +2,10 @@
 // Play. It initialises with the game's products, each with a local price string. Every purchase
 // fails with PaymentDeclined: nobody pays. A test may set Paid; then a purchase gets a
 // transaction id and a Google Play receipt in Unity IAP's unified shape and reaches
-// ProcessPurchase. Owned non-consumables and subscriptions are kept in a file in
-// Application.persistentDataPath and delivered again through ProcessPurchase on every
-// initialisation, as Google Play restores them. Answers arrive on a following frame.
+// ProcessPurchase. Paid purchases are kept in a file in Application.persistentDataPath; one
+// that the game has not completed yet (ProcessPurchase answered Pending and no
+// ConfirmPendingPurchase followed) is delivered again on the next initialisation, as Google
+// Play does. Answers arrive on a following frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,7 @@ namespace UnityEngine.Purchasing
             public string ProductId;
             public string TransactionID;
             public string Receipt;
+            public bool Completed;
         }
 
         /// <summary>Non-consumables and subscriptions bought so far (from the file).</summary>
@@ -55,8 +57,20 @@ namespace UnityEngine.Purchasing
         static void SaveOwned(OwnedPurchase purchase)
         {
             var owned = LoadOwned();
+            owned.RemoveAll(o => o.TransactionID == purchase.TransactionID);
             owned.Add(purchase);
             File.WriteAllText(OwnedFile, JsonConvert.SerializeObject(owned, Formatting.Indented));
+        }
+
+        /// <summary>A completed consumable is used up; a completed non-consumable stays owned.</summary>
+        static void Complete(Product product)
+        {
+            var owned = LoadOwned().FirstOrDefault(o => o.TransactionID == product.transactionID);
+            if (owned == null) return;
+            owned.Completed = true;
+            SaveOwned(owned);
+            if (product.definition.type == ProductType.Consumable)
+                File.WriteAllText(OwnedFile, JsonConvert.SerializeObject(LoadOwned().Where(o => o.TransactionID != product.transactionID), Formatting.Indented));
         }
 
         internal static void Connect(IStoreListener listener, ProductDefinition[] definitions)
@@ -128,7 +142,7 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 m_Listener.OnInitialized(this, this);
-                foreach (var owned in LoadOwned())
+                foreach (var owned in LoadOwned().Where(o => !o.Completed))
                 {
                     var product = m_Products.WithID(owned.ProductId);
                     if (product == null) continue;
@@ -140,7 +154,7 @@ namespace UnityEngine.Purchasing
 
             void Deliver(Product product)
             {
-                m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
+                if (m_Listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Complete) Complete(product);
             }
 
             public void InitiatePurchase(Product product)
@@ -171,13 +185,12 @@ namespace UnityEngine.Purchasing
                         return;
                     }
                     GiveReceipt(product);
-                    if (kept) SaveOwned(new OwnedPurchase { ProductId = product.definition.id, TransactionID = product.transactionID, Receipt = product.receipt });
+                    SaveOwned(new OwnedPurchase { ProductId = product.definition.id, TransactionID = product.transactionID, Receipt = product.receipt });
                     Deliver(product);
                 });
             }
 
-            /// <summary>Consumes the purchase; an owned non-consumable or subscription stays owned.</summary>
-            public void ConfirmPendingPurchase(Product product) { }
+            public void ConfirmPendingPurchase(Product product) { Complete(product); }
 
             public T GetExtension<T>() where T : Extension.IStoreExtension
             {
