@@ -121,6 +121,41 @@ public static class Scenes
         guide.Hand = Child("Hand", guide.transform, typeof(CanvasGroup));
         guide.maskImage = Add<Image>("Mask", guide.transform);
         guide.maskImage.gameObject.AddComponent<CanvasGroup>();
+        HintButtonsAndGuides(master, guide);
+    }
+
+    /// <summary>The hint buttons' clicks and animators, and what the guides lift: each unlock guide
+    /// its hint button, the bonus guides the bonus icon, the buy-coins guide the coin entrance. The
+    /// guides' hand starts hidden. A main camera for the tile taps.</summary>
+    static void HintButtonsAndGuides(PlayMaster master, UserGuid guide)
+    {
+        foreach (var hint in master.GetComponentsInChildren<HintBase>(true))
+        {
+            hint.ani = hint.gameObject.AddComponent<Animator>();
+            hint.GetComponent<Button>().onClick.AddListener(() => hint.SendMessage("Click"));
+        }
+        var normal = master.GetComponentInChildren<NormalHint>();
+        var use = guide.UseHintGuidance.GetComponent<UseHintGuidance>();
+        use.extraWordIconTrans = normal.transform;
+        use.ani = normal.ani;
+        var finger = master.GetComponentInChildren<FingerHint>();
+        var pick = guide.PickSpaceGuidance.GetComponent<PickSpaceGuidance>();
+        pick.extraWordIconTrans = finger.transform;
+        pick.ani = finger.ani;
+        var word = master.GetComponentInChildren<WordHint>();
+        var reveal = guide.RevealsWordsGuidance.GetComponent<RevealsWordsGuidance>();
+        reveal.extraWordIconTrans = word.transform;
+        reveal.ani = word.ani;
+        var super = master.GetComponentInChildren<SuperHint>();
+        var lightning = guide.LightningGuidance.GetComponent<LightningGuidance>();
+        lightning.extraWordIconTrans = super.transform;
+        lightning.ani = super.ani;
+        var bonusIcon = master.GetComponentInChildren<BonuswordComponent>().transform;
+        guide.FillBonusGuidance.GetComponent<FillBonusGuidance>().extraWordIconTrans = bonusIcon;
+        guide.GetBonusWordGuidance.GetComponent<GetBonusWordGuidance>().extraWordIconTrans = bonusIcon;
+        guide.BuyCoinsRemoveAdGuidanc.GetComponent<BuyCoinsRemoveAdGuidance>().extraWordIconTrans = master.GetComponentInChildren<CoinEntrance>().transform;
+        guide.Hand.SetActive(false);
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
     }
 
     static GameObject Guide<T>(UserGuid owner, string name) where T : NoviceGuide

@@ -25,7 +25,7 @@ public class BuyCoinsRemoveAdGuidance : NoviceGuide
     {
         PlayMaster.instance.userGuide.ShowHideHand(extraWordIconTrans);
         MovesWithCollectParent = extraWordIconTrans.parent;
-        MovesWithCollectSibing = MovesWithCollectParent.GetSiblingIndex();
+        MovesWithCollectSibing = extraWordIconTrans.GetSiblingIndex();
         PlayMaster.instance.JoinPriorUIGroup(extraWordIconTrans);
     }
 

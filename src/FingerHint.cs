@@ -186,14 +186,15 @@ public class FingerHint : HintBase {
 	}
 
 	public void Hint(Block blockHinted){
-		if (CostLogic()) {
+		// The answer cell is found before paying: a tile with none is not hinted.
+		var anwserCell = HintLogic(blockHinted);
+		if (anwserCell != null && CostLogic()) {
             if (PlayMaster.instance.classicGame.PickspaceHintGuideShowed) {
                 PlayMaster.instance.classicGame.ReportData("teach_fingerhint_choose");
             }
 			classicGame.forbidenCtrlCover.Enable();
 			PlayMaster.instance.userGuide.ShowHideHand(null);
 
-			var anwserCell = HintLogic(blockHinted);
 			HintAnimation(blockHinted, anwserCell);
 			InitPriceStatus();
 			AppFacade.Instance.GetAdManager().OnHintUsed();
@@ -225,6 +226,9 @@ public class FingerHint : HintBase {
 			int posOfWord = targetContent.blockList.IndexOf(blockHinted);
 			char findLetter = targetWord [posOfWord];
 			findedCell = targetContent.gameArea.FindASpecificCell(findLetter);
+			if (findedCell == null) {
+				return null;
+			}
 			if (blockHinted.cell != findedCell) {
 				findedCell.isHintFinish = true;
 			}

@@ -22,7 +22,7 @@ public class GetBonusWordGuidance : NoviceGuide
     public void StartGuid()
     {
         MovesWithCollectParent = extraWordIconTrans.parent;
-        MovesWithCollectSibing = MovesWithCollectParent.GetSiblingIndex();
+        MovesWithCollectSibing = extraWordIconTrans.GetSiblingIndex();
         PlayMaster.instance.JoinPriorUIGroup(extraWordIconTrans);
     }
 

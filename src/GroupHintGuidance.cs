@@ -29,8 +29,6 @@ public class GroupHintGuidance : NoviceGuide
     public void StartGuid()
     {
         points.Clear();
-        // fakeExtraWordIconTrans is placed 245 units below the bulb's world position.
-        fakeExtraWordIconTrans.position = (aBulb.position) + (new Vector3(0, -245, 0));
         // Unlike the first-level guides, every tile in allblocks is taken, with no CanCtrl or
         // pickedUp filter, so points has one entry per tile.
         foreach (Block block in allblocks)
@@ -44,6 +42,8 @@ public class GroupHintGuidance : NoviceGuide
         }
         if (aBulb != null)
         {
+            // fakeExtraWordIconTrans is placed 245 units below the bulb's world position.
+            fakeExtraWordIconTrans.position = (aBulb.position) + (new Vector3(0, -245, 0));
             MovesWithCollectParent = aBulb.parent;
             MovesWithCollectSibing = aBulb.GetSiblingIndex();
             PlayMaster.instance.JoinPriorUIGroup(aBulb);
@@ -61,11 +61,12 @@ public class GroupHintGuidance : NoviceGuide
 	public override void CloseBaseBoard()
 	{
 		base.CloseBaseBoard();
-        foreach (Block block in allblocks)
+        for (int i = 0; i < allblocks.Count; i++)
         {
+            Block block = allblocks[i];
             block.cell.forbidenClick(false);
-            block.transform.SetParent(handledBlockParents[0]);
-            block.transform.SetSiblingIndex(handledSibings[0]);
+            block.transform.SetParent(handledBlockParents[i]);
+            block.transform.SetSiblingIndex(handledSibings[i]);
         }
 
         if (aBulb != null)

@@ -21,7 +21,7 @@ public class HalfHintDialog : Dialog
     {
         base.CloseDialog();
         TimeSpan timeS = new TimeSpan((long)(_halfHintTime * 36000000000f));
-        AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime(timeS.Hours, timeS.Minutes);
+        AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime((int)timeS.TotalHours, timeS.Minutes);
         AppFacade.Instance.GetDataManager().SkillData.PurchaseHintHalfTime = System.DateTime.Now;
 
     }

@@ -222,7 +222,7 @@ public class NormalHint : HintBase
             PlayMaster.instance.classicGame.GetHintPosition("hint1", out x, out y);
             block = PlayMaster.instance.classicGame.GetBlockByCoord(x, y, out wordContent);
 
-            if (!block.cell.CanCtrl())
+            if (block != null && !block.cell.CanCtrl())
             {
                 block = null;
                 wordContent = null;
@@ -244,9 +244,17 @@ public class NormalHint : HintBase
         }
             
 
-        if (block == null) return;
+        if (block == null)
+        {
+            classicGame.forbidenCtrlCover.Disable();
+            return;
+        }
         wordContent = block.wordContent;
-        if (wordContent == null) return;
+        if (wordContent == null)
+        {
+            classicGame.forbidenCtrlCover.Disable();
+            return;
+        }
 
         if (wordContent.GetFixedAnswer() == string.Empty)
         {

@@ -194,7 +194,7 @@ public class PromoteManager : MonoBehaviour
                 totalHours += 0.5f * halfHourTimes;
                 totalHours += oneHourTimes;
                 TimeSpan totalSpan = new TimeSpan((long)(totalHours * 3.6e+10f));
-                AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime(totalSpan.Hours, Mathf.Clamp(totalSpan.Minutes + 1, 0, 60));
+                AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime((int)totalSpan.TotalHours, Mathf.Clamp(totalSpan.Minutes + 1, 0, 60));
                 AppFacade.Instance.GetDataManager().SkillData.PurchaseHintHalfTime = DateTime.Now;
             }
         }

@@ -430,6 +430,15 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
         AppFacade.Instance.GetDataManager().SkillData.AddWordHintCount(wordHint);
         int superHint = item.curHintProduct.productSuperHint;
         AppFacade.Instance.GetDataManager().SkillData.AddSuperHintCount(superHint);
+        // A hint bought unlocks its button before its level.
+        if (normalHint > 0)
+            AppFacade.Instance.GetDataManager().UserGuideData.PurchaseUnlockH1 = true;
+        if (fingerHint > 0)
+            AppFacade.Instance.GetDataManager().UserGuideData.PurchaseUnlockH2 = true;
+        if (wordHint > 0)
+            AppFacade.Instance.GetDataManager().UserGuideData.PurchaseUnlockH3 = true;
+        if (superHint > 0)
+            AppFacade.Instance.GetDataManager().UserGuideData.PurchaseUnlockH4 = true;
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PurchaseHint, normalHint, fingerHint, wordHint, superHint);
     }
 

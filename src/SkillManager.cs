@@ -1,3 +1,4 @@
+using EventUtil;
 using UnityEngine;
 
 public class SkillManager : MonoBehaviour
@@ -14,6 +15,18 @@ public class SkillManager : MonoBehaviour
         wordHint.Init(classicGame);
         superHint.Init(classicGame);
 
+        RefreshHintStatus();
+        EventDispatcher.AddEventListener<int, int, int, int>(GlobalEvents.PurchaseHint, OnPurchaseHint);
+    }
+
+    void OnDestroy()
+    {
+        EventDispatcher.RemoveEventListener<int, int, int, int>(GlobalEvents.PurchaseHint, OnPurchaseHint);
+    }
+
+    // A bought hint unlocks its button (UserGuideData.PurchaseUnlockH1..4).
+    void OnPurchaseHint(int normalHint, int fingerHint, int wordHint, int superHint)
+    {
         RefreshHintStatus();
     }
 

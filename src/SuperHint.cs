@@ -100,10 +100,6 @@ public class SuperHint : HintBase
         }
 
         Hint(animationIsPlaying);
-
-        ReportDataManager.Gameplay_btn_hint(4);
-        AppFacade.Instance.GetDataManager().localInfo.HintUse();
-
     }
 
     public bool CostLogic()
@@ -143,6 +139,8 @@ public class SuperHint : HintBase
             HintLogic(GetBlocksHinted(userGuideMode));
             InitPriceStatus();
             AppFacade.Instance.GetAdManager().OnHintUsed();
+            ReportDataManager.Gameplay_btn_hint(4);
+            AppFacade.Instance.GetDataManager().localInfo.HintUse();
         }
         else
         {
@@ -311,6 +309,15 @@ public class SuperHint : HintBase
                         else
                         {
                             Log.Error("Error Error!  No Fit Answer");
+                            // No answer left for this row: its blocks are not hinted.
+                            foreach (Block b in w.blockList)
+                            {
+                                if (blockByHint.Remove(b))
+                                {
+                                    charList.Remove(b.cell.letter);
+                                }
+                            }
+                            continue;
                         }
                     }
                     else
@@ -357,8 +364,8 @@ public class SuperHint : HintBase
                         {
                             Log.Error("cellFinded Find = " + co);
                             temCell.Pick();
+                            otherBlocks.Add(temCell.belongBlock);
                         }
-                        otherBlocks.Add(temCell.belongBlock);
                     }
 
                     charListSecondary.Clear();

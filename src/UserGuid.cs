@@ -58,6 +58,7 @@ public class UserGuid : MonoBehaviour {
 			for (int i = 0; i < ForBiddenImageEnableCount; i++) {
 				forbiddenImage.Disable();
 			}
+			ForBiddenImageEnableCount = 0;
 		}
 		
 	}
@@ -384,7 +385,7 @@ public class UserGuid : MonoBehaviour {
 			EnableForbiddenControl (false);
 			break;
 		}
-		if (type != GuideType.None) {
+		if (guideTypeStatus != GuideType.None) {
 			m_showingUserGuide = true;
 		} else {
 			m_showingUserGuide = false;
@@ -463,7 +464,7 @@ public class UserGuid : MonoBehaviour {
 			}
 		}
 		//技能使用引导
-		else if (eventType.Equals("teach_normalhint_use")) {
+		if (eventType.Equals("teach_normalhint_use")) {
 			if (!AppFacade.Instance.GetDataManager ().UserGuideData.Teach_normalhint_use) {
 				ReportDataManager.UserGuideReportEvent ("teach_normalhint_use");
 				AppFacade.Instance.GetDataManager ().UserGuideData.Teach_normalhint_use = true;

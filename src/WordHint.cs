@@ -317,10 +317,8 @@ public class WordHint : HintBase
             else
             {
                 cell.Pick();
+                otherBlocks.Add(cell.belongBlock);
             }
-
-            otherBlocks.Add(cell.belongBlock);
-            
         }
 
         HintAni(blocksHinted, otherBlocks, anAnswer);
@@ -333,6 +331,7 @@ public class WordHint : HintBase
     IEnumerator HintAniCor(List<Block> blocksHinted, List<Block> otherBlocks, string anAnswer)
     {
         BetaLog.Log.Error("hintani " + blocksHinted.Count+ " "+ otherBlocks.Count + " " + anAnswer);
+        hintFinishedGreatOrEqualOnce = true;
 
         GameObject wordScaner = RuntimeEffectPool.instance.WordHintScanPool.Allocate();
 
