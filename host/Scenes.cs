@@ -160,9 +160,53 @@ public static class Scenes
                 go.AddComponent<Canvas>();
                 go.AddComponent<CanvasScaler>();
                 Wire(go.AddComponent(pair.Value));
+                DialogChildren(go);
             });
         }
         return prefabs;
+    }
+
+    /// <summary>The children that the prefabs of the settings, Facebook tips, coin-claim, how-to-play
+    /// and console dialogs hold beside their blank placeholders.</summary>
+    static void DialogChildren(GameObject dialog)
+    {
+        var setting = dialog.GetComponent<SettingDialog>();
+        if (setting != null)
+        {
+            setting.NotificationToggle.gameObject.AddComponent<NotificationToggle>().toggle = setting.NotificationToggle;
+            setting.BackButton.transform.SetParent(Child("BackGroup", dialog.transform).transform, false);
+        }
+        var tips = dialog.GetComponent<FbLoginTipsDialog>();
+        if (tips != null) tips.FbLoginButton.gameObject.AddComponent<FbLoginButton>();
+        if (dialog.GetComponent<ClaimCoinBaseDialog>() != null)
+            Add<ClaimCoinComponent>("Coins", dialog.transform).CoinCollect = Prefab.Create("CoinCollect", go => go.AddComponent<ParticleTarget>());
+        if (dialog.GetComponent<HowToPlayDialog>() != null)
+        {
+            var nav = Add<HowToPlayNavigation>("Navigation", dialog.transform);
+            var dots = Child("Dots", nav.transform).transform;
+            var view = Add<UI.PageView>("PageView", nav.transform);
+            view.content = (RectTransform)Child("Pages", view.transform).transform;
+            view.pageWidth = 720;
+            for (int i = 0; i < 3; i++)
+            {
+                Child("Dot" + i, dots, typeof(Image));
+                Child("Page" + i, view.content);
+            }
+            Set(nav, "content", dots);
+            Set(nav, "buttons", new[] { "Previous", "Next" }.Select(n => Child(n, nav.transform, typeof(Image), typeof(Button)).GetComponent<Button>()).ToArray());
+        }
+        var console = dialog.GetComponent<ConsoleDialog>();
+        if (console != null)
+        {
+            console.prefab = Prefab.Create("ConsoleInfo", go => go.AddComponent<Text>());
+            console.itemPreFab = Prefab.Create("ConsoleItem", go => Wire(go.AddComponent<ConsoleItem>()));
+        }
+        Wire(new[] { dialog });
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static ArtParam ArtParams()

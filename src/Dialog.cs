@@ -95,6 +95,7 @@ public class Dialog : MonoBehaviour
 
     private bool isShowing;                             // 界面是否正在显示
     private bool isAnimPlaying;                         // 动画播放中
+    private bool isClosing;                             // 关闭已经过CloseDialog
     private AnimatorStateInfo info;                     // 当前动画
 
     public bool canClose = true;                        // 预防有些界面会BUG部分点击事件没有被拦截
@@ -172,12 +173,19 @@ public class Dialog : MonoBehaviour
     }
     /// <summary>
     ///仅内部实现 
-    /// 
+    /// UiManager reaches it by SendMessage; a close that did not come through CloseDialog runs the
+    /// (overridden) CloseDialog first, whose base call comes back here.
     /// </summary>
     private void Close()
     {
         if (!isShowing)
             return;
+        if (!isClosing)
+        {
+            isClosing = true;
+            CloseDialog();
+            return;
+        }
 
         isShowing = false;
 
@@ -196,10 +204,17 @@ public class Dialog : MonoBehaviour
         Sound.instance.Play(Sound.Others.Close);
     }
     /// <summary>
-    /// 不可重写！，调用closedialog直接会一直触发closedialog，而不是重写的closedialog
+    /// Every close runs it once: the first call asks UiManager to close the current dialog, a call
+    /// made while closing (from Close, or a repeated one) closes this dialog directly.
     /// </summary>
     public virtual void CloseDialog()
     {
+        if (isClosing)
+        {
+            Close();
+            return;
+        }
+        isClosing = true;
         UiManager.Instance.CloseCurrentDialog();
     }
     protected virtual void CloseByBackPress()
@@ -208,7 +223,8 @@ public class Dialog : MonoBehaviour
     }
     protected void DoClose()
     {
-        anim.transform.localScale = Vector3.one;
+        if (anim != null)
+            anim.transform.localScale = Vector3.one;
         gameObject.SetActive(false);
         Destroy(gameObject);
     }

@@ -21,5 +21,8 @@ public class GiftDialog : Dialog
 
     public void Claim()
     {
+        claimButton.SetActive(false);
+        AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(giftCoins);
+        CloseDialog();
     }
 }

@@ -103,7 +103,7 @@ public class HowToPlayNavigation : MonoBehaviour
     public void onClick(){
         this.pageView.pageTo(0);
     }
-    void Destroy(){
+    void OnDestroy(){
         this.pageView.OnPageChanged = null;
     }
 

@@ -26,7 +26,8 @@ public class LoadingBar : MonoBehaviour
     private float currentMaxProcent;
     private float Max_Procent = 0.9f;
 
-    void Start()
+    // Awake, not Start: LoadingScene is raised once, and a listener added later never hears it.
+    void Awake()
     {
         EventUtil.EventDispatcher.AddEventListener<AsyncOperation>(GlobalEvents.LoadingScene, GetAsyncOperation);
         

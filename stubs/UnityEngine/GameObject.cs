@@ -247,8 +247,9 @@ namespace UnityEngine
                 m_ActiveSelf = false;
                 Engine.ActivityChanged(before);
             }
-            foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyGameObject();
+            // Parent first, as Unity sends OnDestroy: a component may still reach its children there.
             foreach (var c in m_Components.ToArray()) Engine.DestroyComponent(c);
+            foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyGameObject();
             if (parent != null) parent.m_Children.Remove(m_Transform);
             m_Destroyed = true;
             s_Live.Remove(this);

@@ -1,0 +1,151 @@
+using com.words.game.wordguess.notify;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static DialogTests;
+
+public class ServiceTests
+{
+    static DataManager Data => AppFacade.Instance.GetDataManager();
+
+    static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
+
+    /// <summary>The first run: the player accepts the privacy notice and plays level 1.</summary>
+    static GameWorld InFirstLevel(bool server = false)
+    {
+        var world = new GameWorld(server);
+        world.Start();
+        StartUpTests.AcceptPrivacyNotice(world);
+        Assert.True(world.RunUntil(() => InScene("Main") && PlayMaster.instance != null));
+        world.Frames(2);
+        return world;
+    }
+
+    static T Open<T>(GameWorld world, DialogType type, object param = null) where T : Dialog
+    {
+        var dialog = (T)UiManager.Instance.ShowDialog(type, DialogShow.REPLACE_CURRENT, param);
+        world.Frames(1);
+        return dialog;
+    }
+
+    [Fact]
+    public void LoggingInHidesTheLoginButtonAndTheRewardIsPaidOnceOnly()
+    {
+        using var world = AtHome();
+        var loginButton = GameObject.Find("HomeCanvas").transform.Find("FbLoginButton").gameObject;
+        var tips = Object.FindObjectOfType<FbLoginTipsDialog>();
+        world.Frames(1);
+        Tap(tips.FbLoginButton);
+        Assert.True(world.RunUntil(() => FacebookManager.FbIsLoggedIn && tips == null, 5));
+        Assert.False(loginButton.activeSelf);
+
+        int coins = Data.CurrencyData.CurrentBalance;
+        AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("Home");
+        Assert.True(world.RunUntil(() => Object.FindObjectOfType<FbLoginSuccessDialog>() != null, 5));
+        var reward = Object.FindObjectOfType<FbLoginSuccessDialog>();
+        world.Frames(1);
+        Tap(reward.ClaimButton);
+        Assert.True(world.RunUntil(() => reward == null, 5));
+        Assert.Equal(coins + 500, Data.CurrencyData.CurrentBalance);
+
+        var home = Object.FindObjectOfType<HomeStart>();
+        AppFacade.Instance.GetSceneLoadManager().LoadSceneAsync("Home");
+        Assert.True(world.RunUntil(() => home == null));
+        world.Frames(60);
+        Assert.Null(Object.FindObjectOfType<Dialog>());
+        Assert.Equal(coins + 500, Data.CurrencyData.CurrentBalance);
+    }
+
+    [Fact]
+    public void TheReminderIsScheduledInTheBackgroundAndTheSwitchTurnsItOffOrAsksForThePermission()
+    {
+        using var world = InFirstLevel();
+        Engine.SendApplicationPause(true);
+        Assert.Equal("com.games.wordswitch.android.en", Assert.Single(NotificationUtil.Scheduled.Values).AppId);
+        Engine.SendApplicationPause(false);
+        Assert.Empty(NotificationUtil.Scheduled);
+
+        var setting = Open<SettingDialog>(world, DialogType.SettingDialog);
+        var toggle = setting.NotificationToggle.GetComponent<NotificationToggle>();
+        Assert.True(setting.NotificationToggle.isOn);
+        Engine.SendApplicationPause(true);
+        toggle.OnToggleNotification(false);
+        Assert.Empty(NotificationUtil.Scheduled);
+        Engine.SendApplicationPause(false);
+        Engine.SendApplicationPause(true);
+        Assert.Empty(NotificationUtil.Scheduled);
+        Engine.SendApplicationPause(false);
+
+        NotificationUtil.Enabled = false;
+        toggle.OnToggleNotification(true);
+        world.Frames(1);
+        var prompt = GameObject.Find("PushContinueDialog(Clone)").GetComponent<PushDialog>();
+        prompt.OnContinueClick();
+        Assert.Equal(1, NotificationUtil.PermissionRequests);
+        Engine.SendApplicationPause(true);
+        Assert.Single(NotificationUtil.Scheduled);
+    }
+
+    [Fact]
+    public void KeepingTheServersProgressMovesThePlayerToItsLevelAndKeepingTheLocalOneTellsTheServer()
+    {
+        using var world = InFirstLevel(server: true);
+        // What the missing progress fetch would fill in.
+        Data.ServerSyncData = new ServerSyncResponseData { level = 5, last_time = 1700000000 };
+        var compare = Open<SyncServerDataDialog>(world, DialogType.SyncServerProgressDialog);
+        Assert.Equal(new[] { "5", "1", "14/11/2023" }, new[] { compare.ServerLevelText.text, compare.LocalLevelText.text, compare.ServerTimeText.text });
+        Tap(compare.UseFbButton);
+        world.Frames(1);
+        var confirm = Object.FindObjectOfType<SyncServerTipDialog>();
+        Assert.Equal("Use Facebook progress", confirm.ButtonText.text);
+        Tap(confirm.OkButton);
+        Assert.True(world.RunUntil(() => InScene("Home")));
+        Assert.Equal(4, Data.LevelData.unlockAbsLevel);
+        Assert.Equal(4, Data.LevelData.currentLevel);
+
+        compare = Open<SyncServerDataDialog>(world, DialogType.SyncServerProgressDialog);
+        Tap(compare.UseLocalButton);
+        world.Frames(1);
+        Tap(Object.FindObjectOfType<SyncServerTipDialog>().OkButton);
+        var saved = Path.Combine(world.Folder, "serverstate", "progress.json");
+        Assert.True(world.RunUntil(() => File.Exists(saved), 5));
+        Assert.Equal(5, (int)JObject.Parse(File.ReadAllText(saved))["level"]);
+        Assert.Empty(Engine.LoggedExceptions);
+    }
+
+    static void Command(ConsoleDialog console, string name, string input = "")
+    {
+        var item = console.ItemTransform.GetComponentsInChildren<ConsoleItem>().Single(i => i.buttontext.text == name);
+        item.InpuText.text = input;
+        item.ClickButton();
+    }
+
+    [Fact]
+    public void EachConsoleCommandChangesWhatItSays()
+    {
+        using var world = InFirstLevel();
+        var setting = Open<SettingDialog>(world, DialogType.SettingDialog);
+        Assert.True(setting.consoleButton.activeSelf);
+        setting.OpenConsoleDialog();
+        world.Frames(1);
+        var console = Object.FindObjectOfType<ConsoleDialog>();
+        Assert.Contains(console.content.GetComponentsInChildren<Text>(), t => t.text == "服务器？:测试服");
+
+        int coins = Data.CurrencyData.CurrentBalance;
+        Command(console, "增加金币", "100");
+        Assert.Equal(coins + 100, Data.CurrencyData.CurrentBalance);
+        int progress = Data.bonusData.Bonusprogress_currentNum;
+        Command(console, "局内增加Bonus进度");
+        Assert.NotEqual(progress, Data.bonusData.Bonusprogress_currentNum);
+        Command(console, "增加Bonus灯泡", "3");
+        Assert.Equal(3, Data.bonusData.BonusLightNum);
+        Command(console, "解锁四道具");
+        Assert.True(Data.PlayerData.NormalHintUnlocked && Data.PlayerData.PickspaceHintUnlocked && Data.PlayerData.RevealWordHintUnlocked && Data.PlayerData.SuperHintUnlocked);
+        Assert.Empty(Engine.LoggedExceptions);
+
+        Command(console, "修改关卡", "4");
+        Assert.Equal(3, Data.LevelData.unlockAbsLevel);
+    }
+}
