@@ -471,7 +471,8 @@ public class ResourceManager : MonoBehaviour
                 var decryptBytes = bytes.ToList();
                 decryptBytes.Reverse();
                 bundle = AssetBundle.LoadFromMemory(decryptBytes.ToArray());
-                bundles.Add(abname, bundle);
+                // Another load of the same bundle may have finished while this one downloaded.
+                bundles[abname] = bundle;
                 if (callBack != null)
                 {
                     callBack(bundle);

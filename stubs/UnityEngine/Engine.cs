@@ -75,7 +75,8 @@ namespace UnityEngine
         /// PlayerPrefs are read again from their file, as in a new process.</summary>
         public static void Reset()
         {
-            foreach (var go in GameObject.s_Live.ToArray()) go.DestroyGameObject();
+            Application.ResetState();
+            foreach (var go in GameObject.s_Live.AsEnumerable().Reverse().ToArray()) go.DestroyGameObject();
             GameObject.s_Live.Clear();
             s_Behaviours.Clear();
             s_PendingStart.Clear();
