@@ -125,6 +125,40 @@ public static class Scenes
         guide.Hand = Child("Hand", guide.transform, typeof(CanvasGroup));
         guide.maskImage = Add<Image>("Mask", guide.transform);
         guide.maskImage.gameObject.AddComponent<CanvasGroup>();
+        HintButtonsAndGuides(master, guide);
+    }
+
+    /// <summary>The hint buttons' clicks and animators, and what the guides lift: each unlock guide
+    /// its hint button, the bonus guides the bonus icon, the buy-coins guide the coin entrance. The
+    /// guides' hand starts hidden. A main camera for the tile taps.</summary>
+    static void HintButtonsAndGuides(PlayMaster master, UserGuid guide)
+    {
+        foreach (var hint in master.GetComponentsInChildren<HintBase>(true))
+        {
+            hint.ani = hint.gameObject.AddComponent<Animator>();
+            hint.GetComponent<Button>().onClick.AddListener(() => hint.SendMessage("Click"));
+        }
+        var normal = master.GetComponentInChildren<NormalHint>();
+        var use = guide.UseHintGuidance.GetComponent<UseHintGuidance>();
+        use.extraWordIconTrans = normal.transform;
+        use.ani = normal.ani;
+        var finger = master.GetComponentInChildren<FingerHint>();
+        var pick = guide.PickSpaceGuidance.GetComponent<PickSpaceGuidance>();
+        pick.extraWordIconTrans = finger.transform;
+        pick.ani = finger.ani;
+        var word = master.GetComponentInChildren<WordHint>();
+        var reveal = guide.RevealsWordsGuidance.GetComponent<RevealsWordsGuidance>();
+        reveal.extraWordIconTrans = word.transform;
+        reveal.ani = word.ani;
+        var super = master.GetComponentInChildren<SuperHint>();
+        var lightning = guide.LightningGuidance.GetComponent<LightningGuidance>();
+        lightning.extraWordIconTrans = super.transform;
+        lightning.ani = super.ani;
+        var bonusIcon = master.GetComponentInChildren<BonuswordComponent>().transform;
+        guide.FillBonusGuidance.GetComponent<FillBonusGuidance>().extraWordIconTrans = bonusIcon;
+        guide.GetBonusWordGuidance.GetComponent<GetBonusWordGuidance>().extraWordIconTrans = bonusIcon;
+        guide.BuyCoinsRemoveAdGuidanc.GetComponent<BuyCoinsRemoveAdGuidance>().extraWordIconTrans = master.GetComponentInChildren<CoinEntrance>().transform;
+        guide.Hand.SetActive(false);
     }
 
     static GameObject Guide<T>(UserGuid owner, string name) where T : NoviceGuide
@@ -165,6 +199,7 @@ public static class Scenes
                 go.AddComponent<CanvasScaler>();
                 Wire(go.AddComponent(pair.Value));
                 ShopDialog(go);
+                DialogChildren(go);
             });
         }
         OfferItems(prefabs);
@@ -209,6 +244,49 @@ public static class Scenes
             Add<ClaimCoinComponent>("Coins", go.transform).CoinCollect = Prefab.Create("CoinCollect", c => c.AddComponent<ParticleTarget>());
             Wire(go.AddComponent<T>());
         });
+    }
+
+    /// <summary>The children that the prefabs of the settings, Facebook tips, coin-claim, how-to-play
+    /// and console dialogs hold beside their blank placeholders.</summary>
+    static void DialogChildren(GameObject dialog)
+    {
+        var setting = dialog.GetComponent<SettingDialog>();
+        if (setting != null)
+        {
+            setting.NotificationToggle.gameObject.AddComponent<NotificationToggle>().toggle = setting.NotificationToggle;
+            setting.BackButton.transform.SetParent(Child("BackGroup", dialog.transform).transform, false);
+        }
+        var tips = dialog.GetComponent<FbLoginTipsDialog>();
+        if (tips != null) tips.FbLoginButton.gameObject.AddComponent<FbLoginButton>();
+        if (dialog.GetComponent<ClaimCoinBaseDialog>() != null)
+            Add<ClaimCoinComponent>("Coins", dialog.transform).CoinCollect = Prefab.Create("CoinCollect", go => go.AddComponent<ParticleTarget>());
+        if (dialog.GetComponent<HowToPlayDialog>() != null)
+        {
+            var nav = Add<HowToPlayNavigation>("Navigation", dialog.transform);
+            var dots = Child("Dots", nav.transform).transform;
+            var view = Add<UI.PageView>("PageView", nav.transform);
+            view.content = (RectTransform)Child("Pages", view.transform).transform;
+            view.pageWidth = 720;
+            for (int i = 0; i < 3; i++)
+            {
+                Child("Dot" + i, dots, typeof(Image));
+                Child("Page" + i, view.content);
+            }
+            Set(nav, "content", dots);
+            Set(nav, "buttons", new[] { "Previous", "Next" }.Select(n => Child(n, nav.transform, typeof(Image), typeof(Button)).GetComponent<Button>()).ToArray());
+        }
+        var console = dialog.GetComponent<ConsoleDialog>();
+        if (console != null)
+        {
+            console.prefab = Prefab.Create("ConsoleInfo", go => go.AddComponent<Text>());
+            console.itemPreFab = Prefab.Create("ConsoleItem", go => Wire(go.AddComponent<ConsoleItem>()));
+        }
+        Wire(new[] { dialog });
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     // ---- offers: the limited-sale button and the items of the offer dialogs ----
