@@ -162,8 +162,7 @@ public class HintTests
         using var world = new GameWorld(server: false);
         UPlayerPrefs.SetInt(PrefKeys.PurchasedOneHoursHalfHint, 25);
         StartOnLevel(world, 9, "noviceguidance_lighting");
-        int price = Data.SkillData.NormalHintCost;
-        AppFacade.Instance.GetPromoteManager().ShowClaimFreeHintDialog();
+        int price = Data.BusinessBehaviorData.BusinessData.ConfigHintPrice.CoinsNormalHint1;   // PromoteManager grants the hours at start
         Assert.Equal(price / 2, Data.SkillData.NormalHintCost);
         var end = Utils.GetUPlayerPrefsDate(PrefKeys.Normal_Hint_Half_Time, DateTime.MinValue);
         Assert.InRange(end - DateTime.Now, TimeSpan.FromHours(24.9), TimeSpan.FromHours(25.1));

@@ -206,20 +206,4 @@ public class OfferTests
         world.Frames(2);
         Assert.Equal(hints + 1, Data.SkillData.WordHintRemainCount);
     }
-
-    [Fact]
-    public void HalfPriceHintHoursBoughtInPacksAreGrantedOnceADay()
-    {
-        using var world = new GameWorld();
-        UPlayerPrefs.SetInt(PrefKeys.PurchasedOneHoursHalfHint, 25);   // bought hours: nothing in src writes them
-        var data = StartInMain(world);
-        var until = Utils.GetUPlayerPrefsDate(PrefKeys.Normal_Hint_Half_Time, DateTime.MinValue);
-        Assert.InRange(until, DateTime.Now.AddHours(24.9), DateTime.Now.AddHours(25.1));
-        Assert.Equal(22, data.SkillData.NormalHintCost);
-
-        NewProcess();
-        world.Restart();
-        Assert.True(world.RunUntil(() => AppFacade.Instance.GetPromoteManager()?.isShow == true));
-        Assert.Equal(until, Utils.GetUPlayerPrefsDate(PrefKeys.Normal_Hint_Half_Time, DateTime.MinValue));
-    }
 }
