@@ -34,10 +34,14 @@ public sealed class GameWorld : IDisposable
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
     }
 
+    /// <summary>As a new process: the engine and the event bus are emptied, and the store connection
+    /// that PurchaserManager keeps in static fields is gone.</summary>
     static void Reset()
     {
         Engine.Reset();
         EventUtil.EventDispatcher.Clear();
+        foreach (var name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+            typeof(PurchaserManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>Opens the first scene, as the host does.</summary>

@@ -12,17 +12,10 @@ public class OfferTests
 {
     static DataManager Data => AppFacade.Instance.GetDataManager();
 
-    /// <summary>The store controller is static in PurchaserManager: a new process starts without one.</summary>
-    static void NewProcess()
-    {
-        foreach (var name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
-            typeof(PurchaserManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
 
     /// <summary>First start: the privacy notice accepted, "Main" open and the served business config applied.</summary>
     static DataManager StartInMain(GameWorld world)
     {
-        NewProcess();
         world.Start();
         StartUpTests.AcceptPrivacyNotice(world);
         Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && AppFacade.Instance.GetPromoteManager()?.isShow == true
@@ -91,7 +84,6 @@ public class OfferTests
 
         // A later start, seconds before the sale's 24 hours are over.
         data.ShopData.LimitSaleActiveTime = DateTime.Now.AddHours(-24).AddSeconds(15);
-        NewProcess();
         world.Restart();
         Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && AppFacade.Instance.GetPromoteManager()?.isShow == true));
         button = Object.FindObjectOfType<ShopLimitSaleButton>();
@@ -196,8 +188,6 @@ public class OfferTests
         Engine.Frame(6 * 3600);
         world.Frames(2);
         Assert.Equal(hints + 1, data.SkillData.WordHintRemainCount);
-
-        NewProcess();
         world.Restart();
         Assert.True(world.RunUntil(() => AppFacade.Instance.GetPromoteManager()?.isShow == true));
         world.Frames(60);

@@ -9,17 +9,10 @@ public class ShopTests
 {
     static DataManager Data => AppFacade.Instance.GetDataManager();
 
-    /// <summary>The store controller is static in PurchaserManager: a new process starts without one.</summary>
-    static void NewProcess()
-    {
-        foreach (var name in new[] { "m_StoreController", "m_StoreExtensionProvider" })
-            typeof(PurchaserManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
 
     /// <summary>First start: the privacy notice accepted, level 1 laid out, the store initialised.</summary>
     static void StartInLevel(GameWorld world)
     {
-        NewProcess();
         world.Start();
         StartUpTests.AcceptPrivacyNotice(world);
         Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && Object.FindObjectOfType<CoinEntrance>() != null
@@ -128,7 +121,6 @@ public class ShopTests
         Assert.Equal(Language.Get("Purchase_Failed_Des4"), Message);
 
         world.StartServer();
-        NewProcess();
         world.Restart();
         Assert.True(world.RunUntil(() => AppFacade.Instance.GetDataManager()?.PlayerData.IsRemoveAd == true));
         Assert.Equal(Language.Get("RESTORE_SUCCESSFUL"), Message);
