@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): FB.Init succeeds, a login with read
 // permissions completes for a local user, and nothing leaves the machine. Answers arrive on a
-// following frame, as the SDK's do. The state lasts for the process (Engine.Reset clears it).
+// following frame, as the SDK's do. As the SDK keeps its access token on the device, a login lasts
+// until LogOut: Init finds it again in the persistent data folder after a restart.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -53,11 +54,15 @@ namespace Facebook.Unity
 
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
+        static string TokenFile { get { return System.IO.Path.Combine(Application.persistentDataPath, "standin-facebook-token"); } }
+
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
         {
             NativeCallbacks.Post(() =>
             {
                 IsInitialized = true;
+                if (System.IO.File.Exists(TokenFile))
+                    AccessToken.CurrentAccessToken = new AccessToken(System.IO.File.ReadAllText(TokenFile), LocalUserId);
                 if (onInitComplete != null) onInitComplete();
             });
         }
@@ -74,6 +79,7 @@ namespace Facebook.Unity
             NativeCallbacks.Post(() =>
             {
                 AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"), LocalUserId);
+                System.IO.File.WriteAllText(TokenFile, AccessToken.CurrentAccessToken.TokenString);
                 if (callback != null) callback(new LoginResult(AccessToken.CurrentAccessToken));
             });
         }
@@ -90,6 +96,7 @@ namespace Facebook.Unity
         {
             CheckInitialized();
             AccessToken.CurrentAccessToken = null;
+            System.IO.File.Delete(TokenFile);
         }
 
         static void CheckInitialized()
