@@ -90,13 +90,19 @@ public class LocalNotification
     {
     }
 
+    private const string PermissionAskedKey = "push_permission_asked";
+
+    /// <summary>
+    /// 1 allowed, 0 refused, 2 not allowed and the permission never asked for.
+    /// </summary>
     public static int GetNotificationState()
     {
         try
         {
-            // The Java boolean is mapped to 1 or 0; a failed call also yields 0, so 0 cannot tell
-            // disabled from unavailable.
-            return NotificationUtil.CallStatic<Boolean>("isNotificationEnabled",CurActivity) ? 1 : 0;
+            // A failed call also yields 0, so 0 cannot tell disabled from unavailable.
+            if (NotificationUtil.CallStatic<Boolean>("isNotificationEnabled",CurActivity))
+                return 1;
+            return UPlayerPrefs.GetBool(PermissionAskedKey, false) ? 0 : 2;
         }
         catch (Exception e)
         {
@@ -109,6 +115,7 @@ public class LocalNotification
     /// </summary>
     public static void RequestPushAuthentication()
     {
+        UPlayerPrefs.SetBool(PermissionAskedKey, true);
         try
         {
             NotificationUtil.CallStatic("requestPermission", CurActivity);

@@ -78,12 +78,15 @@ public class ServiceTests
         Assert.Empty(NotificationUtil.Scheduled);
         Engine.SendApplicationPause(false);
 
-        NotificationUtil.Enabled = false;
+        NotificationUtil.Enabled = false; // not allowed, never asked: the permission is asked at once
+        toggle.OnToggleNotification(true);
+        Assert.Equal(1, NotificationUtil.PermissionRequests);
+        NotificationUtil.Enabled = false; // refused: the prompt explains, then asks again
         toggle.OnToggleNotification(true);
         world.Frames(1);
         var prompt = GameObject.Find("PushContinueDialog(Clone)").GetComponent<PushDialog>();
         prompt.OnContinueClick();
-        Assert.Equal(1, NotificationUtil.PermissionRequests);
+        Assert.Equal(2, NotificationUtil.PermissionRequests);
         Engine.SendApplicationPause(true);
         Assert.Single(NotificationUtil.Scheduled);
     }
