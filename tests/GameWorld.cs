@@ -59,14 +59,20 @@ public sealed class GameWorld : IDisposable
         for (int i = 0; i < count; i++) Engine.Frame(1f / 30);
     }
 
-    /// <summary>Runs frames (letting requests finish) until the condition holds; false after the time limit.</summary>
+    /// <summary>Runs frames until the condition holds; false after the time limit. Game time runs
+    /// faster than real time, except while web requests are waiting for their answer (so the game's
+    /// request time-outs keep their real length).</summary>
     public bool RunUntil(Func<bool> condition, double seconds = 30)
     {
         var clock = Stopwatch.StartNew();
+        var frame = Stopwatch.StartNew();
         while (!condition())
         {
             if (clock.Elapsed.TotalSeconds > seconds) return false;
-            Engine.Frame(1f / 30);
+            if (Engine.PendingRequests > 0) Thread.Sleep(2);
+            float dt = Engine.PendingRequests > 0 ? Math.Min(1f / 30, (float)frame.Elapsed.TotalSeconds) : 1f / 30;
+            frame.Restart();
+            Engine.Frame(dt);
             Thread.Sleep(1);
         }
         return true;

@@ -57,7 +57,9 @@ public class StartUpTests
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((System.Net.IPEndPoint)silent.LocalEndpoint).Port);
         world.Start();
         AcceptPrivacyNotice(world);
-        Assert.True(world.RunUntil(() => AppFacade.Instance.GetDataManager().BusinessBehaviorData.RequestUrlState == RequestState.RequestTimeOut, 5));
+        Assert.True(world.RunUntil(() => AppFacade.Instance.GetDataManager()?.BusinessBehaviorData.RequestUrlState == RequestState.Requesting));
+        Engine.Frame(11);
+        Assert.Equal(RequestState.RequestTimeOut, AppFacade.Instance.GetDataManager().BusinessBehaviorData.RequestUrlState);
         Assert.Equal(40, AppFacade.Instance.GetDataManager().SkillData.NormalHintCost);
     }
 

@@ -22,6 +22,10 @@ namespace UnityEngine
         /// <summary>Every exception that the loop caught and logged, as Unity logs them.</summary>
         public static readonly List<Exception> LoggedExceptions = new List<Exception>();
 
+        /// <summary>Web requests (WWW, UnityWebRequest) that have not been answered yet: a host that runs
+        /// frames faster than real time lets game time follow real time while there are some.</summary>
+        public static int PendingRequests { get { return HttpTransfer.Pending; } }
+
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 
