@@ -80,7 +80,7 @@ namespace UnityEngine
         public static void Reset()
         {
             Application.ResetState();
-            foreach (var go in GameObject.s_Live.AsEnumerable().Reverse().ToArray()) go.DestroyGameObject();
+            foreach (var go in GameObject.s_Live.AsEnumerable().Reverse().Where(g => g.transform.parent == null).ToArray()) go.DestroyGameObject();
             GameObject.s_Live.Clear();
             s_Behaviours.Clear();
             s_PendingStart.Clear();
@@ -182,7 +182,7 @@ namespace UnityEngine
             else if (!mb.isActiveAndEnabled && wasOn) Deactivate(mb);
         }
 
-        internal static void DestroyComponent(Component c)
+        internal static void DestroyComponent(Component c, bool now = true)
         {
             if (!IsAliveObj(c)) return;
             var mb = c as MonoBehaviour;
@@ -195,7 +195,7 @@ namespace UnityEngine
                 s_Behaviours.Remove(mb);
                 s_PendingStart.Remove(mb);
             }
-            c.m_Destroyed = true;
+            if (now) c.m_Destroyed = true;
         }
 
         static void RunStarts()

@@ -247,12 +247,18 @@ namespace UnityEngine
                 m_ActiveSelf = false;
                 Engine.ActivityChanged(before);
             }
-            // Parent first, as Unity sends OnDestroy: a component may still reach its children there.
-            foreach (var c in m_Components.ToArray()) Engine.DestroyComponent(c);
-            foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyGameObject();
+            // Every OnDestroy runs, parent first, while the whole hierarchy can still be reached;
+            // then everything is gone at once.
+            var all = SelfAndDescendants().ToList();
+            foreach (var go in all)
+                foreach (var c in go.m_Components.ToArray()) Engine.DestroyComponent(c, false);
+            foreach (var go in all)
+            {
+                foreach (var c in go.m_Components) c.m_Destroyed = true;
+                go.m_Destroyed = true;
+                s_Live.Remove(go);
+            }
             if (parent != null) parent.m_Children.Remove(m_Transform);
-            m_Destroyed = true;
-            s_Live.Remove(this);
         }
     }
 
