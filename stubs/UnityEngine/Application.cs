@@ -16,8 +16,6 @@ namespace UnityEngine
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
-    public enum SystemLanguage { English = 10, Unknown = 42 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -28,13 +26,7 @@ namespace UnityEngine
 
         public static string identifier = "com.games.wordswitch.android.en";
         public static string version = "1.0.0";
-        public static string productName = "Word Switch";
-        public static string companyName = "";
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
         /// <summary>Set by tests or the host to play an offline device.</summary>
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -44,8 +36,6 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { return Folder("UNITY_PERSISTENT_DATA_PATH", "persistent"); } }
         public static string streamingAssetsPath { get { return Folder("UNITY_STREAMING_ASSETS_PATH", "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
 
         static string Folder(string setting, string fallback)
         {
@@ -89,14 +79,8 @@ namespace UnityEngine
         public static bool isDebugBuild { get { return true; } }
 
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {
@@ -104,13 +88,6 @@ namespace UnityEngine
             Console.WriteLine("[Exception] " + text + Environment.NewLine + exception.StackTrace);
             Raise(text, exception.StackTrace ?? "", LogType.Exception);
         }
-
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 
         static void Write(LogType type, object message)
         {
@@ -131,19 +108,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get { return time; } }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime = 0.02f;
-        public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        public static float timeSinceLevelLoad { get { return time - s_LevelLoadTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-
-        static float s_LevelLoadTime;
 
         internal static void Advance(float dt)
         {
@@ -152,40 +119,21 @@ namespace UnityEngine
             frameCount++;
         }
 
-        internal static void SceneLoaded() { s_LevelLoadTime = time; }
-
         internal static void ResetClock()
         {
             time = 0;
             deltaTime = 0;
             frameCount = 0;
-            s_LevelLoadTime = 0;
-            timeScale = 1f;
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public TouchPhase phase;
-    }
-
-    /// <summary>Input as the host or a test feeds it: PressKey makes GetKeyDown/GetKeyUp true for the next frame.</summary>
+    /// <summary>Input as the host or a test feeds it: PressKey makes GetKeyDown true for the next frame.</summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         static int s_DownFrame = -1;
-
-        public static Vector3 mousePosition;
-        public static bool multiTouchEnabled = true;
-        public static int touchCount { get { return 0; } }
-
-        public static Touch GetTouch(int index) { return new Touch(); }
 
         public static void PressKey(KeyCode key)
         {
@@ -195,13 +143,7 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return s_DownFrame == Time.frameCount && s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return GetKeyDown(key); }
-        public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
         public static bool anyKeyDown { get { return s_DownFrame == Time.frameCount && s_Down.Count > 0; } }
-        public static bool anyKey { get { return anyKeyDown; } }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
 
         internal static void ResetState()
         {
@@ -215,14 +157,6 @@ namespace UnityEngine
         public static int width = 1080;
         public static int height = 1920;
         public static float dpi = 420f;
-        public static bool fullScreen = true;
-        public static int sleepTimeout;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     /// <summary>Key/value store saved to persistent/playerprefs.json on each change.</summary>
@@ -284,12 +218,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
 
         static void Set(string key, object value)

@@ -34,43 +34,12 @@ namespace UnityEngine
 
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        float m_Until = -1f;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.realtimeSinceStartup + waitTime;
-                return Time.realtimeSinceStartup < m_Until;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -84,8 +53,6 @@ namespace UnityEngine
 
         public float progress { get { return m_Progress != null ? m_Progress() : (isDone ? 1f : 0f); } }
 
-        public int priority { get; set; }
-
         public bool allowSceneActivation
         {
             get { return m_AllowSceneActivation; }
@@ -94,13 +61,6 @@ namespace UnityEngine
                 m_AllowSceneActivation = value;
                 if (m_OnAllowChanged != null) m_OnAllowChanged(value);
             }
-        }
-
-        public event Action<AsyncOperation> completed;
-
-        internal void RaiseCompleted()
-        {
-            if (completed != null) completed(this);
         }
     }
 }

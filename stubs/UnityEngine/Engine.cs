@@ -91,11 +91,9 @@ namespace UnityEngine
             LoggedExceptions.Clear();
             QuitRequested = false;
             Time.ResetClock();
-            Application.ResetState();
             SceneManagement.SceneManager.ResetState();
             PlayerPrefs.Reload();
             Input.ResetState();
-            Networking.UnityWebRequest.ResetState();
             ResetHooks?.Invoke();
         }
 
@@ -311,8 +309,6 @@ namespace UnityEngine
                 co.m_Wait = current;
                 var seconds = current as WaitForSeconds;
                 if (seconds != null) co.m_ResumeAt = Time.time + seconds.m_Seconds;
-                var real = current as WaitForSecondsRealtime;
-                if (real != null) co.m_ResumeAt = Time.realtimeSinceStartup + real.waitTime;
                 return;
             }
         }
@@ -322,7 +318,6 @@ namespace UnityEngine
             var w = co.m_Wait;
             if (w == null) return true;
             if (w is WaitForSeconds) return Time.time >= co.m_ResumeAt;
-            if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= co.m_ResumeAt;
             var c = w as Coroutine;
             if (c != null) return c.m_Done;
             var custom = w as CustomYieldInstruction;

@@ -19,9 +19,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { m_Name = name; }
 
         public string name { get { return m_Name; } }
-        public bool isLoaded { get { return m_Name != null && SceneManager.IsOpen(m_Name); } }
-        public bool IsValid() { return m_Name != null; }
-        public int buildIndex { get { return SceneManager.BuildIndex(m_Name); } }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -42,11 +39,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>The host's scene table: creates the objects of the named scene.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Scene names in build order (buildIndex).</summary>
-        public static readonly List<string> BuildScenes = new List<string> { "Init", "Home", "Main" };
-
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
 
         internal static string ActiveSceneName;
 
@@ -61,8 +54,6 @@ namespace UnityEngine.SceneManagement
 
         static readonly List<PendingLoad> s_Pending = new List<PendingLoad>();
 
-        public static int sceneCount { get { return ActiveSceneName == null ? 0 : 1; } }
-
         public static Scene GetActiveScene() { return new Scene(ActiveSceneName); }
 
         public static Scene GetSceneByName(string name)
@@ -71,18 +62,12 @@ namespace UnityEngine.SceneManagement
             return new Scene(null);
         }
 
-        internal static bool IsOpen(string name) { return name == ActiveSceneName || name == DontDestroyOnLoadScene; }
-
-        internal static int BuildIndex(string name) { return name == null ? -1 : BuildScenes.IndexOf(name); }
-
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             s_Pending.Add(new PendingLoad { Name = sceneName, Mode = mode, RequestedFrame = -1 });
         }
-
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(BuildScenes[sceneBuildIndex]); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
@@ -106,7 +91,6 @@ namespace UnityEngine.SceneManagement
                 s_Pending.Remove(load);
                 Open(load.Name, load.Mode);
                 load.Done = true;
-                if (load.Operation != null) load.Operation.RaiseCompleted();
             }
         }
 
@@ -117,10 +101,8 @@ namespace UnityEngine.SceneManagement
                 var old = ActiveSceneName;
                 foreach (var go in GameObject.s_Live.ToArray())
                     if (!go.IsAsset && go.transform.parent == null && go.m_Scene == old) Object.DestroyNow(go);
-                if (sceneUnloaded != null) sceneUnloaded(new Scene(old));
             }
             ActiveSceneName = name;
-            Time.SceneLoaded();
             Debug.Log("[SceneManager] scene " + name + " loaded");
             Engine.BeginDeferred();
             try
@@ -136,7 +118,6 @@ namespace UnityEngine.SceneManagement
             s_Pending.Clear();
             ActiveSceneName = null;
             sceneLoaded = null;
-            sceneUnloaded = null;
         }
     }
 }
