@@ -99,8 +99,7 @@ public static class Scenes
         var win = Add<WinDialog>("WinDialog", master.transform);
         Add<LevelRewardCtrl>("LevelReward", Add<LevelWinContent>("WinContent", win.transform).transform);
         var gift = Add<LevelRewardGiftContent>("GiftContent", win.transform);
-        gift.CoinComponent = Add<ClaimCoinComponent>("Coins", gift.transform);
-        gift.CoinComponent.CoinCollect = Prefab.Create("CoinCollect", go => go.AddComponent<ParticleTarget>());
+        gift.CoinComponent = CoinBurst(gift.transform);
         gift.GiftCoin = Add<LevelRewardGiftItem>("GiftCoin", gift.transform);
         gift.GiftHint1 = Add<LevelRewardGiftItem>("GiftHint1", gift.transform);
         gift.GiftHint2 = Add<LevelRewardGiftItem>("GiftHint2", gift.transform);
@@ -130,7 +129,7 @@ public static class Scenes
 
     /// <summary>The hint buttons' clicks and animators, and what the guides lift: each unlock guide
     /// its hint button, the bonus guides the bonus icon, the buy-coins guide the coin entrance. The
-    /// guides' hand starts hidden. A main camera for the tile taps.</summary>
+    /// guides' hand starts hidden.</summary>
     static void HintButtonsAndGuides(PlayMaster master, UserGuid guide)
     {
         foreach (var hint in master.GetComponentsInChildren<HintBase>(true))
@@ -241,7 +240,7 @@ public static class Scenes
         return Prefab.Create(name, go =>
         {
             go.AddComponent<Button>();
-            Add<ClaimCoinComponent>("Coins", go.transform).CoinCollect = Prefab.Create("CoinCollect", c => c.AddComponent<ParticleTarget>());
+            CoinBurst(go.transform);
             Wire(go.AddComponent<T>());
         });
     }
@@ -259,7 +258,7 @@ public static class Scenes
         var tips = dialog.GetComponent<FbLoginTipsDialog>();
         if (tips != null) tips.FbLoginButton.gameObject.AddComponent<FbLoginButton>();
         if (dialog.GetComponent<ClaimCoinBaseDialog>() != null)
-            Add<ClaimCoinComponent>("Coins", dialog.transform).CoinCollect = Prefab.Create("CoinCollect", go => go.AddComponent<ParticleTarget>());
+            CoinBurst(dialog.transform);
         if (dialog.GetComponent<HowToPlayDialog>() != null)
         {
             var nav = Add<HowToPlayNavigation>("Navigation", dialog.transform);
@@ -333,13 +332,21 @@ public static class Scenes
             if (typeof(ShopBaseItem).IsAssignableFrom(typeof(T)))
             {
                 go.AddComponent<Button>();
-                Add<ClaimCoinComponent>("Coins", go.transform).CoinCollect = Prefab.Create("CoinCollect", c => c.AddComponent<ParticleTarget>());
+                CoinBurst(go.transform);
             }
             if (build != null) build(go);
             Wire(new[] { go });
         });
         item.transform.SetParent(dialog, false);
         return item.GetComponent<T>();
+    }
+
+    /// <summary>The coin burst under a claim: it flies its coins to the coin counter.</summary>
+    static ClaimCoinComponent CoinBurst(Transform parent)
+    {
+        var coins = Add<ClaimCoinComponent>("Coins", parent);
+        coins.CoinCollect = Prefab.Create("CoinCollect", go => go.AddComponent<ParticleTarget>());
+        return coins;
     }
 
     static ArtParam ArtParams()
