@@ -29,7 +29,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
         [SerializeField] int m_FontSize = 14;
-        [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
         public virtual string text
         {
@@ -41,12 +40,6 @@ namespace UnityEngine.UI
         {
             get { return m_FontSize; }
             set { m_FontSize = value; }
-        }
-
-        public TextAnchor alignment
-        {
-            get { return m_Alignment; }
-            set { m_Alignment = value; }
         }
 
         /// <summary>No font is loaded: each character counts half the font size.</summary>

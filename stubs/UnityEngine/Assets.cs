@@ -44,8 +44,6 @@ namespace UnityEngine
         [JsonProperty("AssetBundles")]
         internal Dictionary<string, string[]> m_Bundles = new Dictionary<string, string[]>();
 
-        public string[] GetAllAssetBundles() { return m_Bundles.Keys.ToArray(); }
-
         public string[] GetAllAssetBundlesWithVariant() { return new string[0]; }
 
         public string[] GetAllDependencies(string assetBundleName)
@@ -114,8 +112,6 @@ namespace UnityEngine
             }
         }
 
-        public string[] GetAllAssetNames() { return m_Entries.Keys.ToArray(); }
-
         public bool Contains(string name) { return Find(name) != null; }
 
         byte[] Find(string name)
@@ -168,21 +164,11 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        byte[] m_Data = new byte[0];
-
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
-        public bool LoadImage(byte[] data)
-        {
-            m_Data = data ?? new byte[0];
-            return m_Data.Length > 0;
-        }
-
-        public byte[] EncodeToPNG() { return m_Data; }
-        public byte[] EncodeToJPG() { return m_Data; }
-        public void Apply() { }
+        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
     }
 
     public class Sprite : Object

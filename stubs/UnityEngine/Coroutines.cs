@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-        internal readonly string m_Name;
         internal object m_Wait;
         internal float m_ResumeAt;
         internal bool m_Done;
@@ -22,7 +21,6 @@ namespace UnityEngine
         {
             m_Owner = owner;
             m_Stack.Push(routine);
-            m_Name = routine.GetType().Name;
         }
     }
 

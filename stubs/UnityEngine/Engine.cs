@@ -1,5 +1,5 @@
 // Stand-in only (not a Unity API): the player loop that Unity runs. The host calls Frame() once
-// per frame; it runs Start, Update, Invoke, coroutines, LateUpdate and the end-of-frame Destroy,
+// per frame; it runs Start, Update, coroutines, LateUpdate and the end-of-frame Destroy,
 // and delivers the messages of the component model. Reset() empties the world (a new process).
 using System;
 using System.Collections;
@@ -14,7 +14,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static List<Component> s_Deferred;
@@ -29,14 +28,6 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        class InvokeEntry
-        {
-            public MonoBehaviour Target;
-            public string Method;
-            public float Time;
-            public float Repeat;
-        }
-
         // ---- the frame ----
 
         public static void Frame(float deltaTime)
@@ -46,7 +37,6 @@ namespace UnityEngine
             RunStarts();
             foreach (var b in s_Behaviours.ToArray())
                 if (b.m_Started && b.isActiveAndEnabled) Call(b, "Update");
-            RunInvokes();
             RunCoroutines();
             if (Tick != null) Tick();
             foreach (var b in s_Behaviours.ToArray())
@@ -67,7 +57,6 @@ namespace UnityEngine
         }
 
         public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
-        public static void SendApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
 
         static void Broadcast(string message, object arg)
         {
@@ -85,7 +74,6 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_PendingStart.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_DestroyQueue.Clear();
             s_Deferred = null;
             LoggedExceptions.Clear();
@@ -189,7 +177,6 @@ namespace UnityEngine
                 Deactivate(mb);
                 if (mb.m_Awoken) Call(mb, "OnDestroy");
                 StopAllCoroutines(mb);
-                CancelInvoke(mb, null);
                 s_Behaviours.Remove(mb);
                 s_PendingStart.Remove(mb);
             }
@@ -254,10 +241,10 @@ namespace UnityEngine
 
         static object DefaultOf(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
 
-        /// <summary>Start, Invoke targets and messages may be coroutines: an IEnumerator result is run as one.</summary>
-        static void CallRoutine(MonoBehaviour target, string name, object arg = null)
+        /// <summary>Start and messages may be coroutines: an IEnumerator result is run as one.</summary>
+        static void CallRoutine(MonoBehaviour target, string name)
         {
-            var result = Call(target, name, arg);
+            var result = Call(target, name, null);
             var routine = result as IEnumerator;
             if (routine != null && IsAliveObj(target) && target.gameObject.activeInHierarchy) StartCoroutine(target, routine);
         }
@@ -339,51 +326,16 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, object routine)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
         {
-            if (routine == null) return;
             foreach (var co in s_Coroutines)
-            {
-                if (co.m_Owner != owner) continue;
-                if (ReferenceEquals(co, routine) || co.m_Stack.Contains(routine as IEnumerator)
-                    || (routine is string && co.m_Name.Contains("<" + (string)routine + ">")))
-                    co.m_Done = true;
-            }
+                if (ReferenceEquals(co, routine) && co.m_Owner == owner) co.m_Done = true;
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var co in s_Coroutines)
                 if (ReferenceEquals(co.m_Owner, owner)) co.m_Done = true;
-        }
-
-        // ---- Invoke ----
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { Target = target, Method = method, Time = Time.time + time, Repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            s_Invokes.RemoveAll(i => ReferenceEquals(i.Target, target) && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Any(i => ReferenceEquals(i.Target, target) && (method == null || i.Method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (var entry in s_Invokes.ToArray())
-            {
-                if (!s_Invokes.Contains(entry) || Time.time < entry.Time) continue;
-                if (!IsAliveObj(entry.Target)) { s_Invokes.Remove(entry); continue; }
-                if (entry.Repeat > 0) entry.Time += entry.Repeat;
-                else s_Invokes.Remove(entry);
-                if (entry.Target.gameObject.activeInHierarchy) CallRoutine(entry.Target, entry.Method);
-            }
         }
 
         // ---- Destroy ----

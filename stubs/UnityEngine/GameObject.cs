@@ -8,8 +8,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         internal static readonly List<GameObject> s_Live = new List<GameObject>();
@@ -22,7 +20,6 @@ namespace UnityEngine
         readonly RectTransform m_Transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -66,8 +63,6 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
-
-        public Scene scene { get { return new Scene(transform.root.gameObject.m_Scene); } }
 
         internal void SetSceneRecursive(string scene)
         {
@@ -137,13 +132,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_Components)
-                if (c.GetType().Name == type && IsAlive(c)) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>() { return m_Components.Where(c => c is T && IsAlive(c)).Cast<T>().ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -182,34 +170,16 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var result = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.parent) result.AddRange(t.gameObject.GetComponents<T>());
-            return result.ToArray();
-        }
-
         // ---- messages ----
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (var c in m_Components.OfType<MonoBehaviour>().ToArray())
                 received |= Engine.InvokeMessage(c, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var go in SelfAndDescendants().ToArray())
-                if (go.activeInHierarchy) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         // ---- find ----

@@ -22,8 +22,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() { return m_InstanceId; }
-
         internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
 
         public static implicit operator bool(Object o) { return IsAlive(o); }
@@ -182,7 +180,6 @@ namespace UnityEngine
             var go = new GameObject(source.name, true);
             go.m_ActiveSelf = source.m_ActiveSelf;
             go.tag = source.tag;
-            go.layer = source.layer;
             map[source] = go;
             map[source.transform] = go.transform;
             go.transform.localPosition = source.transform.localPosition;

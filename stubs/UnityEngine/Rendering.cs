@@ -7,25 +7,18 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public Color backgroundColor;
-
         public static Camera main
         {
             get
             {
                 foreach (var c in Object.FindObjectsOfType<Camera>())
-                    if (c.CompareTag("MainCamera")) return c;
+                    if (c.gameObject.CompareTag("MainCamera")) return c;
                 return null;
             }
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public sealed class Canvas : Behaviour
     {
@@ -34,17 +27,12 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public Camera worldCamera;
-        public RenderMode renderMode;
-        public float planeDistance = 100f;
-        public float scaleFactor = 1f;
     }
 
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 
     public struct SortingLayer
@@ -74,14 +62,11 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
     public sealed class TextMesh : Component
     {
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
-        public TextAnchor anchor;
     }
 
     public struct AnimatorStateInfo
@@ -113,13 +98,10 @@ namespace UnityEngine
             Triggers.Add(s_Hashes.TryGetValue(id, out name) ? name : id.ToString());
         }
 
-        public void ResetTrigger(string name) { }
         public void SetBool(string name, bool value) { }
-        public void SetInteger(string name, int value) { }
         public void SetFloat(string name, float value) { }
         public void Play(string stateName) { Triggers.Add(stateName); }
         public void Play(string stateName, int layer, float normalizedTime) { Triggers.Add(stateName); }
-        public void Rebind() { }
 
         /// <summary>No animation runs, so the state machine stays in its idle state.</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = "Idle" }; }
@@ -131,8 +113,6 @@ namespace UnityEngine
     {
         public float length = 0.5f;
     }
-
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
     [Serializable]
     public struct Keyframe
@@ -184,8 +164,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
 
         /// <summary>Every clip played, in order (nothing is heard).</summary>

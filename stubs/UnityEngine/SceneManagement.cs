@@ -25,11 +25,6 @@ namespace UnityEngine.SceneManagement
             var n = m_Name;
             return GameObject.s_Live.Where(g => !g.IsAsset && g.transform.parent == null && g.m_Scene == n).ToArray();
         }
-
-        public static bool operator ==(Scene a, Scene b) { return a.m_Name == b.m_Name; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_Name != b.m_Name; }
-        public override bool Equals(object o) { return o is Scene && ((Scene)o).m_Name == m_Name; }
-        public override int GetHashCode() { return m_Name == null ? 0 : m_Name.GetHashCode(); }
     }
 
     public static class SceneManager

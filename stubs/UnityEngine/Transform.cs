@@ -69,11 +69,6 @@ namespace UnityEngine
             p.m_Children.Add(this);
         }
 
-        public void DetachChildren()
-        {
-            foreach (var c in m_Children.ToArray()) c.SetParent(null);
-        }
-
         public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
@@ -84,9 +79,6 @@ namespace UnityEngine
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { if (m_Parent != null) SetSiblingIndex(m_Parent.m_Children.Count); }
-
         public Transform Find(string n)
         {
             var t = this;
@@ -96,14 +88,6 @@ namespace UnityEngine
                 if (t == null) return null;
             }
             return t;
-        }
-
-        public Transform FindChild(string n) { return Find(n); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parent) if (t == p) return true;
-            return false;
         }
 
         // ---- values ----
@@ -141,37 +125,12 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-        public Vector3 right { get { return Vector3.right; } }
-        public Vector3 up { get { return Vector3.up; } }
-        public Vector3 forward { get { return Vector3.forward; } }
-
-        public void Rotate(Vector3 eulers, float angle, Space relativeTo) { localEulerAngles = localEulerAngles + eulers * angle; }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { localEulerAngles = localEulerAngles + eulers; }
-        public void Rotate(float x, float y, float z) { localEulerAngles = localEulerAngles + new Vector3(x, y, z); }
-
-        public void Translate(Vector3 translation) { position = position + translation; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
-        public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
-
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            var s = lossyScale;
-            var d = p - position;
-            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
-        }
-
-        public void LookAt(Transform target) { }
-    }
+        public void Rotate(Vector3 eulers, float angle, Space relativeTo) { localEulerAngles = localEulerAngles + eulers * angle; }    }
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
 
         public Vector2 anchoredPosition
         {
@@ -197,36 +156,16 @@ namespace UnityEngine
             corners[2] = p + new Vector3(r.xMax * s.x, r.yMax * s.y, 0);
             corners[3] = p + new Vector3(r.xMax * s.x, r.yMin * s.y, 0);
         }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size);
-        }
-
-        public enum Axis { Horizontal, Vertical }
     }
 
     public static class RectTransformUtility
     {
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
         {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
             if (rect == null) return false;
             var corners = new Vector3[4];
             rect.GetWorldCorners(corners);
             return screenPoint.x >= corners[0].x && screenPoint.x <= corners[2].x && screenPoint.y >= corners[0].y && screenPoint.y <= corners[2].y;
-        }
-
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            var p = rect.InverseTransformPoint(screenPoint);
-            localPoint = new Vector2(p.x, p.y);
-            return true;
         }
     }
 }
