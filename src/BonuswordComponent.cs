@@ -96,12 +96,7 @@ public class BonuswordComponent : MonoBehaviour
     {
 
         int length = word.Length;
-        int score;
-        BonusOnlineData bonusonlineData = AppFacade.Instance.GetDataManager().bonusData.bonusonlineData;
-        if (bonusonlineData == null || !bonusonlineData.bonus_length.TryGetValue(length, out score))
-        {
-            score = 1;
-        }
+        int score = BonusScore(length);
 
         // 有额外奖励
         if (GetHasExtraForWord(word))
@@ -210,6 +205,20 @@ public class BonuswordComponent : MonoBehaviour
     }
 
     /// <summary>
+    /// The bonus score of a word of this length from the bonus config; 1 where it has none.
+    /// </summary>
+    int BonusScore(int length)
+    {
+        int score;
+        BonusOnlineData bonusonlineData = AppFacade.Instance.GetDataManager().bonusData.bonusonlineData;
+        if (bonusonlineData == null || !bonusonlineData.bonus_length.TryGetValue(length, out score))
+        {
+            score = 1;
+        }
+        return score;
+    }
+
+    /// <summary>
     /// 添加(成功收集)Bonu词
     /// </summary>
     /// <param name="wordLength"></param>
@@ -220,12 +229,7 @@ public class BonuswordComponent : MonoBehaviour
             FirstFindBonus();
         }
 
-        int score;
-        BonusOnlineData bonusonlineData = AppFacade.Instance.GetDataManager().bonusData.bonusonlineData;
-        if (bonusonlineData == null || !bonusonlineData.bonus_length.TryGetValue(wordLength, out score))
-        {
-            score = 1;
-        }
+        int score = BonusScore(wordLength);
         // 额外星数
         score += exScore;
 

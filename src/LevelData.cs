@@ -372,12 +372,7 @@ public class LevelData : IData
             LoadChapter((bool isLoad) =>
             {
                 LoadLevel(currentLevel = 0);
-                // The new chapter's bonus words replace the old chapter's.
-                ExtraWordList = null;
-                for (int i = 0; i < chapterData.extraWords.Count; i++)
-                {
-                    AddExtraWordToList((byte)i, new List<string>(chapterData.extraWords[i]));
-                }
+                LoadExtraWords();
 
                 if (callback != null)
                 {
@@ -421,6 +416,19 @@ public class LevelData : IData
                 callback();
             }
         });
+    }
+
+    /// <summary>
+    /// The loaded chapter's bonus words (grouped by length: group 0 holds the 3-letter words)
+    /// replace those of any earlier chapter.
+    /// </summary>
+    public void LoadExtraWords()
+    {
+        ExtraWordList = null;
+        for (int i = 0; i < chapterData.extraWords.Count; i++)
+        {
+            AddExtraWordToList((byte)i, new List<string>(chapterData.extraWords[i]));
+        }
     }
 
     public void AddExtraWordToList(byte key, List<string> word)

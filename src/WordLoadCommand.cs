@@ -1,10 +1,9 @@
 /*
  * Loads the word library at start-up (the downloaded "online" bundles first, then the shipped
  * ones): the level count of each chapter, then the current chapter, its current level and that
- * level's areas, and the chapter's bonus words (grouped by length: group 0 holds the 3-letter
- * words). Once the chapter is in (or found missing), the start-up chain goes on with sdk_load.
+ * level's areas, and the chapter's bonus words. Once the chapter is in (or found missing), the
+ * start-up chain goes on with sdk_load.
  */
-using System.Collections.Generic;
 using BetaLog;
 
 public class WordLoadCommand : ICommand
@@ -26,20 +25,11 @@ public class WordLoadCommand : ICommand
         {
             levelData.LoadLevel(levelData.currentLevel);
             levelData.Init();
-            LoadExtraWords(levelData);
+            levelData.LoadExtraWords();
         }
         Log.Info("Word library loaded: chapter " + levelData.currentChapter + " level " + levelData.currentLevel);
 
         CommandBinder.DispatchBinding("sdk_load");
         CommandBinder.RemoveBinding("word_load");
-    }
-
-    private void LoadExtraWords(LevelData levelData)
-    {
-        List<string[]> groups = levelData.chapterData.extraWords;
-        for (int i = 0; i < groups.Count; i++)
-        {
-            levelData.AddExtraWordToList((byte)i, new List<string>(groups[i]));
-        }
     }
 }
