@@ -120,6 +120,7 @@ public class OfferTests
 
         int coins = data.CurrencyData.CurrentBalance;
         StandInStore.Paid = true;
+        world.Server.AcceptReceipts = true;
         try
         {
             Tap(offer.GetComponent<Button>());
@@ -177,6 +178,7 @@ public class OfferTests
         PlayMain(world, 4);
         var dialog = Shown<SubscriptionDialog>();
         StandInStore.Paid = true;
+        world.Server.AcceptReceipts = true;
         try
         {
             Tap(dialog.promotionItem.GetComponent<Button>());

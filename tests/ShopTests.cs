@@ -74,6 +74,7 @@ public class ShopTests
         OpenStore(world);
         int coins = Data.CurrencyData.CurrentBalance;
         StandInStore.Paid = true;
+        world.Server.AcceptReceipts = true;
         Tap(Item("coins_pack_2"));
         Assert.True(world.RunUntil(() => Object.FindObjectOfType<ShopSuccessDialog>()?.CoinText.text == "500"));
 
@@ -93,6 +94,7 @@ public class ShopTests
         StartInLevel(world);
         OpenStore(world);
         StandInStore.Paid = true;
+        world.Server.AcceptReceipts = true;
         Tap(Item("remove_ads"));
         Assert.True(world.RunUntil(() => Object.FindObjectOfType<ShopSuccessDialog>() != null));
         Assert.True(Data.PlayerData.IsRemoveAd);
@@ -122,6 +124,8 @@ public class ShopTests
 
         world.StartServer();
         world.Restart();
+        StandInStore.Paid = true;
+        world.Server.AcceptReceipts = true;
         Assert.True(world.RunUntil(() => AppFacade.Instance.GetDataManager()?.PlayerData.IsRemoveAd == true));
         Assert.Equal(Language.Get("RESTORE_SUCCESSFUL"), Message);
         Assert.False(com.valdazo.adlib.ADManager.AdEnabled);

@@ -2,7 +2,8 @@
 // error-log server, the receipt check and the word-library file servers. One small HTTP program
 // that listens on loopback only and is the proxy that the game's http_proxy setting names, so the
 // game's fixed URLs reach it unchanged. It answers from the plain data files in serverdata/ and
-// does the simple real work (the time, storing error logs and progress, checking receipts).
+// does the simple real work (the time, storing error logs and progress, checking receipts, which
+// it refuses unless a test accepts them).
 // A path it does not serve gets 404.
 using System;
 using System.Collections.Generic;
@@ -33,6 +34,9 @@ public class GameServer : IDisposable
 
     /// <summary>Every request served, as "METHOD url", for the log and for tests.</summary>
     public readonly List<string> Requests = new List<string>();
+
+    /// <summary>Test switch: only while true does the receipt check accept a receipt.</summary>
+    public bool AcceptReceipts;
 
     public GameServer(int port, string dataDir, string stateDir)
     {
@@ -233,7 +237,8 @@ public class GameServer : IDisposable
     }
 
     /// <summary>Checks a Google Play receipt as the billing stand-in signs it (Base64 SHA-256 of
-    /// the purchase json): code 0 genuine, 1 not genuine, 2 order already validated.</summary>
+    /// the purchase json): code 0 genuine, 1 not genuine or not accepted (AcceptReceipts is off),
+    /// 2 order already validated.</summary>
     Response ValidateReceipt(Dictionary<string, string> form)
     {
         var json = form.GetValueOrDefault("json", "");
@@ -241,7 +246,7 @@ public class GameServer : IDisposable
         using (var sha = SHA256.Create()) signature = Convert.ToBase64String(sha.ComputeHash(Encoding.UTF8.GetBytes(json)));
         string orderId = null;
         try { orderId = (string)JObject.Parse(json)["orderId"]; } catch (JsonException) { }
-        if (orderId == null || signature != form.GetValueOrDefault("signature", ""))
+        if (!AcceptReceipts || orderId == null || signature != form.GetValueOrDefault("signature", ""))
             return Json(JsonConvert.SerializeObject(new { code = 1, order_id = orderId, msg = false }));
         var orders = Path.Combine(m_StateDir, "orders.txt");
         lock (m_Lock)

@@ -4,8 +4,8 @@
 // transaction id and a Google Play receipt in Unity IAP's unified shape and reaches
 // ProcessPurchase. Paid purchases are kept in a file in Application.persistentDataPath; one
 // that the game has not completed yet (ProcessPurchase answered Pending and no
-// ConfirmPendingPurchase followed) is delivered again on the next initialisation, as Google
-// Play does. Answers arrive on a following frame.
+// ConfirmPendingPurchase followed) is delivered again on the next initialisation while Paid is
+// set, as Google Play does. Answers arrive on a following frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -142,6 +142,7 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 m_Listener.OnInitialized(this, this);
+                if (!Paid) return;
                 foreach (var owned in LoadOwned().Where(o => !o.Completed))
                 {
                     var product = m_Products.WithID(owned.ProductId);
