@@ -92,6 +92,7 @@ public static class Scenes
         Add<BonusView>("BonusView", bonus.transform);
         Add<RuntimeEffectPool>("RuntimeEffectPool");
         Add<ForbidenCtrlCover>("ForbidenCtrlCover", master.transform);
+        Add<OpenDialogButton>("SettingButton", master.transform).Type = DialogType.SettingDialog;
         Add<CurrencyBallance>("CoinBalance", StoreEntrance(Add<CoinEntrance>("CoinEntrance", master.transform))).gameObject.AddComponent<Text>();
         Add<BlankAreaScript>("BlankArea", master.transform);
         LimitSaleButton(master.transform);
@@ -168,7 +169,8 @@ public static class Scenes
     }
 
     /// <summary>One prefab per DialogType, in enum order, carrying the Dialog class of that type
-    /// (a type with no class in the game gets an empty slot).</summary>
+    /// (the Extra Word information page the base Dialog; a type with no class in the game gets an
+    /// empty slot).</summary>
     static GameObject[] DialogPrefabs()
     {
         var classes = new Dictionary<DialogType, Type>
@@ -188,6 +190,7 @@ public static class Scenes
             { DialogType.FbLoginTipDialog, typeof(FbLoginTipsDialog) }, { DialogType.PrivacyPolicyDialog, typeof(PrivacyPolicyDialog) },
             { DialogType.ConsoleDialog, typeof(ConsoleDialog) }, { DialogType.CommingSoonDialog, typeof(CommingSoonDialog) },
             { DialogType.AnswerDialog, typeof(AnswerDialog) }, { DialogType.QuitDialog, typeof(QuitDialog) },
+            { DialogType.ExtraWord, typeof(Dialog) },
         };
         var prefabs = new GameObject[Enum.GetValues(typeof(DialogType)).Length];
         foreach (var pair in classes)
@@ -253,6 +256,7 @@ public static class Scenes
         if (setting != null)
         {
             setting.NotificationToggle.gameObject.AddComponent<NotificationToggle>().toggle = setting.NotificationToggle;
+            setting.NotificationToggle.gameObject.AddComponent<NotificationToggleListener>();
             setting.BackButton.transform.SetParent(Child("BackGroup", dialog.transform).transform, false);
         }
         var tips = dialog.GetComponent<FbLoginTipsDialog>();
@@ -281,6 +285,17 @@ public static class Scenes
             console.itemPreFab = Prefab.Create("ConsoleItem", go => Wire(go.AddComponent<ConsoleItem>()));
         }
         Wire(new[] { dialog });
+    }
+
+    /// <summary>The settings prefab's listener on the notification switch: once NotificationToggle
+    /// has set the switch, a tap calls its OnToggleNotification.</summary>
+    class NotificationToggleListener : MonoBehaviour
+    {
+        void Start()
+        {
+            var notification = GetComponent<NotificationToggle>();
+            notification.toggle.onValueChanged.AddListener(notification.OnToggleNotification);
+        }
     }
 
     static void Set(object target, string field, object value)

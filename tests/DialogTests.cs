@@ -55,6 +55,11 @@ public class DialogTests
         var help = Object.FindObjectOfType<HelpDialog>();
         Assert.True(setting == null && help.gameObject.activeSelf);
         Tap(help.ExtraWordButton);
+        world.Frames(1);
+        var extraWord = GameObject.Find("ExtraWord(Clone)");
+        Assert.False(help.gameObject.activeSelf);
+        Back(world);
+        Assert.True(extraWord == null && help.gameObject.activeSelf);
         Tap(help.HowToPlayButton);
         world.Frames(1);
         var howTo = Object.FindObjectOfType<HowToPlayDialog>();
@@ -79,6 +84,17 @@ public class DialogTests
         Back(world);
         Object.FindObjectOfType<QuitDialog>().OnQuit();
         Assert.True(Engine.QuitRequested);
+        Assert.Empty(Engine.LoggedExceptions);
+    }
+
+    [Fact]
+    public void TheLevelScreensSettingsButtonOpensTheSettingsWhoseBackButtonLoadsHome()
+    {
+        using var world = ServiceTests.InFirstLevel();
+        var setting = OpenSettings(world);
+        Assert.True(setting.BackButton.transform.parent.gameObject.activeSelf);
+        Tap(setting.BackButton);
+        Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Home"));
         Assert.Empty(Engine.LoggedExceptions);
     }
 

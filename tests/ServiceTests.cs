@@ -13,7 +13,7 @@ public class ServiceTests
     static bool InScene(string name) => SceneManager.GetActiveScene().name == name;
 
     /// <summary>The first run: the player accepts the privacy notice and plays level 1.</summary>
-    static GameWorld InFirstLevel(bool server = false)
+    internal static GameWorld InFirstLevel(bool server = false)
     {
         var world = new GameWorld(server);
         world.Start();
@@ -68,10 +68,10 @@ public class ServiceTests
         Assert.Empty(NotificationUtil.Scheduled);
 
         var setting = Open<SettingDialog>(world, DialogType.SettingDialog);
-        var toggle = setting.NotificationToggle.GetComponent<NotificationToggle>();
         Assert.True(setting.NotificationToggle.isOn);
         Engine.SendApplicationPause(true);
-        toggle.OnToggleNotification(false);
+        Tap(setting.NotificationToggle);
+        Assert.False(UPlayerPrefs.GetBool(PrefKeys.PlayerNotificationIsOn, true));
         Assert.Empty(NotificationUtil.Scheduled);
         Engine.SendApplicationPause(false);
         Engine.SendApplicationPause(true);
@@ -79,10 +79,12 @@ public class ServiceTests
         Engine.SendApplicationPause(false);
 
         NotificationUtil.Enabled = false; // not allowed, never asked: the permission is asked at once
-        toggle.OnToggleNotification(true);
+        Tap(setting.NotificationToggle);
+        Assert.True(UPlayerPrefs.GetBool(PrefKeys.PlayerNotificationIsOn, false));
         Assert.Equal(1, NotificationUtil.PermissionRequests);
+        Tap(setting.NotificationToggle);
         NotificationUtil.Enabled = false; // refused: the prompt explains, then asks again
-        toggle.OnToggleNotification(true);
+        Tap(setting.NotificationToggle);
         world.Frames(1);
         var prompt = GameObject.Find("PushContinueDialog(Clone)").GetComponent<PushDialog>();
         prompt.OnContinueClick();
