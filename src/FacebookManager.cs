@@ -1,12 +1,14 @@
 /*
  * The game's access to the Facebook SDK: initialisation (and app activation, also after a
- * reconnect), the login state and the login prompt. A successful login raises
- * GlobalEvents.FaceBookLoginedSuccessful.
+ * reconnect), the login state and the login prompt. A successful login is recorded, raises
+ * GlobalEvents.FaceBookLoginedSuccessful and is sent to the server; when the progress saved there
+ * differs from the local one, the player is offered the choice (SyncServerProgressDialog).
  */
 using System;
 using System.Collections.Generic;
 using BetaLog;
 using Facebook.Unity;
+using Newtonsoft.Json;
 
 public static class FacebookManager
 {
@@ -22,6 +24,7 @@ public static class FacebookManager
 
     public static void Init()
     {
+        AppFacade.Instance.GetNetWorkManager().SetHandler((int)NetWorkType.FACEBOOK_LOGIN, OnServerLogin);
         if (FB.IsInitialized)
         {
             FB.ActivateApp();
@@ -60,7 +63,11 @@ public static class FacebookManager
             if (success)
             {
                 Log.Info("Facebook login: " + result.AccessToken.UserId);
+                var playerData = AppFacade.Instance.GetDataManager().PlayerData;
+                playerData.FacebookLogin(result.AccessToken.UserId);
+                playerData.FbLogined = true;
                 EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.FaceBookLoginedSuccessful);
+                Request.OpFacebookLogin(result.AccessToken.UserId);
             }
             else
             {
@@ -71,5 +78,18 @@ public static class FacebookManager
                 callback(success);
             }
         });
+    }
+
+    private static void OnServerLogin(IHttpMessage message)
+    {
+        var reply = JsonConvert.DeserializeObject<JsServerArg>(message.Data);
+        if (reply == null || reply.code != 0 || string.IsNullOrEmpty(reply.archive))
+            return;
+        var dataManager = AppFacade.Instance.GetDataManager();
+        dataManager.ServerSyncData = JsonConvert.DeserializeObject<ServerSyncResponseData>(reply.archive);
+        if (dataManager.ServerSyncData.level != dataManager.LevelData.unlockAbsLevel + 1)
+        {
+            UiManager.Instance.ShowDialog(DialogType.SyncServerProgressDialog, DialogShow.REPLACE_CURRENT);
+        }
     }
 }

@@ -15,6 +15,10 @@
  *                                   as the level of a progress-sync reply); reply {"code":0}, not read.
  *   /api/wordMania/useLocalLevel    level (as above; the player keeps the local progress);
  *                                   reply {"code":0}, not read.
+ * and, on ServerConfig.MasterSandboxUrl when ConsoleManager.UseTestURL, else ServerConfig.MasterUrl:
+ *   /api/facebook/login             facebook_id; reply a JsServerArg whose archive is the saved
+ *                                   progress as json {"last_time":long,"level":int} (a
+ *                                   ServerSyncResponseData), or empty when none is saved.
  */
 using System;
 using System.Collections.Generic;

@@ -6,4 +6,5 @@ public enum NetWorkType
     VALIDATE_RECEIPT = 1,
     COMPLETE_LEVEL = 2,
     USE_LOCAL_LEVEL = 3,
+    FACEBOOK_LOGIN = 4,
 }

@@ -40,6 +40,17 @@ public static class Request
         AppFacade.Instance.GetNetWorkManager().Send(NetWorkType.USE_LOCAL_LEVEL, url, form);
     }
 
+    /// <summary>
+    /// Logs the Facebook player in on the server, which answers with the saved progress.
+    /// </summary>
+    public static void OpFacebookLogin(string facebookId)
+    {
+        WWWForm form = GetForm();
+        form.AddField("facebook_id", facebookId);
+        string url = ConsoleManager._instacne.UseTestURL ? ServerConfig.MasterSandboxUrl : ServerConfig.MasterUrl;
+        AppFacade.Instance.GetNetWorkManager().Send(NetWorkType.FACEBOOK_LOGIN, url, form);
+    }
+
     private static WWWForm GetForm()
     {
         WWWForm form = new WWWForm();

@@ -1,3 +1,4 @@
+using Facebook.Unity;
 using com.words.game.wordguess.notify;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -56,6 +57,7 @@ public class ServiceTests
         world.Frames(60);
         Assert.Null(Object.FindObjectOfType<Dialog>());
         Assert.Equal(coins + 500, Data.CurrencyData.CurrentBalance);
+        Assert.Empty(Engine.LoggedExceptions);
     }
 
     [Fact]
@@ -94,29 +96,44 @@ public class ServiceTests
     }
 
     [Fact]
-    public void KeepingTheServersProgressMovesThePlayerToItsLevelAndKeepingTheLocalOneTellsTheServer()
+    public void AFacebookLoginOffersTheServersProgressWhenItDiffersAndKeepsThePlayersChoice()
     {
-        using var world = InFirstLevel(server: true);
-        // What the missing progress fetch would fill in.
-        Data.ServerSyncData = new ServerSyncResponseData { level = 5, last_time = 1700000000 };
-        var compare = Open<SyncServerDataDialog>(world, DialogType.SyncServerProgressDialog);
+        using var world = AtHome(server: true);
+        var saved = Path.Combine(world.Folder, "serverstate", "progress.json");
+        int ServerLevel() => (int)JObject.Parse(File.ReadAllText(saved))["level"];
+        SyncServerDataDialog LogIn()
+        {
+            FB.LogOut();
+            FacebookManager.PromptForLogin(null);
+            world.RunUntil(() => Object.FindObjectOfType<SyncServerDataDialog>() != null, 3);
+            return Object.FindObjectOfType<SyncServerDataDialog>();
+        }
+        // Levels 1-4 won on another device, and this one at level 1: the player keeps the local level.
+        File.WriteAllText(saved, "{\"level\":5,\"last_time\":1700000000}");
+        var compare = LogIn();
+        world.Frames(1);
+        Assert.True(Data.PlayerData.FbLogined);
         Assert.Equal(new[] { "5", "1", "14/11/2023" }, new[] { compare.ServerLevelText.text, compare.LocalLevelText.text, compare.ServerTimeText.text });
+        Tap(compare.UseLocalButton);
+        world.Frames(1);
+        Tap(Object.FindObjectOfType<SyncServerTipDialog>().OkButton);
+        Assert.True(world.RunUntil(() => ServerLevel() == 1, 5));
+
+        world.Frames(30);
+        // The same level on both sides: nothing to choose.
+        Assert.Null(LogIn());
+
+        // Level 5 saved again elsewhere: the player takes the server's progress.
+        File.WriteAllText(saved, "{\"level\":5,\"last_time\":1700000000}");
+        compare = LogIn();
+        world.Frames(1);
         Tap(compare.UseFbButton);
         world.Frames(1);
         var confirm = Object.FindObjectOfType<SyncServerTipDialog>();
         Assert.Equal("Use Facebook progress", confirm.ButtonText.text);
         Tap(confirm.OkButton);
-        Assert.True(world.RunUntil(() => InScene("Home")));
         Assert.Equal(4, Data.LevelData.unlockAbsLevel);
-        Assert.Equal(4, Data.LevelData.currentLevel);
-
-        compare = Open<SyncServerDataDialog>(world, DialogType.SyncServerProgressDialog);
-        Tap(compare.UseLocalButton);
-        world.Frames(1);
-        Tap(Object.FindObjectOfType<SyncServerTipDialog>().OkButton);
-        var saved = Path.Combine(world.Folder, "serverstate", "progress.json");
-        Assert.True(world.RunUntil(() => File.Exists(saved), 5));
-        Assert.Equal(5, (int)JObject.Parse(File.ReadAllText(saved))["level"]);
+        Assert.True(InScene("Home"));
         Assert.Empty(Engine.LoggedExceptions);
     }
 

@@ -1,9 +1,9 @@
 // Stand-in for the game's servers: the config server (test and live hosts), the time server, the
-// error-log server, the receipt check and the word-library file servers. One small HTTP program
-// that listens on loopback only and is the proxy that the game's http_proxy setting names, so the
-// game's fixed URLs reach it unchanged. It answers from the plain data files in serverdata/ and
-// does the simple real work (the time, storing error logs and progress, checking receipts, which
-// it refuses unless a test accepts them).
+// error-log server, the receipt check, the Facebook login and the word-library file servers. One
+// small HTTP program that listens on loopback only and is the proxy that the game's http_proxy
+// setting names, so the game's fixed URLs reach it unchanged. It answers from the plain data files
+// in serverdata/ and does the simple real work (the time, storing error logs and progress and
+// answering a login with it, checking receipts, which it refuses unless a test accepts them).
 // A path it does not serve gets 404.
 using System;
 using System.Collections.Generic;
@@ -209,6 +209,13 @@ public class GameServer : IDisposable
                 var file = DataFile("encrypted", Path.GetFileName(name) + ".json");
                 return File.Exists(file) ? Text(Encrypt(File.ReadAllText(file))) : NotFound;
             }
+        }
+        if (path == "/api/facebook/login")
+        {
+            var progress = Path.Combine(m_StateDir, "progress.json");
+            string archive;
+            lock (m_Lock) archive = File.Exists(progress) ? File.ReadAllText(progress) : null;
+            return Json(JsonConvert.SerializeObject(new { code = 0, userid = request.Form.GetValueOrDefault("facebook_id", ""), archive }));
         }
         if (path == "/words/insertunitylog")
         {
