@@ -107,6 +107,13 @@ public class BusinessBehaviorData : IData
         xiapToCampaign.Add(PlayerTagEnum.superhighiap.ToString(), GetSuperHightiapCondition);  //superhighiap->campaign
 
         m_VersionId = UPlayerPrefs.GetInt("BusinessConfigVersion", 0);
+
+        // 控制台锁定的TAG
+        if (UPlayerPrefs.HasKey("PlayerTagConfirm"))
+        {
+            playTag = UPlayerPrefs.GetString("PlayerTagConfirm", playTag);
+            UseConsole = true;
+        }
     }
 
     /// <summary>

@@ -64,7 +64,10 @@ public class BusinessConfigManager : MonoBehaviour
             AppFacade.Instance.GetDownloadManager().LoadFromLocal(OnRequestConfigResponse, localPath);
         }
         else
+        {
             DebugInfo(string.Format("用户分层缓存文件为空，只能使用默认分层[{0}]", tag));
+            EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataLocalInit);
+        }
     }
 
     private void LoadLocalDataForOtherTag(string tag)

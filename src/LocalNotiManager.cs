@@ -1,7 +1,8 @@
 /*
  * The game's local reminder: when the app goes to the background and the player has notifications
  * on (settings switch, PlayerData.NotificationIsOn), a reminder to come back and play is scheduled
- * for a day later; when the app comes back to the foreground the reminder is cancelled.
+ * for a day later (its time is kept for the console); when the app comes back to the foreground
+ * the reminder is cancelled.
  */
 using System;
 using UnityEngine;
@@ -19,6 +20,7 @@ public class LocalNotiManager : MonoBehaviour
             if (AppFacade.Instance.GetDataManager().PlayerData.NotificationIsOn)
             {
                 LocalNotification.SendNotification(ReminderId, TimeSpan.FromDays(1), 0, ReminderTitle, ReminderMessage);
+                AppFacade.Instance.GetDataManager().ProcessData.NotifiTimes = DateTime.Now.AddDays(1).ToString();
             }
         }
         else

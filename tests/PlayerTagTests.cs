@@ -33,6 +33,24 @@ public class PlayerTagTests
     }
 
     [Fact]
+    public void ATagLockedInTheConsoleHoldsAfterARestartAgainstTheTagRules()
+    {
+        using var world = new GameWorld();
+        StartTagged(world);
+        UiManager.Instance.ShowDialog(DialogType.ConsoleDialog);
+        world.Frames(1);
+        var console = Object.FindObjectOfType<ConsoleDialog>();
+        ServiceTests.Command(console, "锁定TAG", "3");
+        Assert.True(world.RunUntil(() => TagIs("highiap")));
+
+        UPlayerPrefs.SetString("InstallTime", DateTime.Now.AddDays(-31).ToString());
+        world.Restart();
+        Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && Data.tagData.loadonlineConfig && Data.AdData.IsHasConversionData));
+        world.Frames(30);
+        Assert.True(TagIs("highiap"));
+    }
+
+    [Fact]
     public void StoreItemClicksRaiseACampaignPlayerToHighiapAndAMissingRuleBreaksNothing()
     {
         using var world = new GameWorld();
@@ -40,8 +58,10 @@ public class PlayerTagTests
         Data.tagData.data.CampaignToFreeCondition = null;
         for (int i = 0; i < 4; i++) Data.BusinessBehaviorData.RecordPlayerClickIap("coins_pack_" + (i + 1));
         Assert.Equal("campaign", Data.BusinessBehaviorData.PlayerTag);
+        Data.BusinessBehaviorData.SetBussinessUrl("highiap", string.Empty);   // no online highiap config: the shipped one
         Data.BusinessBehaviorData.RecordPlayerClickIap("coins_pack_1");
         Assert.True(world.RunUntil(() => TagIs("highiap")));
+        Assert.Equal(5, com.valdazo.adlib.ADManager.InterstitialMaxShowTimes);
     }
 
     /// <summary>What PurchaserManager and CustomIapEventHandler do once the server validated a purchase

@@ -66,6 +66,7 @@ public class ServiceTests
         using var world = InFirstLevel();
         Engine.SendApplicationPause(true);
         Assert.Equal("com.games.wordswitch.android.en", Assert.Single(NotificationUtil.Scheduled.Values).AppId);
+        Assert.NotEmpty(Data.ProcessData.NotifiTimes);
         Engine.SendApplicationPause(false);
         Assert.Empty(NotificationUtil.Scheduled);
 
@@ -137,7 +138,7 @@ public class ServiceTests
         Assert.Empty(Engine.LoggedExceptions);
     }
 
-    static void Command(ConsoleDialog console, string name, string input = "")
+    internal static void Command(ConsoleDialog console, string name, string input = "")
     {
         var item = console.ItemTransform.GetComponentsInChildren<ConsoleItem>().Single(i => i.buttontext.text == name);
         item.InpuText.text = input;
