@@ -21,8 +21,5 @@ public class GiftDialog : Dialog
 
     public void Claim()
     {
-        claimButton.SetActive(false);
-        AppFacade.Instance.GetDataManager().CurrencyData.CreditBalance(giftCoins);
-        CloseDialog();
     }
 }

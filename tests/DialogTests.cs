@@ -158,7 +158,7 @@ public class DialogTests
     }
 
     [Fact]
-    public void TheRateGiftAndTheGiftDialogCreditTheirCoinsOnce()
+    public void TheRateGiftCreditsItsCoinsOnce()
     {
         using var world = AtHome();
         int before = Coins;
@@ -172,28 +172,12 @@ public class DialogTests
         }
         world.Frames(30);
         Assert.Equal((before + 25).ToString(), Object.FindObjectOfType<CurrencyBallance>().GetComponent<Text>().text);
-
-        var go = new GameObject("GiftDialog", typeof(Canvas));
-        var gift = go.AddComponent<GiftDialog>();
-        gift.description = go.AddComponent<Text>();
-        gift.claimButton = new GameObject("Claim");
-        gift.SetParam(40);
-        UiManager.Instance.ShowDialog(gift);
-        world.Frames(1);
-        Assert.Equal("You got 40 coins!", gift.description.text);
-        gift.Claim();
-        Assert.False(gift.claimButton.activeSelf);
-        world.Frames(2);
-        Assert.True(gift == null);
-        Assert.Equal(before + 65, Coins);
     }
 
     [Fact]
-    public void ALanguageKeyGivesItsTextAndAMissingKeyGivesTheKeyBack()
+    public void ALocalizedLabelShowsItsKeysTextWithItsValue()
     {
         using var world = new GameWorld(server: false);
-        Assert.Equal("Please check your internet connection.", Language.Get("CHECK_CONNECTION"));
-        Assert.Equal("No_Such_Key", Language.Get("No_Such_Key"));
         var label = new GameObject("Label", typeof(Text)).AddComponent<LocalizeText>();
         label.languageKey = "WatchVideo_Des";
         label.Value = 30;

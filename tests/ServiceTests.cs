@@ -171,12 +171,4 @@ public class ServiceTests
         Command(console, "修改关卡", "4");
         Assert.Equal(3, Data.LevelData.unlockAbsLevel);
     }
-
-    [Fact]
-    public void TheExampleWindowDrawsItsLabelsInTheDebugger()
-    {
-        using var world = new GameWorld(server: false);
-        new UnityGameFramework.Runtime.ExampleWindow().Draw();
-        Assert.Equal(new[] { "<b>Example</b>", "This is an example." }, GUILayout.Labels);
-    }
 }

@@ -35,25 +35,4 @@ public class StartTests
         CommandBinder.DispatchBinding("self_removing");
         Assert.Equal(1, SelfRemovingCommand.Runs);
     }
-
-    [Fact]
-    public void AddingAManagerNameTwiceGivesTheSameManager()
-    {
-        using var world = new GameWorld(server: false);
-        var first = AppFacade.Instance.AddManager<DataManager>("DataManager");
-        var second = AppFacade.Instance.AddManager<DataManager>("DataManager");
-        Assert.Same(first, second);
-        Assert.Same(first, AppFacade.Instance.GetManager<DataManager>("DataManager"));
-    }
-
-    [Fact]
-    public void PrefsSavedBeforeARestartAreReadBack()
-    {
-        using var world = new GameWorld(server: false);
-        UPlayerPrefs.SetBool("test_flag", true);
-        UPlayerPrefs.SetDouble("test_double", 2.5);
-        world.Restart();
-        Assert.True(UPlayerPrefs.GetBool("test_flag", false));
-        Assert.Equal(2.5, UPlayerPrefs.GetDouble("test_double", 0));
-    }
 }

@@ -99,43 +99,23 @@ namespace com.words.game.wordguess.ads
     [JavaClass("com.words.game.wordguess.ads.AdUtil")]
     public static class AdUtil
     {
-        /// <summary>Every call the game made, as "name(arguments)", in order.</summary>
-        public static readonly List<string> Calls = new List<string>();
         public static bool Initialized;
-        public static int GameLevel;
 
         /// <summary>The placement name the rewarded callback carries when none is given.</summary>
         public const string DefaultPlacement = "DefaultRewardedVideo";
 
         static AdUtil()
         {
-            Engine.ResetHooks += () =>
-            {
-                Calls.Clear();
-                Initialized = false;
-                GameLevel = 0;
-            };
+            Engine.ResetHooks += () => Initialized = false;
         }
 
-        public static void initAdLib()
-        {
-            Calls.Add("initAdLib()");
-            Initialized = true;
-        }
+        public static void initAdLib() { Initialized = true; }
 
-        public static void loadRewardVideoAd() { Calls.Add("loadRewardVideoAd()"); }
+        public static void loadRewardVideoAd() { }
 
-        public static void showRewardVideo()
-        {
-            Calls.Add("showRewardVideo()");
-            Reward(DefaultPlacement);
-        }
+        public static void showRewardVideo() { Reward(DefaultPlacement); }
 
-        public static void showRewardVideo(string placement)
-        {
-            Calls.Add("showRewardVideo(" + placement + ")");
-            Reward(placement);
-        }
+        public static void showRewardVideo(string placement) { Reward(placement); }
 
         /// <summary>The video is watched to the end: rewarded, then closed, on the next frame.</summary>
         static void Reward(string placement)
@@ -149,20 +129,12 @@ namespace com.words.game.wordguess.ads
 
         public static bool isRewardedVideoReady() { return true; }
 
-        public static void loadBanner() { Calls.Add("loadBanner()"); }
+        public static void loadBanner() { }
 
-        public static void showBanner()
-        {
-            Calls.Add("showBanner()");
-            com.valdazo.adlib.ADManager.BannerShown = true;
-        }
+        public static void showBanner() { com.valdazo.adlib.ADManager.BannerShown = true; }
 
         public static bool isBannerReady() { return true; }
 
-        public static void setGameLevel(int level)
-        {
-            Calls.Add("setGameLevel(" + level + ")");
-            GameLevel = level;
-        }
+        public static void setGameLevel(int level) { }
     }
 }

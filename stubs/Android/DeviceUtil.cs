@@ -1,7 +1,6 @@
 // Stand-in for the app's Java device helper (com.words.game.wordguess.util.DeviceUtil), reached
 // through Unity's Java bridge: the app's version code, the device ids, and the e-mail composer
-// (the mails the game asked to compose are kept, nothing is sent).
-using System.Collections.Generic;
+// (nothing is sent).
 using UnityEngine;
 
 namespace com.words.game.wordguess.util
@@ -11,23 +10,12 @@ namespace com.words.game.wordguess.util
     {
         public const int VersionCode = 1;
 
-        /// <summary>Mails opened in the mail client: "to|subject|body".</summary>
-        public static readonly List<string> Mails = new List<string>();
-
-        static DeviceUtil()
-        {
-            Engine.ResetHooks += () => Mails.Clear();
-        }
-
         public static int getVersionCode(object activity) { return VersionCode; }
 
         public static string getImei(object activity) { return ""; }
 
         public static string getAndroidId(object activity) { return "0000000000000001"; }
 
-        public static void sendEmail(object activity, string subject, string body, string to)
-        {
-            Mails.Add(to + "|" + subject + "|" + body);
-        }
+        public static void sendEmail(object activity, string subject, string body, string to) { }
     }
 }

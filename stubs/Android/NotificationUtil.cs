@@ -2,7 +2,6 @@
 // reached through Unity's Java bridge. It keeps the scheduled local notifications by id (nothing is
 // posted to a system tray) and the "notifications enabled" setting, which requestPermission turns
 // on. Both are public static for tests; Engine.Reset clears them.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,21 +9,7 @@ namespace com.words.game.wordguess.notify
 {
     public class ScheduledNotification
     {
-        public int Id;
-        public long DelayMs;
-        public int DurationSecs;
-        public string Title;
-        public string Message;
-        public string BigMessage;
-        public int[] Flags;
-        public string LargeIcon;
-        public string SmallIcon;
-        public int Color;
         public string AppId;
-        public string Level;
-        /// <summary>Null when the game passed no type.</summary>
-        public string Type;
-        public DateTime ScheduledAt;
     }
 
     [JavaClass("com.words.game.wordguess.notify.NotificationUtil")]
@@ -57,23 +42,7 @@ namespace com.words.game.wordguess.notify
         public static void sendNotification(long delayMs, int durationSecs, int id, string title, string message, string bigMessage,
             int flag1, int flag2, int flag3, string largeIcon, string smallIcon, int color, string appId, string level, string type)
         {
-            Scheduled[id] = new ScheduledNotification
-            {
-                Id = id,
-                DelayMs = delayMs,
-                DurationSecs = durationSecs,
-                Title = title,
-                Message = message,
-                BigMessage = bigMessage,
-                Flags = new[] { flag1, flag2, flag3 },
-                LargeIcon = largeIcon,
-                SmallIcon = smallIcon,
-                Color = color,
-                AppId = appId,
-                Level = level,
-                Type = type,
-                ScheduledAt = DateTime.Now
-            };
+            Scheduled[id] = new ScheduledNotification { AppId = appId };
         }
 
         public static void cancelNotification(int id) { Scheduled.Remove(id); }

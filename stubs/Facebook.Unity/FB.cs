@@ -46,7 +46,6 @@ namespace Facebook.Unity
             {
                 IsInitialized = false;
                 AccessToken.CurrentAccessToken = null;
-                LoggedPurchases.Clear();
             };
         }
 
@@ -84,13 +83,7 @@ namespace Facebook.Unity
             });
         }
 
-        /// <summary>Purchases logged as app events (price and currency), in order.</summary>
-        public static readonly List<string> LoggedPurchases = new List<string>();
-
-        public static void LogPurchase(float priceAmount, string priceCurrency, Dictionary<string, object> parameters)
-        {
-            LoggedPurchases.Add(priceAmount + " " + priceCurrency);
-        }
+        public static void LogPurchase(float priceAmount, string priceCurrency, Dictionary<string, object> parameters) { }
 
         public static void LogOut()
         {

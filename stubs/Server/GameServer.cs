@@ -205,10 +205,7 @@ public class GameServer : IDisposable
                     return Json(JsonConvert.SerializeObject(new { code = 0, data = new { time = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString() } }));
             }
             if (name.StartsWith("encrypted/"))
-            {
-                var file = DataFile("encrypted", Path.GetFileName(name) + ".json");
-                return File.Exists(file) ? Text(Encrypt(File.ReadAllText(file))) : NotFound;
-            }
+                return EncryptedConfig(Path.GetFileName(name));
         }
         if (path == "/api/facebook/login")
         {
@@ -275,6 +272,19 @@ public class GameServer : IDisposable
     Response FileOr404(string file)
     {
         return File.Exists(file) ? Json(File.ReadAllText(file)) : NotFound;
+    }
+
+    /// <summary>A DES-encrypted config: the one in serverdata/encrypted/, else the game's shipped
+    /// config of that name with its entry of online-overrides.json merged in.</summary>
+    Response EncryptedConfig(string name)
+    {
+        var file = DataFile("encrypted", name + ".json");
+        if (File.Exists(file)) return Text(Encrypt(File.ReadAllText(file)));
+        var shipped = DataFile("shipped", name + ".json");
+        if (!File.Exists(shipped)) return NotFound;
+        var config = JObject.Parse(File.ReadAllText(shipped));
+        config.Merge(JObject.Parse(File.ReadAllText(DataFile("online-overrides.json")))[name]);
+        return Text(Encrypt(config.ToString(Formatting.None)));
     }
 
     /// <summary>initConfigV4: the per-tag config URLs, each record's URL and tag DES-encrypted.</summary>

@@ -159,10 +159,8 @@ namespace UnityEngine.Purchasing
 
         class GooglePlayConfiguration : IGooglePlayConfiguration
         {
-            /// <summary>Kept; the stand-in store checks no signature.</summary>
-            string m_PublicKey;
-
-            public void SetPublicKey(string key) { m_PublicKey = key; }
+            /// <summary>The stand-in store checks no signature.</summary>
+            public void SetPublicKey(string key) { }
         }
     }
 

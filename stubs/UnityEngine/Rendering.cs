@@ -25,7 +25,6 @@ namespace UnityEngine
         public bool overrideSorting;
         public int sortingLayerID;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public Camera worldCamera;
     }
 
@@ -51,7 +50,6 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingOrder;
         public int sortingLayerID;
-        public string sortingLayerName = "Default";
     }
 
     public class SpriteRenderer : Renderer
@@ -73,7 +71,6 @@ namespace UnityEngine
     {
         internal string m_Name;
         public bool IsName(string name) { return m_Name == name; }
-        public float normalizedTime { get { return 1f; } }
     }
 
     public class Animator : Behaviour
