@@ -42,7 +42,9 @@ public class AssetBundleManager : MonoBehaviour
         string old_bundle_manifest_file_fullname2 = Path.Combine(bundle_file_path02, "ResourcesManifest.cfg");
 
         m_OldResourcesManifest.Load(old_bundle_manifest_file_fullname2);
-        
+        // 新词库的关卡个数
+        AppFacade.Instance.GetResourceManager().ReleaseBundle("level/LevelCountData");
+        AppFacade.Instance.GetDataManager().LevelData.LoadLevelCountData();
     }
 
     public void UpdateWordLib(float time = 1.0f)

@@ -105,7 +105,7 @@ public class BaseReportData
     /// <returns>The level.</returns>
     public string GetAbsLevel()
     {
-        return AppFacade.Instance.GetDataManager().LevelData.currentLevel.ToString();
+        return AppFacade.Instance.GetDataManager().LevelData.unlockAbsLevel.ToString();
     }
 
     /// <summary>

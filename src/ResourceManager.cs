@@ -221,6 +221,23 @@ public class ResourceManager : MonoBehaviour
         GC.Collect();
     }
 
+    /// <summary>
+    /// Unloads one cached bundle, so that its next load reads the file again.
+    /// </summary>
+    public void ReleaseBundle(string abname)
+    {
+        abname = abname.ToLower() + ".unity3d";
+        AssetBundle bundle;
+        if (bundles.TryGetValue(abname, out bundle))
+        {
+            if (bundle != null)
+            {
+                bundle.Unload(false);
+            }
+            bundles.Remove(abname);
+        }
+    }
+
     /* ----------------------------------------------------- */
     /// <summary>
     /// Load from local Cache or Local AssetBundles

@@ -116,9 +116,18 @@ public static class Utils
         return AppFacade.Instance.GetDownloadManager().GetTexture(url, texture => done(texture), width, height, useCached);
     }
 
+    /// <summary>
+    /// Downloads the picture into the cache; done (may be null) gets whether it succeeded.
+    /// </summary>
     public static IEnumerator CachePicture(string url, Action<bool> done)
     {
-        return AppFacade.Instance.GetDownloadManager().RunGetBytesCoroutine(url, bytes => done(true), true, error => done(false));
+        return AppFacade.Instance.GetDownloadManager().RunGetBytesCoroutine(url, bytes =>
+        {
+            if (done != null) done(true);
+        }, true, error =>
+        {
+            if (done != null) done(false);
+        });
     }
 
     public static bool IsCacheExists(string url)

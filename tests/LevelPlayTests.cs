@@ -5,24 +5,24 @@ using Xunit;
 
 public class LevelPlayTests
 {
-    static ClassicGame Game => PlayMaster.instance.classicGame;
-    static DataManager Data => AppFacade.Instance.GetDataManager();
-    static LevelData Levels => Data.LevelData;
+    internal static ClassicGame Game => PlayMaster.instance.classicGame;
+    internal static DataManager Data => AppFacade.Instance.GetDataManager();
+    internal static LevelData Levels => Data.LevelData;
     static WordContent Row(int row) => Game.GetAllWordContents()[row];
     static Cell CellAt(int row, int col) => Row(row).blockList[col].cell;
     static string Letters(int row) => Row(row).GetFinishAnswer();
 
     /// <summary>The player's level and the guides already seen, as the game keeps them.</summary>
-    static void SetPlayer(int absLevel, params string[] seen)
+    internal static void SetPlayer(int absLevel, params string[] seen)
     {
         foreach (var key in new[] { "CurrentLevel", "UnlockLevel", "UnlockAbsLevel" }) UPlayerPrefs.SetInt(key, absLevel);
         foreach (var key in seen) UPlayerPrefs.SetBool(key, true);
     }
 
-    static readonly string[] BonusGuidesSeen = { "noviceguidance_fillbonus", "noviceguidance_getbonusword" };
+    internal static readonly string[] BonusGuidesSeen = { "noviceguidance_fillbonus", "noviceguidance_getbonusword" };
 
     /// <summary>First run: the player accepts the privacy notice and "Main" lays out the level.</summary>
-    static void OpenLevel(GameWorld world)
+    internal static void OpenLevel(GameWorld world)
     {
         world.Start();
         StartUpTests.AcceptPrivacyNotice(world);
@@ -31,7 +31,7 @@ public class LevelPlayTests
 
     /// <summary>Until the cells have appeared and the board takes input. Unity's layout groups
     /// would then have placed the blocks side by side; the stand-in has none, so they are placed here.</summary>
-    static void WaitForBoard(GameWorld world)
+    internal static void WaitForBoard(GameWorld world)
     {
         Assert.True(world.RunUntil(() => PlayMaster.instance != null && Game.allCellSorted.Count > 0 && !Game.forbidenCtrlCover.IsEnable()));
         var rows = Game.GetAllWordContents();
@@ -66,7 +66,7 @@ public class LevelPlayTests
     }
 
     /// <summary>Swaps letters by tap-tap, row by row, until every row spells one of its answers.</summary>
-    static void Solve(GameWorld world)
+    internal static void Solve(GameWorld world)
     {
         foreach (var area in Game.gameAreaList)
             foreach (var row in area.wordContentList)
@@ -95,9 +95,9 @@ public class LevelPlayTests
         world.Frames(15);
     }
 
-    static LevelWinContent WinPanel => Game.winDialog.winContent;
+    internal static LevelWinContent WinPanel => Game.winDialog.winContent;
 
-    static void WaitForNextButton(GameWorld world) => Assert.True(world.RunUntil(() => Game.winDialog.gameObject.activeSelf && WinPanel.nextBtn.activeSelf));
+    internal static void WaitForNextButton(GameWorld world) => Assert.True(world.RunUntil(() => Game.winDialog.gameObject.activeSelf && WinPanel.nextBtn.activeSelf));
 
     [Fact]
     public void SwappingLettersIntoAnAnswerFinishesThatRowAndSavesProgress()

@@ -11,9 +11,10 @@ public class WordLibraryTests
     static bool UpdateDone(GameWorld world) => world.RunUntil(() => Updater() != null && Updater().IsDone);
 
     [Fact]
-    public void TheFirstStartInstallsTheNewerLibraryAndTheNextLevelComesFromIt()
+    public void TheFirstStartInstallsTheNewerLibraryAndNextAfterChapterOnesLastLevelOpensChapterTwo()
     {
         using var world = new GameWorld();
+        LevelPlayTests.SetPlayer(8, LevelPlayTests.BonusGuidesSeen.Append("noviceguidance_lighting").Append("pb_active").ToArray());
         world.Start();
         Assert.True(UpdateDone(world));
         Assert.Equal(emState.Done, Updater().CurrentState);
@@ -23,13 +24,17 @@ public class WordLibraryTests
         Assert.False(Directory.Exists(Path.Combine(Application.persistentDataPath, "BundleCache")));
 
         StartUpTests.AcceptPrivacyNotice(world);
-        Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Main"));
-        var loaded = false;
-        Levels().currentLevel = 8; // the last level of chapter 1 is won
-        Levels().NextLevel(() => loaded = true);
-        Assert.True(world.RunUntil(() => loaded));
-        Assert.Equal(2, Levels().currentChapter);
+        LevelPlayTests.WaitForBoard(world);
+        LevelPlayTests.Solve(world);
+        LevelPlayTests.WaitForNextButton(world);
+        LevelPlayTests.WinPanel.NextButtonClick();
+        Assert.True(world.RunUntil(() => Levels().currentChapter == 2 && LevelPlayTests.Game.allCellSorted.Count == 9));
         Assert.Equal(new List<string> { "sun", "sky", "sea" }, Levels().levelInfo.areaList[0].answers);
+        Assert.Null(Object.FindObjectOfType<CommingSoonDialog>());
+        // Chapter 2's background is fetched into the cache.
+        var backgrounds = AppFacade.Instance.GetDataManager().ListBackgroundData.GetListUrlByChapter(2);
+        Assert.NotEmpty(backgrounds);
+        Assert.True(world.RunUntil(() => backgrounds.All(Utils.IsCacheExists)));
         Assert.Empty(Engine.LoggedExceptions);
     }
 

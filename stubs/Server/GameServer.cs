@@ -266,7 +266,13 @@ public class GameServer : IDisposable
     void SaveProgress(string level)
     {
         var progress = new { level = int.Parse(level), last_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
-        lock (m_Lock) File.WriteAllText(Path.Combine(m_StateDir, "progress.json"), JsonConvert.SerializeObject(progress));
+        var file = Path.Combine(m_StateDir, "progress.json");
+        lock (m_Lock)
+        {
+            // Written whole, then moved in: a reader never sees it half written.
+            File.WriteAllText(file + ".tmp", JsonConvert.SerializeObject(progress));
+            File.Move(file + ".tmp", file, true);
+        }
     }
 
     Response FileOr404(string file)
