@@ -121,13 +121,8 @@ public static class Utils
     /// </summary>
     public static IEnumerator CachePicture(string url, Action<bool> done)
     {
-        return AppFacade.Instance.GetDownloadManager().RunGetBytesCoroutine(url, bytes =>
-        {
-            if (done != null) done(true);
-        }, true, error =>
-        {
-            if (done != null) done(false);
-        });
+        if (done == null) done = delegate { };
+        return AppFacade.Instance.GetDownloadManager().RunGetBytesCoroutine(url, bytes => done(true), true, error => done(false));
     }
 
     public static bool IsCacheExists(string url)

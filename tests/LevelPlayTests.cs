@@ -6,8 +6,8 @@ using Xunit;
 public class LevelPlayTests
 {
     internal static ClassicGame Game => PlayMaster.instance.classicGame;
-    internal static DataManager Data => AppFacade.Instance.GetDataManager();
-    internal static LevelData Levels => Data.LevelData;
+    static DataManager Data => AppFacade.Instance.GetDataManager();
+    static LevelData Levels => Data.LevelData;
     static WordContent Row(int row) => Game.GetAllWordContents()[row];
     static Cell CellAt(int row, int col) => Row(row).blockList[col].cell;
     static string Letters(int row) => Row(row).GetFinishAnswer();
@@ -22,7 +22,7 @@ public class LevelPlayTests
     internal static readonly string[] BonusGuidesSeen = { "noviceguidance_fillbonus", "noviceguidance_getbonusword" };
 
     /// <summary>First run: the player accepts the privacy notice and "Main" lays out the level.</summary>
-    internal static void OpenLevel(GameWorld world)
+    static void OpenLevel(GameWorld world)
     {
         world.Start();
         StartUpTests.AcceptPrivacyNotice(world);
