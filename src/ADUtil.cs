@@ -8,6 +8,7 @@ public class ADUtil
         #if UNITY_EDITOR
         #elif UNITY_ANDROID
         AdForAndroid.InitAd();
+        AdForAndroid.SetAdEnable(adEnable);
         #elif UNITY_IPHONE
         #endif
     }

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
+using System.Globalization;
 
 [RawData("BusinessBehaviorData")]
 public class BusinessBehaviorData : IData
@@ -477,9 +478,9 @@ public class BusinessBehaviorData : IData
                 var tt = lines[i].Split(':');
                 var costsVal = tt[1].Split(',');
                 float low = 0;
-                float.TryParse(costsVal[0], out low);
+                float.TryParse(costsVal[0], NumberStyles.Float, CultureInfo.InvariantCulture, out low);
                 float high = 0;
-                float.TryParse(costsVal[1], out high);
+                float.TryParse(costsVal[1], NumberStyles.Float, CultureInfo.InvariantCulture, out high);
                 if (costNum >= low && costNum < high)
                 {
                     //付费玩家
@@ -809,7 +810,7 @@ public class BusinessBehaviorData : IData
             return 0;
         }
 
-        bool isOK = float.TryParse(iapItem.productDollarPrice, out value);
+        bool isOK = float.TryParse(iapItem.productDollarPrice, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
         if (!isOK)
         {
             BetaLog.Log.Error("GetPrice IapItems productPrice Not Right");

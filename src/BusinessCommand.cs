@@ -47,23 +47,26 @@ public class BusinessCommand : ICommand
     {
         Log.Info("读取本地商业化文件成功.");
         
-        var businessData = JsonConvert.DeserializeObject<JsBusinessData>(asset.text);
-        int hintDouble = AppFacade.Instance.GetDataManager().BusinessBehaviorData.HintDouble - 1; 
-        AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData = new BusinessData(businessData);
-        AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.ConverIapType(hintDouble);
-        
-        ConfigHint mConfig = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.ConfigHintPrice;
-        AppFacade.Instance.GetDataManager().SkillData.SetHintPrice(mConfig);
-
-        EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataLocalInit);
-
-        //如果拉取url的版本号小于最新版本需要清理url,数据管理器重新读取进入奇数或偶数
-        int code = PlatformUtil.GetVersionCode();
-        if (code > AppFacade.Instance.GetDataManager().BusinessBehaviorData.VersionId)
+        if (asset != null)
         {
-            Log.Info("清理缓存：" + code);
-            AppFacade.Instance.GetDataManager().BusinessBehaviorData.SetBussinessUrl(asset.name, string.Empty);
-            AppFacade.Instance.GetDataManager().BusinessBehaviorData.VersionId = code;
+            var businessData = JsonConvert.DeserializeObject<JsBusinessData>(asset.text);
+            int hintDouble = AppFacade.Instance.GetDataManager().BusinessBehaviorData.HintDouble - 1; 
+            AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData = new BusinessData(businessData);
+            AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.ConverIapType(hintDouble);
+            
+            ConfigHint mConfig = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.ConfigHintPrice;
+            AppFacade.Instance.GetDataManager().SkillData.SetHintPrice(mConfig);
+
+            EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataLocalInit);
+
+            //如果拉取url的版本号小于最新版本需要清理url,数据管理器重新读取进入奇数或偶数
+            int code = PlatformUtil.GetVersionCode();
+            if (code > AppFacade.Instance.GetDataManager().BusinessBehaviorData.VersionId)
+            {
+                Log.Info("清理缓存：" + code);
+                AppFacade.Instance.GetDataManager().BusinessBehaviorData.SetBussinessUrl(asset.name, string.Empty);
+                AppFacade.Instance.GetDataManager().BusinessBehaviorData.VersionId = code;
+            }
         }
 
         RequestBusinessData();

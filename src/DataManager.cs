@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class DataManager : MonoBehaviour
@@ -364,7 +365,7 @@ public class DataManager : MonoBehaviour
                 else
                 {
                     //将要比较的数据中价格最大的选择出来。
-                    if (float.Parse(temp.productDollarPrice) > float.Parse(tempMax.productDollarPrice))
+                    if (float.Parse(temp.productDollarPrice, CultureInfo.InvariantCulture) > float.Parse(tempMax.productDollarPrice, CultureInfo.InvariantCulture))
                         tempMax = temp;
                 }
             }
@@ -377,7 +378,7 @@ public class DataManager : MonoBehaviour
     /// </summary>
     private void ResetData()
     {
-        if ((DateTime.Now - PlayerData.ResetDataPerDayTime).TotalDays >= 1)
+        if ((DateTime.Now.Date - PlayerData.ResetDataPerDayTime.Date).TotalDays >= 1)
         {
             PlayerData.CompleteLevelPerDay = 0;
             ShopData.PromotePopupTimesPerDay = 0;

@@ -84,6 +84,7 @@ public class PlayerData : IData {
         m_MusicIsOn = UPlayerPrefs.GetBool("Music_State", true);
         m_SfxIsOn = UPlayerPrefs.GetBool("Sfx_State", true);
         m_NotificationIsOn = UPlayerPrefs.GetBool("Noti_State", true);
+        m_LocalNotification = UPlayerPrefs.GetBool("localnotification_enabled", false);
 
         m_FacebookIsClaimCoins = UPlayerPrefs.GetBool("FaceBookIsClaim", false);
         m_IsRateClaimCoin = UPlayerPrefs.GetBool("rateGiveCoin", false);

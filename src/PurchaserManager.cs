@@ -54,7 +54,7 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
     private void OnLoadBusinessData()
     {
         var businessData = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData;
-        if (businessData == null)
+        if (businessData == null || businessData.IapStore == null)
             return;
         var iapList = businessData.IapStore.GetIapItems();
         for (int i = 0; i < iapList.Count; i++)

@@ -578,7 +578,10 @@ public static class ReportDataManager
 	public static void UserGuideReportEvent(string eventName, Dictionary<string, string> eventParams = null)
 	{
 		Log.InfoFormat("<color=#007fffff> UserGuideReportEvent:{0}</color>", eventName); 
-		GameAnalytics.LogEvent(eventName);
+		if (eventParams == null)
+			GameAnalytics.LogEvent(eventName);
+		else
+			GameAnalytics.LogEventWithParameters(eventName, eventParams);
 	}
 	#region gameplay_btn_hint
 	/// <summary>

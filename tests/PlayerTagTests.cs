@@ -48,6 +48,19 @@ public class PlayerTagTests
         Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && Data.tagData.loadonlineConfig && Data.AdData.IsHasConversionData));
         world.Frames(30);
         Assert.True(TagIs("highiap"));
+
+        // A locked tag that no shipped config is made for: the start still reaches Home, and a
+        // later lock to another tag loads that tag's config.
+        UiManager.Instance.ShowDialog(DialogType.ConsoleDialog);
+        world.Frames(1);
+        ServiceTests.Command(Object.FindObjectOfType<ConsoleDialog>(), "锁定TAG", "6");
+        world.Restart();
+        Assert.True(world.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && Data.BusinessBehaviorData.PlayerTag == "pay_low"));
+        UiManager.Instance.ShowDialog(DialogType.ConsoleDialog);
+        world.Frames(1);
+        ServiceTests.Command(Object.FindObjectOfType<ConsoleDialog>(), "锁定TAG", "3");
+        Assert.True(world.RunUntil(() => TagIs("highiap")));
+        Assert.Empty(Engine.LoggedExceptions);
     }
 
     [Fact]
@@ -80,17 +93,24 @@ public class PlayerTagTests
     public void PurchasesThatPassASpendRangeMoveTheTagAndLoadItsConfigAndAreReported()
     {
         using var world = new GameWorld();
-        StartTagged(world);
-        RecordPurchase("coins_pack_5");
-        Assert.True(world.RunUntil(() => TagIs("highiap")));
-        RecordPurchase("coins_pack_6");
-        Assert.True(world.RunUntil(() => TagIs("superhighiap")));
+        // On a device whose decimal mark is a comma, the dot prices still read as dollars.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            StartTagged(world);
+            RecordPurchase("coins_pack_5");
+            Assert.True(world.RunUntil(() => TagIs("highiap")));
+            RecordPurchase("coins_pack_6");
+            Assert.True(world.RunUntil(() => TagIs("superhighiap")));
 
-        var buy = GameAnalytics.Events.Last(e => e.Name == "buyiap").Parameters;
-        Assert.Equal(69.98f, float.Parse(buy["maxpay"]), 2);
-        Assert.Equal("superhighiap", buy["playerTag"]);
-        Assert.True(buy.ContainsKey("abslevel") && buy.ContainsKey("Installdays"));
-        Assert.Equal(new[] { "Purchase20", "Purchase50" }, GameAnalytics.Events.Where(e => e.Firebase && e.Name.StartsWith("Purchase")).Select(e => e.Name));
+            var buy = GameAnalytics.Events.Last(e => e.Name == "buyiap").Parameters;
+            Assert.Equal(69.98f, float.Parse(buy["maxpay"]), 2);
+            Assert.Equal("superhighiap", buy["playerTag"]);
+            Assert.True(buy.ContainsKey("abslevel") && buy.ContainsKey("Installdays"));
+            Assert.Equal(new[] { "Purchase20", "Purchase50" }, GameAnalytics.Events.Where(e => e.Firebase && e.Name.StartsWith("Purchase")).Select(e => e.Name));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
