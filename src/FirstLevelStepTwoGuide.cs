@@ -68,7 +68,8 @@ public class FirstLevelStepTwoGuide : NoviceGuide
 	public override void CloseBaseBoard()
 	{
 		base.CloseBaseBoard();
-        for (int i = 0; i < handledBlocks.Count;i++)
+        // Last lifted first: each tile's index was read after the tiles before it had left its row.
+        for (int i = handledBlocks.Count - 1; i >= 0; i--)
         {
             Block block = handledBlocks[i];
             block.transform.SetParent(handledBlockParents[i]);

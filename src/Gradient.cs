@@ -64,7 +64,7 @@ public class Gradient : BaseMeshEffect
         for (int i = start; i < end; i++)
         {
             UIVertex uiVertex = vertexList[i];
-            uiVertex.color = Color32.Lerp(bottomColor, topColor, (uiVertex.position.y - bottomY) / uiElementHeight);
+            uiVertex.color = Color32.Lerp(bottomColor, topColor, uiElementHeight > 0 ? (uiVertex.position.y - bottomY) / uiElementHeight : 0);
             vertexList[i] = uiVertex;
         }
     }

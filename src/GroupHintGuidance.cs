@@ -61,7 +61,8 @@ public class GroupHintGuidance : NoviceGuide
 	public override void CloseBaseBoard()
 	{
 		base.CloseBaseBoard();
-        for (int i = 0; i < allblocks.Count; i++)
+        // Last lifted first: each tile's index was read after the tiles before it had left its row.
+        for (int i = allblocks.Count - 1; i >= 0; i--)
         {
             Block block = allblocks[i];
             block.cell.forbidenClick(false);

@@ -178,10 +178,7 @@ public partial class Sound : MonoBehaviour
     if (IsEnabled())
     {
       int i = (int)type;
-      // The volume stays on the shared source, so later PlayOneShot calls such as PlayButton also
-      // use it until another call sets it.
-      audioSource.volume = volume;
-      audioSource.PlayOneShot(otherClips[i]);
+      audioSource.PlayOneShot(otherClips[i], volume);
     }
   }
   /// <summary>
@@ -192,8 +189,7 @@ public partial class Sound : MonoBehaviour
     if (IsEnabled())
     {
       int i = (int)type;
-      audioSource.volume = volume;
-      audioSource.PlayOneShot(comboClips[i]);
+      audioSource.PlayOneShot(comboClips[i], volume);
     }
   }
 

@@ -65,6 +65,26 @@ public class GuideTests
     }
 
     [Fact]
+    public void TheSecondLevelGuideShowsItsSecondStepAfterTheFirstWordThenPutsItsTilesBackAndShowsNoGuide()
+    {
+        using var world = new GameWorld(server: false);
+        OpenLevel(world, 2);
+        var places = Places();
+        world.Frames(90);
+        var first = new[] { At(0, 1), At(2, 2) };
+        first[0].cell.SwitchCell(first[0].cell, first[1].cell);
+        world.Frames(60);
+        Assert.True(Guide.FirstLevelStepTwoGuide.activeSelf && Guide.ShowingUserGuide);
+
+        var second = new[] { At(1, 1), At(1, 2) };
+        second[0].cell.SwitchCell(second[0].cell, second[1].cell);
+        world.Frames(60);
+        Assert.True(At(1, 0).wordContent.isFinish);
+        Assert.False(Guide.FirstLevelStepTwoGuide.activeSelf || Guide.ShowingUserGuide || Guide.maskImage.enabled);
+        AssertInPlace(places);
+    }
+
+    [Fact]
     public void GotItClosesTheFixedLettersGuideWhichThenNeverShowsAgain()
     {
         using var world = new GameWorld(server: false);
@@ -128,7 +148,7 @@ public class GuideTests
     }
 
     [Fact]
-    public void TheFirstBonusWordGuideSendsItsTutorialEventOnceAndPutsTheMeterBack()
+    public void TheBonusWordGuidesPutTheMeterBackAndTheFirstSendsItsTutorialEventOnce()
     {
         using var world = new GameWorld(server: false);
         OpenLevel(world, 1);
@@ -146,5 +166,13 @@ public class GuideTests
         Game.BonuswordComponent.FirstFindBonus();
         Assert.False(Guide.FillBonusGuidance.activeSelf);
         Assert.Equal(1, Sent("teach_bonus_first"));
+
+        Game.BonuswordComponent.BonusSecondGuid();
+        Assert.True(Guide.GetBonusWordGuidance.activeSelf);
+        Assert.Same(PlayMaster.instance.priorUIGroup, Game.BonuswordComponent.transform.parent);
+        Guide.GetBonusWordGuidance.GetComponent<GetBonusWordGuidance>().GetIt();
+        world.Frames(20);
+        Assert.False(Guide.GetBonusWordGuidance.activeSelf);
+        AssertInPlace(places);
     }
 }
