@@ -392,7 +392,14 @@ public class AssetBundleManager : MonoBehaviour
         }
 
         BetaLog.Log.Error("下载完成  开始拷贝");
-        CopyOldLabFilesToNewLab(BundleCommon.GetAssetBundleCachePathForPlatform(), BundleCommon.GetAssetBundlePathForPlatform());
+        if (!CopyOldLabFilesToNewLab(BundleCommon.GetAssetBundleCachePathForPlatform(), BundleCommon.GetAssetBundlePathForPlatform()))
+        {
+            // The new list may be installed without all of its bundles; without it the next update
+            // installs the library again.
+            File.Delete(BundleCommon.GetFileFullName("ResourcesManifest.cfg"));
+            Error(emErrorCode.CopyCacheFileFailed);
+            yield break;
+        }
         BetaLog.Log.Error("拷贝 完成");
         AppFacade.Instance.GetDataManager().ProcessData.ABLoadProgress += "词库下载已经完成";
         EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.ABWordLibLoadFinished);
@@ -479,7 +486,10 @@ public class AssetBundleManager : MonoBehaviour
                 for (int i = 0; i < fileslist.Length; i++)
                 {
                     string[] fns = Directory.GetDirectories(sourcePath + @"/" + Path.GetFileName(fileslist[i]));
-                    CopyOldLabFilesToNewLab(sourcePath + @"/" + Path.GetFileName(fileslist[i]), savePath + @"/" + Path.GetFileName(fileslist[i]));
+                    if (!CopyOldLabFilesToNewLab(sourcePath + @"/" + Path.GetFileName(fileslist[i]), savePath + @"/" + Path.GetFileName(fileslist[i])))
+                    {
+                        return false;
+                    }
                 }
             }
         }

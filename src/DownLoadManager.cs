@@ -123,6 +123,7 @@ public class DownLoadManager : MonoBehaviour
                 {
                     errorCallback("503");
                 }
+                www.Dispose();
                 yield break;
             }
         }
@@ -174,9 +175,9 @@ public class DownLoadManager : MonoBehaviour
                     Log.Info(ex);
                 }
             }
-            else
+            else if (!LoadFromLocal(callback, localPath, width, height) && errorCallback != null)
             {
-                LoadFromLocal(callback, localPath, width, height);
+                errorCallback(www.error);
             }
             if (www != null)
             {
@@ -197,8 +198,7 @@ public class DownLoadManager : MonoBehaviour
         {
             if (assetBundle != null)
             {
-                var bytes = webRequest.downloadHandler.data;
-                assetBundle(AssetBundle.LoadFromMemory(bytes));
+                assetBundle(DownloadHandlerAssetBundle.GetContent(webRequest));
             }
             else
             {
@@ -298,8 +298,7 @@ public class DownLoadManager : MonoBehaviour
             {
                 var bytes = File.ReadAllBytes(localPath);
                 var texture = new Texture2D(width, height, TextureFormat.RGB24, false);
-                texture.LoadImage(bytes);
-                if (texture != null)
+                if (texture.LoadImage(bytes))
                 {
                     if (callback != null)
                         callback(texture);
@@ -372,5 +371,6 @@ public class DownLoadManager : MonoBehaviour
         {
             if (callback != null) callback(www.bytes);
         }
+        www.Dispose();
     }
 }

@@ -2,8 +2,8 @@
  * Loads asset bundles and their dependencies from two sources, a local folder and an online
  * folder, each described by its own AssetBundleManifest read during Initialize. Loads before
  * Initialize finishes find no manifest, so dependency loading only logs a message. Synchronous
- * loads read bundle files directly. The async coroutines fetch them through WWW and reverse the
- * byte order before loading from memory. Both paths share one bundles cache keyed by file name
+ * loads read bundle files directly and the async coroutines fetch them through WWW; both reverse
+ * the byte order before loading from memory. Both paths share one bundles cache keyed by file name
  * with the .unity3d suffix, used by both sources, so a name loads once until Release. Downloaded
  * pictures sit in a separate cache keyed by URL, and Release unloads bundles, destroys textures
  * and empties both caches.
@@ -83,6 +83,7 @@ public class ResourceManager : MonoBehaviour
         {
             // The manifest is stored in its bundle as an asset named AssetBundleManifest.
             var manifest = www.assetBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+            www.assetBundle.Unload(false);
             if (callback != null)
             {
                 callback(manifest);
@@ -256,8 +257,16 @@ public class ResourceManager : MonoBehaviour
             string uri = Path.Combine(url, abname);
             // Dependencies load before the bundle itself so its asset references can resolve.
             LoadDependencies(manifest, url, abname);
-            bundle = AssetBundle.LoadFromFile(uri);
-            // Added even when LoadFromFile returns null, so a missing file keeps returning null
+            // The folders are file:// URLs, and the files are stored in reverse byte order, as the
+            // async loads read them.
+            string path = new Uri(uri).LocalPath;
+            if (File.Exists(path))
+            {
+                var decryptBytes = File.ReadAllBytes(path).ToList();
+                decryptBytes.Reverse();
+                bundle = AssetBundle.LoadFromMemory(decryptBytes.ToArray());
+            }
+            // Added even when the file is missing or doesn't load, so it keeps returning null
             // until Release clears the cache.
             bundles.Add(abname, bundle);
         }
@@ -358,7 +367,7 @@ public class ResourceManager : MonoBehaviour
                 T[] retAssets = new T[assetBundles.Length];
                 for (int i = 0; i < assetBundles.Length; i++)
                 {
-                    retAssets[i] = assetBundles[i].LoadAsset<T>(assetnames[i]);
+                    retAssets[i] = assetBundles[i] != null ? assetBundles[i].LoadAsset<T>(assetnames[i]) : null;
                 }
                 if (callBack != null)
                 {
@@ -487,14 +496,19 @@ public class ResourceManager : MonoBehaviour
                 // be stored in reverse byte order.
                 var decryptBytes = bytes.ToList();
                 decryptBytes.Reverse();
-                bundle = AssetBundle.LoadFromMemory(decryptBytes.ToArray());
-                // Another load of the same bundle may have finished while this one downloaded.
-                bundles[abname] = bundle;
+                // Another load of the same bundle may have finished while this one downloaded; that
+                // one is kept, as a loaded bundle can't be loaded again.
+                if (!bundles.TryGetValue(abname, out bundle))
+                {
+                    bundle = AssetBundle.LoadFromMemory(decryptBytes.ToArray());
+                    bundles.Add(abname, bundle);
+                }
                 if (callBack != null)
                 {
                     callBack(bundle);
                 }
             }
+            www.Dispose();
         }
         else
         {

@@ -89,6 +89,11 @@ public class ResourcesManifest
             Log.Info("线上资源列表为空", false, null);
             return false;
         }
+        if (data.ListBundles == null)
+        {
+            Log.Error("data.ListBundles null", false, null);
+            return false;
+        }
         if (this.m_Data == null)
         {
             AppFacade.Instance.GetDataManager().ProcessData.wordLibBundleState += "本地没有词库直接下载线上";

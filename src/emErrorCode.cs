@@ -9,4 +9,5 @@ public enum emErrorCode
     LoadNewResourcesManiFestFailed,
     DownloadAssetBundleFailed,
     DownloadFailed,
+    CopyCacheFileFailed,
 }

@@ -76,5 +76,15 @@ public class StartUpTests
         Assert.True(levels().ExtraWordIsContains("EAT"));
         Assert.False(levels().ExtraWordIsContains("tea"));
         Assert.False(levels().ExtraWordIsContains("at"));
+
+        // Two loads of a bundle at once both get it, and so does a later one.
+        var resources = AppFacade.Instance.GetResourceManager();
+        var configs = new List<TextAsset>();
+        resources.LoadLocalAssetAsync<TextAsset>("config/superhighiap", "superhighiap", configs.Add);
+        resources.LoadLocalAssetAsync<TextAsset>("config/superhighiap", "superhighiap", configs.Add);
+        Assert.True(world.RunUntil(() => configs.Count == 2));
+        resources.LoadLocalAssetAsync<TextAsset>("config/superhighiap", "superhighiap", configs.Add);
+        Assert.True(world.RunUntil(() => configs.Count == 3));
+        Assert.All(configs, Assert.NotNull);
     }
 }

@@ -75,6 +75,25 @@ public class WordLibraryTests
     }
 
     [Fact]
+    public void AFileThatCannotBeInstalledEndsInCopyCacheFileFailedAndTheNextStartInstallsTheLibrary()
+    {
+        using var world = new GameWorld();
+        // A folder stands where the new level count goes, as a locked file would.
+        var blocked = Installed("level/levelcountdata.unity3d");
+        Directory.CreateDirectory(blocked);
+        world.Start();
+        Assert.True(UpdateDone(world));
+        Assert.Equal(emErrorCode.CopyCacheFileFailed, Updater().ErrorCode);
+        Assert.True(Directory.Exists(Path.Combine(Application.persistentDataPath, "BundleCache")));
+
+        Directory.Delete(blocked);
+        world.Restart();
+        Assert.True(UpdateDone(world));
+        Assert.Equal(emErrorCode.None, Updater().ErrorCode);
+        Assert.True(File.Exists(blocked));
+    }
+
+    [Fact]
     public void AFileMissingOnTheServerEndsInDownloadFailedAndInstallsNothing()
     {
         using var world = new GameWorld(server: false);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's assets: AssetBundle (a zip archive whose entries are the bundle's assets by
 // name), AssetBundleManifest (read from JSON: { "AssetBundles": { "<bundle>": [ "<dependency>", … ] } }),
 // TextAsset, ScriptableObject (a ScriptableObject asset is filled from its JSON entry), Texture2D,
-// Sprite and Resources.
+// Sprite and Resources. As in Unity, a bundle can't be loaded again while it is loaded (here the
+// same bytes are the same bundle): the load logs an error and gives null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,24 +73,23 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
+        static readonly HashSet<string> s_Loaded = new HashSet<string>();
         readonly Dictionary<string, byte[]> m_Entries = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+        string m_Key;
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (path.StartsWith("file://")) path = path.Substring("file://".Length);
-            if (!File.Exists(path))
-            {
-                Debug.LogError("Unable to open archive file: " + path);
-                return null;
-            }
-            return LoadFromMemory(File.ReadAllBytes(path));
-        }
+        static AssetBundle() { Engine.ResetHooks += () => s_Loaded.Clear(); }
 
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
+            var key = Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData(binary));
+            if (s_Loaded.Contains(key))
+            {
+                Debug.LogError("The AssetBundle 'Memory' can't be loaded because another AssetBundle with the same files is already loaded.");
+                return null;
+            }
             try
             {
-                var bundle = new AssetBundle();
+                var bundle = new AssetBundle { m_Key = key };
                 using (var zip = new ZipArchive(new MemoryStream(binary), ZipArchiveMode.Read))
                 {
                     foreach (var entry in zip.Entries)
@@ -103,6 +103,7 @@ namespace UnityEngine
                         }
                     }
                 }
+                s_Loaded.Add(key);
                 return bundle;
             }
             catch (InvalidDataException)
@@ -151,7 +152,11 @@ namespace UnityEngine
             return asset;
         }
 
-        public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            m_Destroyed = true;
+            s_Loaded.Remove(m_Key);
+        }
     }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
