@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using UnityEngine.Purchasing;
 
 public class IapItem
@@ -99,7 +100,7 @@ public class IapItem
         }
         if (!string.IsNullOrEmpty(data.piggybankmultiple))
         {
-            this.piggybankmultiple = float.Parse(data.piggybankmultiple);
+            this.piggybankmultiple = float.Parse(data.piggybankmultiple, CultureInfo.InvariantCulture);
         }
         if (data.piggybankfreecd != null)
         {
@@ -111,7 +112,7 @@ public class IapItem
         }
         if (!string.IsNullOrEmpty(data.coinaccumulation))
         {
-            this.coinaccumulation = float.Parse(data.coinaccumulation);
+            this.coinaccumulation = float.Parse(data.coinaccumulation, CultureInfo.InvariantCulture);
         }
         if (!string.IsNullOrEmpty(data.accumulationlimit))
         {

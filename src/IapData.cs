@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Every query below reads listStore.listItems, so they all need ConvertToThis to have received a
@@ -52,7 +53,7 @@ public class IapStore
     /// <summary>
     /// A field is overwritten only when its source string is non-empty, so empty values keep the
     /// current value (0, false or null on a fresh object). Convert.ToUInt16 throws on non-numeric
-    /// text or values above 65535, and float.Parse reads the text with the current culture.
+    /// text or values above 65535, and float.Parse reads the text with a dot decimal in any culture.
     /// </summary>
     public void ConvertToThis(JsIapStore data)
     {
@@ -68,8 +69,8 @@ public class IapStore
         if (!string.IsNullOrEmpty(data.SpecialOfferChangeAfterDays)) { this.SpecialOfferChangeAfterDays = Convert.ToUInt16(data.SpecialOfferChangeAfterDays); }
         if (!string.IsNullOrEmpty(data.SpecialOfferChangePopupTimes)) { this.SpecialOfferChangePopupTimes = Convert.ToUInt16(data.SpecialOfferChangePopupTimes); }
 
-        if (!string.IsNullOrEmpty(data.LimitedOfferExistTime)) { this.LimitedOfferExistTime = float.Parse(data.LimitedOfferExistTime); }
-        if (!string.IsNullOrEmpty(data.LimitedOfferGapTime)) { this.LimitedOfferGapTime = float.Parse(data.LimitedOfferGapTime); }
+        if (!string.IsNullOrEmpty(data.LimitedOfferExistTime)) { this.LimitedOfferExistTime = float.Parse(data.LimitedOfferExistTime, CultureInfo.InvariantCulture); }
+        if (!string.IsNullOrEmpty(data.LimitedOfferGapTime)) { this.LimitedOfferGapTime = float.Parse(data.LimitedOfferGapTime, CultureInfo.InvariantCulture); }
 
         if (!string.IsNullOrEmpty(data.DefaultLimitedOffer)) { this.DefaultLimitedOffer = data.DefaultLimitedOffer; }
         if (!string.IsNullOrEmpty(data.SaleSloganShowLevel)) { this.SaleSloganShowLevel = Convert.ToUInt16(data.SaleSloganShowLevel); }
@@ -571,7 +572,7 @@ public class IapEncryptData
         {
             if (int.Parse(ListDayEncrypt[i].Pack) == pack && int.Parse(ListDayEncrypt[i].Level) == level)
             {
-                return float.Parse(ListDayEncrypt[i].Hard);
+                return float.Parse(ListDayEncrypt[i].Hard, CultureInfo.InvariantCulture);
             }
         }
         return 0.2f;

@@ -114,7 +114,7 @@ public class PiggyBankAccountDialog : ShopBaseDialog
 		if (_listItem.Count == 0)
 		{
 			EventDispatcher.TriggerEvent(GlobalEvents.PiggyBankFinish);
-			this.CloseDialog();
+			base.CloseDialog();
 			return;
 
 		}
@@ -309,7 +309,7 @@ public class PiggyBankAccountDialog : ShopBaseDialog
 			case PiggyBankData.State.Empty:
 			case PiggyBankData.State.Little:
 				EventDispatcher.TriggerEvent(GlobalEvents.PiggyBankFinish);
-				this.CloseDialog();
+				base.CloseDialog();
 				break;
 			case PiggyBankData.State.AboveLimit:
 			case PiggyBankData.State.Full:
@@ -322,7 +322,7 @@ public class PiggyBankAccountDialog : ShopBaseDialog
 				else
 				{
 					EventDispatcher.TriggerEvent(GlobalEvents.PiggyBankFinish);
-					this.CloseDialog();
+					base.CloseDialog();
 				}
 				break;
 

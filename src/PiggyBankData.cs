@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 
 /// <summary>
@@ -95,7 +96,7 @@ public class PiggyBankData : IData
             BetaLog.Log.Exception(ex);
         }
         if (UPlayerPrefs.HasKey("pb_c_2"))
-            m_ClaimTime = System.Convert.ToDateTime(UPlayerPrefs.GetString("pb_c_2", string.Empty));
+            m_ClaimTime = System.Convert.ToDateTime(UPlayerPrefs.GetString("pb_c_2", string.Empty), CultureInfo.InvariantCulture);
 
         if (UPlayerPrefs.HasKey("ab_purchase"))
         {
@@ -256,7 +257,7 @@ public class PiggyBankData : IData
         set
         {
             m_ClaimTime = value;
-            UPlayerPrefs.SetString("pb_c_2", value.ToString());
+            UPlayerPrefs.SetString("pb_c_2", value.ToString(CultureInfo.InvariantCulture));
         }
     }
 

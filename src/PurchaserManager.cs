@@ -261,6 +261,7 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
                 }
                 else
                 {
+                    m_StoreController.ConfirmPendingPurchase(pendingProduct);//不发货, 只结束交易
                     OnValidateFailed();
                     UiManager.Instance.ShowMessage(Language.Get("Purchase_Failed_Des7"));
                     LogTag.LogNetWorkInfo("校验失败,这是一个假单.");
@@ -268,6 +269,9 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
                 break;
             case ResponsesCode.ValidateReceiptAuthenticationFail:
             case ResponsesCode.ValidateReceiptOrderRepeat:
+                pendingProduct = m_PendingProducts.Find(x => x.transactionID == receiptData.order_id);
+                if (pendingProduct != null)
+                    m_StoreController.ConfirmPendingPurchase(pendingProduct);//不发货, 只结束交易
                 m_PendingProducts.RemoveAll(x => x.transactionID == receiptData.order_id);
                 OnValidateFailed();
                 UiManager.Instance.ShowMessage(Language.Get("Purchase_Failed_Des7"));

@@ -4,6 +4,7 @@
  * and removed in OnDestroy, and a successful purchase moves the credited amount into the success
  * dialog.
  */
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -48,6 +49,10 @@ public class ShopPiggyBankItem : ShopBaseItem
         {
             imageMore.SetActive(false);
         }
+        else
+        {
+            imageMore.SetActive(true);
+        }
     }
 
     protected override void ShowSuccessDialog()
@@ -62,7 +67,7 @@ public class ShopPiggyBankItem : ShopBaseItem
     private string CaculateSaleMore()
     {
         var coins = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
-        var price = float.Parse(iapItem.productDollarPrice);
+        var price = float.Parse(iapItem.productDollarPrice, CultureInfo.InvariantCulture);
         // Bonus percent measures the multiplied coins against 200 per dollar of price; 1000 coins,
         // multiple 2 and price 4.99 give floor((2000/998 - 1) * 100) = 100%.
         var sale = Mathf.FloorToInt((coins * iapItem.piggybankmultiple / (200f * price) - 1f) * 100f);

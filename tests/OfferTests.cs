@@ -1,5 +1,6 @@
 // Offers: the promotions that PromoteManager pops on "Main" loads, the limited sale, the piggy bank
 // (break and free claim) and the subscription, on the shipped and served business configs.
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -167,6 +168,57 @@ public class OfferTests
         world.Frames(60);
         Assert.Equal(coins + 3000, data.CurrencyData.CurrentBalance);
         Assert.Equal(1, data.PiggyBankData.FreeClaimTimes);
+
+        // Online again, the clock runs out in the open dialog; the claim pays and the next
+        // cooldown counts down one second a second.
+        world.StartServer();
+        data.PiggyBankData.ClaimTime = DateTime.Now.AddSeconds(-7198);
+        claim = (ShopPiggyBankClaimItem)((PiggyBankDialog)UiManager.Instance.ShowDialog(DialogType.ShopPiggyBankDialog)).claimItem;
+        Assert.True(world.RunUntil(() => claim.textClock.gameObject.activeSelf));
+        Assert.True(world.RunUntil(() => claim.claimButton.interactable));
+        TapClaim(claim);
+        Assert.True(world.RunUntil(() => data.CurrencyData.CurrentBalance == coins + 6000));
+        world.Frames(31);
+        var clock = TimeSpan.Parse(claim.textClock.text);
+        world.Frames(300);
+        Assert.InRange((clock - TimeSpan.Parse(claim.textClock.text)).TotalSeconds, 9, 11);
+    }
+
+    [Fact]
+    public void OnADeviceWithCommaDecimalsTheOffersReadTheirConfigNumbersAndTheClaimTimeSavedBeforeAChange()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            using var world = new GameWorld();
+            var data = StartInMain(world);
+
+            // The piggy bank's multiple 1.5 and price 2.99.
+            data.PiggyBankData.CurrencyBalance = 1001;
+            PlayMain(world, 5);
+            var offer = (ShopPiggyBankItem)Shown<PiggyBankDialog>().promotionItemList[0];
+            Assert.Equal("1501", offer.textCoins.text);
+            Assert.Equal("151%", offer.textMore.text);
+
+            // A limited sale configured for half an hour.
+            data.BusinessBehaviorData.BusinessData.IapStore.ConvertToThis(new JsIapStore { LimitedOfferExistTime = "0.5" });
+            data.ShopData.PromotePopupProgress = 3;
+            PlayMain(world, 4);
+            Assert.NotNull(Shown<LimitSaleDialog>());
+            Assert.StartsWith("00:29:", Object.FindObjectOfType<ShopLimitSaleButton>().clockText.textClock.text);
+            Assert.Empty(Engine.LoggedExceptions);
+
+            // A claim time saved while the device was set to English, read again (as at a start) once it is German.
+            var claimTime = new DateTime(2024, 12, 18, 21, 34, 5);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            data.PiggyBankData.ClaimTime = claimTime;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            var read = new PiggyBankData();
+            read.Initilize();
+            Assert.Equal(claimTime, read.ClaimTime);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -88,6 +88,27 @@ public class ShopTests
     }
 
     [Fact]
+    public void APaidPurchaseTheServerRefusesCreditsNothingAndIsNotDeliveredAgainAtTheNextStart()
+    {
+        using var world = new GameWorld();
+        StartInLevel(world);
+        OpenStore(world);
+        int coins = Data.CurrencyData.CurrentBalance;
+        StandInStore.Paid = true;   // the server's receipt check stays refusing
+        Tap(Item("coins_pack_2"));
+        Assert.True(world.RunUntil(() => Message == Language.Get("Purchase_Failed_Des7")));
+        Assert.Equal(coins, Data.CurrencyData.CurrentBalance);
+
+        world.Restart();
+        StandInStore.Paid = true;
+        Assert.True(world.RunUntil(() => AppFacade.Instance.GetPurchaserManager()?.IsInitialized() == true));
+        world.Frames(2);
+        Assert.True(world.RunUntil(() => Engine.PendingRequests == 0));
+        Assert.Single(world.Server.Requests, r => r.Contains("/validateReceipt"));
+        Assert.Equal(coins, Data.CurrencyData.CurrentBalance);
+    }
+
+    [Fact]
     public void BuyingRemoveAdsTurnsTheAdsOff()
     {
         using var world = new GameWorld();
