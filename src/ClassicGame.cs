@@ -341,7 +341,7 @@ public class ClassicGame : MonoBehaviour
         TimeSpan usedtime = DateTime.Now - startTime;
         ReportDataManager.GamePlay_Time_Last_Group(Math.Round((float)(DateTime.Now - lastGroupTime).TotalSeconds / usedtime.TotalSeconds * 100d));
         ReportDataManager.GamePlay_Time_Statistics((int)usedtime.TotalSeconds);
-        ReportDataManager.GamePlay_Time_Switch((float)usedtime.TotalSeconds / swichTimes);
+        ReportDataManager.GamePlay_Time_Switch(swichTimes > 0 ? (float)usedtime.TotalSeconds / swichTimes : 0);
         ReportDataManager.GamePlay_Switch_Num(swichTimes);
         ReportDataManager.GamePlay_Levelwin_Popup();
     }

@@ -52,8 +52,9 @@ public class LevelRewardCtrl : MonoBehaviour
         int unlockLevel = AppFacade.Instance.GetDataManager().LevelData.unlockLevel;
         maxPassedLevel = AppFacade.Instance.GetDataManager().LevelData.unlockAbsLevel;
 		progressBar.fillAmount = 0;
-		// The bar, the light and the whole object are reset first, so any early exit leaves the
-		// controller hidden.
+		rewardData = null;
+		// The bar, the light, the reward and the whole object are reset first, so any early exit
+		// leaves the controller hidden.
 		progressBarLight.DORotate(Vector3.zero, 0.01f);
 		progressBarLight.gameObject.SetActive(false);
 		gameObject.SetActive(false);

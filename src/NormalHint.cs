@@ -292,6 +292,12 @@ public class NormalHint : HintBase
             }
         }
 
+        if (foundCell == null)
+        {
+            classicGame.forbidenCtrlCover.Disable();
+            return;
+        }
+
             HintAni(block, foundCell, () => {
                 wordContent.CheckFixedAnswer();
             });

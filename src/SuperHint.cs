@@ -359,6 +359,13 @@ public class SuperHint : HintBase
                         if (temCell == null)
                         {
                             Log.Error("cellFinded Null = " + co);
+                            // The letter is not left in the area: no letter is hinted.
+                            foreach (GameArea area in classicGame.gameAreaList)
+                            {
+                                area.ResetPicked();
+                            }
+                            classicGame.forbidenCtrlCover.Disable();
+                            return;
                         }
                         else
                         {

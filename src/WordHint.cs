@@ -286,6 +286,11 @@ public class WordHint : HintBase
         else {
             anAnswer = wordContent.GetFixedAnswer();
         }
+        if (anAnswer == string.Empty)
+        {
+            classicGame.forbidenCtrlCover.Disable();
+            return;
+        }
 
         List<char> charsShouldBeSwitch = new List<char>();
 
@@ -313,6 +318,8 @@ public class WordHint : HintBase
             if(cell == null)
             {
                 BetaLog.Log.Error("cellFinded Label " + cr);
+                classicGame.forbidenCtrlCover.Disable();
+                return;
             }
             else
             {

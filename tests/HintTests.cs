@@ -117,6 +117,40 @@ public class HintTests
     }
 
     [Fact]
+    public void WhenNoTileHoldsTheLetterTheAnswerNeedsEachHintStopsAndLeavesTheControlsFree()
+    {
+        using var world = new GameWorld(server: false);
+        // Level 4 (rose, leaf, tree) as play can leave it: a hint put rose's e at the end of the first
+        // row, the player made rose and tree below, two hints put leaf's l and a. Leaf, the row's one
+        // answer left, needs an e on the open tile, and every e is locked.
+        var save = new LevelSaveData();
+        for (int i = 0; i < 12; i++) save.letterStatusList.Add(new LetterStatus { letter = "lfaerosetree"[i], finish = i != 1 });
+        UPlayerPrefs.SetString("LevelSaveData", Newtonsoft.Json.JsonConvert.SerializeObject(save));
+        StartOnLevel(world, 4, "noviceguidance_normalhint", "noviceguidance_pickspace", "noviceguidance_revealsword", "noviceguidance_lighting");
+        var open = At(0, 1).cell;
+        Assert.True(open.CanCtrl());
+
+        // The finger hint gives nothing for that tile and takes nothing.
+        Data.SkillData.AddFingerHintCount(1);
+        Press(Skills.fingerHint);
+        Assert.True(Skills.fingerHint.isActive);
+        open.OnPointerDown(new PointerEventData());
+        Assert.Equal(1, Data.SkillData.FingerHintRemainCount);
+        Object.FindObjectOfType<BlankAreaScript>().BlankAreaClick();
+
+        foreach (HintBase hint in new HintBase[] { Skills.normalHint, Skills.wordHint, Skills.superHint })
+        {
+            Press(hint);
+            if (hint == Skills.wordHint) At(0, 0).wordContent.HintAWord();
+            Assert.True(world.RunUntil(() => !Game.forbidenCtrlCover.IsEnable()));
+        }
+        world.Frames(200);
+        Assert.Empty(Engine.LoggedExceptions);
+        Assert.Equal('f', open.letter);
+        Assert.True(open.CanCtrl());
+    }
+
+    [Fact]
     public void WithNeitherStockNorCoinsEachHintAsksForTheShopAndSpendsNothing()
     {
         using var world = new GameWorld(server: false);

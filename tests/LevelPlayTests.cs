@@ -250,6 +250,8 @@ public class LevelPlayTests
         row.blockList[0].cell.SetFinish();
         row.blockList[2].cell.SetFinish();
         Assert.Empty(row.CheckPrepAnswers());
+        row.CheckFixedAnswer();
+        Assert.Equal("", row.GetFixedAnswer());
 
         // A bonus word of a length the config doesn't score counts 1, also with no config at all.
         var bonus = Data.bonusData;
