@@ -135,18 +135,13 @@ public class AdManager : MonoBehaviour
     
     /// <summary>
     /// The new tag is sent to ADUtil first, then the interstitial limits and the video cycle are
-    /// reapplied from the current config, when there is one.
+    /// reapplied from the current config, as when a config arrives.
     /// </summary>
     void OnPlayerTagChanged(string playTag)
     {
         // active ab test.
         ADUtil.SetUserTag(playTag);
-        if (ADsConfig == null)
-        {
-            return;
-        }
-        ADUtil.SetInterstitialConfig( ADsConfig.InterstitialCompleteWaitTime, ADsConfig.InterstitialMaxCount);
-        adData.CheckToResetShowTimes(ADsConfig.VideoCycleHours);
+        OnConfigDataGot();
     }
 
     public void SetGameLevel(int level)

@@ -239,6 +239,16 @@ public class ResourceManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Bundle files are stored in reverse byte order; the bytes are reversed back before loading.
+    /// </summary>
+    static AssetBundle LoadReversedBundle(byte[] bytes)
+    {
+        var decryptBytes = bytes.ToList();
+        decryptBytes.Reverse();
+        return AssetBundle.LoadFromMemory(decryptBytes.ToArray());
+    }
+
     /* ----------------------------------------------------- */
     /// <summary>
     /// Load from local Cache or Local AssetBundles
@@ -262,9 +272,7 @@ public class ResourceManager : MonoBehaviour
             string path = new Uri(uri).LocalPath;
             if (File.Exists(path))
             {
-                var decryptBytes = File.ReadAllBytes(path).ToList();
-                decryptBytes.Reverse();
-                bundle = AssetBundle.LoadFromMemory(decryptBytes.ToArray());
+                bundle = LoadReversedBundle(File.ReadAllBytes(path));
             }
             // Added even when the file is missing or doesn't load, so it keeps returning null
             // until Release clears the cache.
@@ -492,15 +500,11 @@ public class ResourceManager : MonoBehaviour
             else
             {
                 var bytes = www.bytes;
-                // The downloaded bytes are reversed before LoadFromMemory, so files read here must
-                // be stored in reverse byte order.
-                var decryptBytes = bytes.ToList();
-                decryptBytes.Reverse();
                 // Another load of the same bundle may have finished while this one downloaded; that
                 // one is kept, as a loaded bundle can't be loaded again.
                 if (!bundles.TryGetValue(abname, out bundle))
                 {
-                    bundle = AssetBundle.LoadFromMemory(decryptBytes.ToArray());
+                    bundle = LoadReversedBundle(bytes);
                     bundles.Add(abname, bundle);
                 }
                 if (callBack != null)
