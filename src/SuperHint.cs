@@ -309,12 +309,12 @@ public class SuperHint : HintBase
                         else
                         {
                             Log.Error("Error Error!  No Fit Answer");
-                            // No answer left for this row: its blocks are not hinted.
+                            // No answer left for this row: its blocks are not hinted; one whose letter an earlier row took moves as another block.
                             foreach (Block b in w.blockList)
                             {
-                                if (blockByHint.Remove(b))
+                                if (blockByHint.Remove(b) && !charList.Remove(b.cell.letter))
                                 {
-                                    charList.Remove(b.cell.letter);
+                                    otherBlocks.Add(b);
                                 }
                             }
                             continue;

@@ -151,6 +151,29 @@ public class HintTests
     }
 
     [Fact]
+    public void WhenAnEarlierRowTakesTheOnlyAnswerLeftTheSuperHintLeavesTheOtherRowsAndBreaksNothing()
+    {
+        // Level 4 with the last e of osre, elae and tfre locked: each row's one free answer is leaf,
+        // so the first hinted row takes it and the other two have none. The hinted tiles are picked
+        // at random; most picks give the first row a letter from a picked tile of a row then left out.
+        for (int attempt = 0; attempt < 5; attempt++)
+        {
+            using var world = new GameWorld(server: false);
+            var save = new LevelSaveData();
+            for (int i = 0; i < 12; i++) save.letterStatusList.Add(new LetterStatus { letter = "osreelaetfre"[i], finish = i % 4 == 3 });
+            UPlayerPrefs.SetString("LevelSaveData", Newtonsoft.Json.JsonConvert.SerializeObject(save));
+            StartOnLevel(world, 4, "noviceguidance_normalhint", "noviceguidance_pickspace", "noviceguidance_revealsword", "noviceguidance_lighting", "noviceguidance_fillbonus");
+            Press(Skills.superHint);
+            Assert.True(world.RunUntil(() => !Game.forbidenCtrlCover.IsEnable()));
+            world.Frames(200);
+            Assert.Empty(Engine.LoggedExceptions);
+            Assert.True(Solved() > 3);
+            Assert.All(Enumerable.Range(0, 3).Where(col => !At(0, col).cell.CanCtrl()), col => Assert.Equal("leaf"[col], At(0, col).cell.letter));
+            Assert.Equal("osreelaetfre".OrderBy(c => c), Game.GetAllBlocks().Select(b => b.cell.letter).OrderBy(c => c));
+        }
+    }
+
+    [Fact]
     public void WithNeitherStockNorCoinsEachHintAsksForTheShopAndSpendsNothing()
     {
         using var world = new GameWorld(server: false);
