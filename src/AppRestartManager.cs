@@ -26,7 +26,7 @@ public class AppRestartManager : MonoBehaviour
     {
         SceneManager.sceneLoaded -= SceneLoad;
     }
-    private void SceneLoad(Scene scene, LoadSceneMode model)
+    private void SceneLoad(Scene scene, LoadSceneMode mode)
     {
         if (scene.name == "Home")
         {
@@ -38,13 +38,13 @@ public class AppRestartManager : MonoBehaviour
     {
         Scene preScene = SceneManager.GetSceneByName("DontDestroyOnLoad");
     }
-    private void OnApplicationPause(bool focus)
+    private void OnApplicationPause(bool pause)
     {
         if (!init)
         {
             return;
         }
-        if (!focus)
+        if (!pause)
         {
             if (DateTime.Now.Subtract(time).TotalMinutes >= 120)
             {
