@@ -11,7 +11,6 @@ public class AppStart : MonoBehaviour
         Log.Info("开始启动游戏...");
 
         // 初始化 游戏应用上下文.
-        var mAppContext = new AppContext();
-        mAppContext.DispatchCommand();
+        new AppContext().DispatchCommand();
     }
 }
