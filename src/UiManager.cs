@@ -80,7 +80,7 @@ public class UiManager : MonoBehaviour
             return null;
         }
         // A new instance is created on every call; an open dialog of the same type is not reused.
-        var uiDialogGameObject = GameObject.Instantiate(uiDialogAsset) as GameObject;
+        var uiDialogGameObject = GameObject.Instantiate(uiDialogAsset);
         if (uiDialogGameObject == null)
         {
             BetaLog.Log.Error("Dialog gameobject Instantiate error");
