@@ -25,7 +25,7 @@ public abstract class Pool<T> : IPool<T>
 
     public abstract bool Recycle(T obj);
 
-    public virtual Queue<T> GetCacheStack()
+    public virtual Queue<T> GetCacheQueue()
     {
         return mCacheQueue;
     }
