@@ -54,8 +54,8 @@ public class BusinessCommand : ICommand
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData = new BusinessData(businessData);
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.ConverIapType(hintDouble);
             
-            ConfigHint mConfig = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.ConfigHintPrice;
-            AppFacade.Instance.GetDataManager().SkillData.SetHintPrice(mConfig);
+            ConfigHint hintPrice = AppFacade.Instance.GetDataManager().BusinessBehaviorData.BusinessData.ConfigHintPrice;
+            AppFacade.Instance.GetDataManager().SkillData.SetHintPrice(hintPrice);
 
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.BusinessConfigDataLocalInit);
 
@@ -110,17 +110,17 @@ public class BusinessCommand : ICommand
         if (requestState == RequestState.RequestTimeOut) return;
         try
         {
-            var encryptPurchaseId = JsonConvert.DeserializeObject<NetSuperData>(text);
-            AppFacade.Instance.GetDataManager().NetData = encryptPurchaseId;
+            var netSuperData = JsonConvert.DeserializeObject<NetSuperData>(text);
+            AppFacade.Instance.GetDataManager().NetData = netSuperData;
             AppFacade.Instance.GetDataManager().NetData.data.DESEncryptBusiness();
-            AppFacade.Instance.GetDataManager().ShopData.GroupId = encryptPurchaseId.data.groupId;
+            AppFacade.Instance.GetDataManager().ShopData.GroupId = netSuperData.data.groupId;
             var records = AppFacade.Instance.GetDataManager().NetData.data.records;
             for (int i = 0; i < records.Count; i++)
             {
-                var nbl = records[i];
-                AppFacade.Instance.GetDataManager().BusinessBehaviorData.SetBussinessUrl(nbl.userLevel, nbl.initUrl);
+                var record = records[i];
+                AppFacade.Instance.GetDataManager().BusinessBehaviorData.SetBussinessUrl(record.userLevel, record.initUrl);
 
-                Log.Info("[" + nbl.userLevel + "]" + nbl.initUrl);
+                Log.Info("[" + record.userLevel + "]" + record.initUrl);
             }
             AppFacade.Instance.GetDataManager().BusinessBehaviorData.RequestUrlState = RequestState.RequestSuccess;
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.NetDataLoadSuccess);
