@@ -25,11 +25,9 @@ public class TagCommand : ICommand
     {
         Log.Info("tag 在线配置获取成功" + text);
 
-        int contentLenght = text.Length;
-        if (contentLenght > 30)//随便设置
+        if (text.Length > 30)//随便设置
         {
-            TagData _TagData = JsonConvert.DeserializeObject<TagData>(text);
-            AppFacade.Instance.GetDataManager().tagData = _TagData;
+            AppFacade.Instance.GetDataManager().tagData = JsonConvert.DeserializeObject<TagData>(text);
             AppFacade.Instance.GetDataManager().tagData.loadonlineConfig = true;
             CommandBinder.RemoveBinding("config_tag");
             EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.LoadServerJson);
