@@ -475,8 +475,8 @@ public class BusinessBehaviorData : IData
         {
             if (lines[i].Length > 0)
             {
-                var tt = lines[i].Split(':');
-                var costsVal = tt[1].Split(',');
+                var tagAndCosts = lines[i].Split(':');
+                var costsVal = tagAndCosts[1].Split(',');
                 float low = 0;
                 float.TryParse(costsVal[0], NumberStyles.Float, CultureInfo.InvariantCulture, out low);
                 float high = 0;
@@ -484,7 +484,7 @@ public class BusinessBehaviorData : IData
                 if (costNum >= low && costNum < high)
                 {
                     //付费玩家
-                    SetPlayerTag(tt[0]);
+                    SetPlayerTag(tagAndCosts[0]);
                 }
             }
         }
