@@ -150,8 +150,8 @@ public class BusinessConfigManager : MonoBehaviour
         {
             Loom.QueueOnMainThread(() =>
             {
-                var p = AppFacade.Instance.GetDataManager().BusinessBehaviorData.PlayerTag;
-                var url = AppFacade.Instance.GetDataManager().BusinessBehaviorData.GetBussinessUrl(p);
+                var playerTag = AppFacade.Instance.GetDataManager().BusinessBehaviorData.PlayerTag;
+                var url = AppFacade.Instance.GetDataManager().BusinessBehaviorData.GetBussinessUrl(playerTag);
                 AppFacade.Instance.GetDownloadManager().DelLocalFile(url);
                 Log.Exception(ex);
                 DebugInfo("解析失败，如果有本地文件，先删除本地文件");
