@@ -118,7 +118,7 @@ public class PlayerData : IData {
     #region PlayerLife
     public int LifeCount {
         set {
-            var flag = true;
+            var accepted = true;
             if (value == 999) {
                 m_LifeCount = value;
                 InfinityLifeStartTime = DateTime.Now;
@@ -128,9 +128,9 @@ public class PlayerData : IData {
             } else if (m_LifeCount <= 5) {
                 m_LifeCount = value >= 5 ? 5 : value < 0 ? 0 : value;
             } else {
-                flag = false;
+                accepted = false;
             }
-            if (flag) {
+            if (accepted) {
                 UPlayerPrefs.SetInt("LifeCount", m_LifeCount);
                 EventDispatcher.TriggerEvent(GlobalEvents.LifeCountChange);
             }
