@@ -930,7 +930,6 @@ public static class ReportDataManager
 		{
 			jObject.Add(new JProperty("buildType", "release"));
 		}
-		string logContent = jObject.ToString();
 		WWWForm form = new WWWForm();
 		form.AddField("row", jObject.ToString());
 		AppFacade.Instance.GetDownloadManager().PostForm("http://errors.example/words/insertunitylog", form, delegate (string text, Dictionary<string, string> responseHeaders)
