@@ -19,8 +19,8 @@ public class BusinessCommand : ICommand
 	
     private void LoadProductText()
     {
-        string productTappingConfigPath = string.Format("{0}/{1}", "config", "iap_android");
-        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(productTappingConfigPath, "iap_android", OnLoadProductText);
+        string productConfigPath = string.Format("{0}/{1}", "config", "iap_android");
+        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(productConfigPath, "iap_android", OnLoadProductText);
     }
 
     void OnLoadProductText(TextAsset asset)
