@@ -33,7 +33,6 @@ public class FirstLevelGuide : NoviceGuide
     public void StartGuid()
     {
         points.Clear();
-        int curLevel = PlayMaster.instance.classicGame.CurrentLevel;
         foreach (Block block in allBlocks)
         {
             // Clicks are blocked on every tile, eligible or not, and CloseBaseBoard unblocks the

@@ -34,7 +34,6 @@ public class FirstLevelStepTwoGuide : NoviceGuide
     public void StartGuid()
     {
         points.Clear();
-        int curLevel = PlayMaster.instance.classicGame.CurrentLevel;
         foreach (Block block in allBlocks)
         {
             if (block.cell.CanCtrl() && !block.cell.pickedUp)

@@ -32,7 +32,6 @@ public class FixedLettersGuidance : NoviceGuide
     public void StartGuid()
     {
         points.Clear();
-        int curLevel = PlayMaster.instance.classicGame.CurrentLevel;
         foreach (Block block in allBlocks)
         {
             // Only a CanCtrl() result of false selects a tile; pickedUp is not checked here.
