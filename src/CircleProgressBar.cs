@@ -127,8 +127,7 @@ public class CircleProgressBar : MonoBehaviour
 			return 1.0f;
 		}
 
-		float FillAmount = currentNum / (MaxNum / 1.0f);
-		return FillAmount;
+		return currentNum / (MaxNum / 1.0f);
 	}
 
 	/// <summary>

@@ -40,8 +40,7 @@ public class FirstLevelGuide : NoviceGuide
             block.cell.forbidenClick(true);
             if (block.cell.CanCtrl() && !block.cell.pickedUp)
             {
-                Vector3 pos = block.transform.position;
-                points.Add(pos);
+                points.Add(block.transform.position);
                 handledBlocks.Add(block);
                 handledBlockParents.Add(block.transform.parent);
                 handledSibings.Add(block.transform.GetSiblingIndex());

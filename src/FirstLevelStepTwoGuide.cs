@@ -41,8 +41,7 @@ public class FirstLevelStepTwoGuide : NoviceGuide
                 handledBlocks.Add(block);
                 handledSibings.Add(block.transform.GetSiblingIndex());
                 handledBlockParents.Add(block.transform.parent);
-                Vector3 pos = block.transform.position;
-                points.Add(pos);
+                points.Add(block.transform.position);
                 PlayMaster.instance.JoinPriorUIGroup(block.transform);
             }
         }

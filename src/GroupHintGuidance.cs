@@ -36,8 +36,7 @@ public class GroupHintGuidance : NoviceGuide
             block.cell.forbidenClick(true);
             handledSibings.Add(block.transform.GetSiblingIndex());
             handledBlockParents.Add(block.transform.parent);
-            Vector3 pos = block.transform.position;
-            points.Add(pos);
+            points.Add(block.transform.position);
             PlayMaster.instance.JoinPriorUIGroup(block.transform);
         }
         if (aBulb != null)

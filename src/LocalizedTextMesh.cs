@@ -23,7 +23,6 @@ public class LocalizedTextMesh : MonoBehaviour
             return;
         }
 
-        TextMesh text = base.gameObject.GetComponent<TextMesh>();
-        text.text = Language.Get(keyValue);
+        base.gameObject.GetComponent<TextMesh>().text = Language.Get(keyValue);
     }
 }

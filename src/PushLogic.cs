@@ -38,8 +38,7 @@ public class PushLogic : MonoBehaviour
         //允许但不推送
         else if (state == 1)
         {
-            bool local = !AppFacade.Instance.GetDataManager().PlayerData.NotificationIsOn;
-            if (local)
+            if (!AppFacade.Instance.GetDataManager().PlayerData.NotificationIsOn)
                 UiManager.Instance.ShowDialog(DialogType.PushDialog, DialogShow.REPLACE_CURRENT, null);
         }
         //未询问

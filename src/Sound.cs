@@ -166,8 +166,7 @@ public partial class Sound : MonoBehaviour
   {
     if (IsEnabled())
     {
-      int i = (int)type;
-      audioSource.PlayOneShot(buttonClips[i]);
+      audioSource.PlayOneShot(buttonClips[(int)type]);
     }
   }
   /// <summary>
@@ -177,8 +176,7 @@ public partial class Sound : MonoBehaviour
   {
     if (IsEnabled())
     {
-      int i = (int)type;
-      audioSource.PlayOneShot(otherClips[i], volume);
+      audioSource.PlayOneShot(otherClips[(int)type], volume);
     }
   }
   /// <summary>
@@ -188,8 +186,7 @@ public partial class Sound : MonoBehaviour
   {
     if (IsEnabled())
     {
-      int i = (int)type;
-      audioSource.PlayOneShot(comboClips[i], volume);
+      audioSource.PlayOneShot(comboClips[(int)type], volume);
     }
   }
 
