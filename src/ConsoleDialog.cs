@@ -285,9 +285,9 @@ public class ConsoleDialog : MonoBehaviour {
     private void AddItem(string key, string textContent)
     {
         GameObject item = Instantiate(prefab);
-        Text texta = item.GetComponent<Text>();
-        texta.text = textContent;
-        tempDictionary.Add(key, texta);
+        Text text = item.GetComponent<Text>();
+        text.text = textContent;
+        tempDictionary.Add(key, text);
         item.transform.SetParent(content, false);
         
     }
@@ -297,11 +297,11 @@ public class ConsoleDialog : MonoBehaviour {
     /// <param name="key"></param>
     private void AddButtonItem(string text, Handler action)
     {
-        GameObject item1 = Instantiate(itemPreFab);
-        textDictionary.Add(text, item1.GetComponent<ConsoleItem>().GetInputString());
+        GameObject item = Instantiate(itemPreFab);
+        textDictionary.Add(text, item.GetComponent<ConsoleItem>().GetInputString());
         
-        item1.GetComponent<ConsoleItem>().SetAction(text, action);
-        item1.transform.SetParent(ItemTransform, false);
+        item.GetComponent<ConsoleItem>().SetAction(text, action);
+        item.transform.SetParent(ItemTransform, false);
     }
     /// <summary>
     /// 刷新基本参数用的
