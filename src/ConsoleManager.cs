@@ -21,9 +21,9 @@ public class ConsoleManager : MonoBehaviour
         {
             if (instance == null)
             {
-                var obj = FindObjectOfType<ConsoleManager>();
-                instance = obj;
-                return obj;
+                var manager = FindObjectOfType<ConsoleManager>();
+                instance = manager;
+                return manager;
             }
             return instance;
         }
