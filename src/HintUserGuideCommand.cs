@@ -20,11 +20,11 @@ public class HintUserGuideCommand : ICommand
 
     private void LoadHintUserGuideData()
     {
-        string productTappingConfigPath = string.Format("{0}/{1}", "config", "hintUserGuide_config");
-        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(productTappingConfigPath, "hintUserGuide_config", OnLoadProductText);
+        string hintUserGuideConfigPath = string.Format("{0}/{1}", "config", "hintUserGuide_config");
+        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(hintUserGuideConfigPath, "hintUserGuide_config", OnLoadHintUserGuideConfig);
     }
 
-    void OnLoadProductText(TextAsset asset)
+    void OnLoadHintUserGuideConfig(TextAsset asset)
     {
         Log.Info("HintUserGuide config" + asset.text);
         // The shipped config is the default: it does not replace the online one that came first.
