@@ -38,10 +38,10 @@ public class AssetBundleManager : MonoBehaviour
     }
     void WordLoadFinished()
     {
-        string bundle_file_path02 = Path.Combine(Platform.PERSISTENT_DATA_PATH, Utils.GetOnLineBundleFolder());
-        string old_bundle_manifest_file_fullname2 = Path.Combine(bundle_file_path02, "ResourcesManifest.cfg");
+        string bundle_file_path = Path.Combine(Platform.PERSISTENT_DATA_PATH, Utils.GetOnLineBundleFolder());
+        string old_bundle_manifest_file_fullname = Path.Combine(bundle_file_path, "ResourcesManifest.cfg");
 
-        m_OldResourcesManifest.Load(old_bundle_manifest_file_fullname2);
+        m_OldResourcesManifest.Load(old_bundle_manifest_file_fullname);
         // 新词库的关卡个数
         AppFacade.Instance.GetResourceManager().ReleaseBundle("level/LevelCountData");
         AppFacade.Instance.GetDataManager().LevelData.LoadLevelCountData();
