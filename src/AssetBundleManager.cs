@@ -466,8 +466,8 @@ public class AssetBundleManager : MonoBehaviour
 
         try
         {
-            string[] fileslist = Directory.GetDirectories(sourcePath);
-            BetaLog.Log.Info(sourcePath + ":文件夹下的文件夹数量" + fileslist.Length);
+            string[] folderslist = Directory.GetDirectories(sourcePath);
+            BetaLog.Log.Info(sourcePath + ":文件夹下的文件夹数量" + folderslist.Length);
             string[] filenamelist = Directory.GetFiles(sourcePath);
             BetaLog.Log.Info(sourcePath + ":文件夹下的文件数量" + filenamelist.Length);
             if (filenamelist.Length > 0)
@@ -481,12 +481,12 @@ public class AssetBundleManager : MonoBehaviour
                     File.Copy(sourcePath + @"/" + Path.GetFileName(filenamelist[i]), savePath + @"/" + Path.GetFileName(filenamelist[i]), true);
                 }
             }
-            if (fileslist.Length > 0)
+            if (folderslist.Length > 0)
             {
-                for (int i = 0; i < fileslist.Length; i++)
+                for (int i = 0; i < folderslist.Length; i++)
                 {
-                    string[] fns = Directory.GetDirectories(sourcePath + @"/" + Path.GetFileName(fileslist[i]));
-                    if (!CopyOldLabFilesToNewLab(sourcePath + @"/" + Path.GetFileName(fileslist[i]), savePath + @"/" + Path.GetFileName(fileslist[i])))
+                    string[] fns = Directory.GetDirectories(sourcePath + @"/" + Path.GetFileName(folderslist[i]));
+                    if (!CopyOldLabFilesToNewLab(sourcePath + @"/" + Path.GetFileName(folderslist[i]), savePath + @"/" + Path.GetFileName(folderslist[i])))
                     {
                         return false;
                     }
