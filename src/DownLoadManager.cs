@@ -281,8 +281,7 @@ public class DownLoadManager : MonoBehaviour
         try
         {
             var fileName = Path.GetFileName(new Uri(url).LocalPath);
-            var localPath = Application.persistentDataPath + "/" + fileName;
-            return localPath;
+            return Application.persistentDataPath + "/" + fileName;
         }
         catch
         {
