@@ -62,9 +62,9 @@ public class ResourcesManifest
             Log.Error("data.ListBundles null", false, null);
             return false;
         }
-        foreach (string str in data.ListBundles.Keys)
+        foreach (string bundleName in data.ListBundles.Keys)
         {
-            this.AddDownloadFile(str);
+            this.AddDownloadFile(bundleName);
         }
         if (this.m_Data == null)
         {
@@ -98,9 +98,9 @@ public class ResourcesManifest
         {
             AppFacade.Instance.GetDataManager().ProcessData.wordLibBundleState += "本地没有词库直接下载线上";
             Log.Info("本地资源空，需要全部更新", false, null);
-            foreach (string str in data.ListBundles.Keys)
+            foreach (string bundleName in data.ListBundles.Keys)
             {
-                this.AddDownloadFile(str);
+                this.AddDownloadFile(bundleName);
             }
             return true;
         }
@@ -111,27 +111,27 @@ public class ResourcesManifest
             return false;
         }
         Log.Info(string.Concat(new object[] { "本地资源版本号", this.m_Data.Version, "线上资源版本号", data.Version, "需要更新" }), false, null);
-        foreach (string str in data.ListBundles.Keys)
+        foreach (string bundleName in data.ListBundles.Keys)
         {
-            if (this.m_Data.ListBundles.ContainsKey(str))
+            if (this.m_Data.ListBundles.ContainsKey(bundleName))
             {
-                string hash = this.m_Data.ListBundles[str].Hash;
-                if (hash.Equals(data.ListBundles[str].Hash))
+                string hash = this.m_Data.ListBundles[bundleName].Hash;
+                if (hash.Equals(data.ListBundles[bundleName].Hash))
                 {
                     continue;
                 }
-                this.AddUpdateFile(str);
+                this.AddUpdateFile(bundleName);
             }
             else
             {
-                this.AddDownloadFile(str);
+                this.AddDownloadFile(bundleName);
             }
         }
-        foreach (string str3 in this.m_Data.ListBundles.Keys)
+        foreach (string bundleName in this.m_Data.ListBundles.Keys)
         {
-            if (!data.ListBundles.ContainsKey(str3))
+            if (!data.ListBundles.ContainsKey(bundleName))
             {
-                this.AddRemoveFile(str3);
+                this.AddRemoveFile(bundleName);
             }
         }
         return true;
