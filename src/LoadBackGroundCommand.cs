@@ -31,10 +31,10 @@ class LoadBackGroundCommand : ICommand
         AppFacade.Instance.GetDataManager().ListBackgroundData = list;
         //聚合页优先下载当前以及当前2关的模式背景
         uint chapter = (uint)AppFacade.Instance.GetDataManager().LevelData.currentChapter;
-        List<string> list1= list.GetListUrlByChapter(chapter);
-        for (int i = 0; i < list1.Count; i++)
+        List<string> urlList= list.GetListUrlByChapter(chapter);
+        for (int i = 0; i < urlList.Count; i++)
         {
-            AppFacade.Instance.GetResourceManager().CacheTexture(list1[i], null);
+            AppFacade.Instance.GetResourceManager().CacheTexture(urlList[i], null);
         }
     }
 
