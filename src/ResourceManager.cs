@@ -397,10 +397,10 @@ public class ResourceManager : MonoBehaviour
             {
                 if (assetBundle != null)
                 {
-                    var retTxt = assetBundle.LoadAsset<T>(assetname);
+                    var retAsset = assetBundle.LoadAsset<T>(assetname);
                     if (callBack != null)
                     {
-                        callBack(retTxt);
+                        callBack(retAsset);
                     }
                 }
                 else
@@ -424,10 +424,10 @@ public class ResourceManager : MonoBehaviour
             {
                 if (assetBundle != null)
                 {
-                    var retTxt = assetBundle.LoadAsset<T>(assetname);
+                    var retAsset = assetBundle.LoadAsset<T>(assetname);
                     if (callBack != null)
                     {
-                        callBack(retTxt);
+                        callBack(retAsset);
                     }
                 }
                 else
