@@ -32,8 +32,7 @@ public class LevelUpdateCommand : ICommand
     {
         Log.Info("词库升级 在线配置获取成功" + text);
 
-        int contentLenght = text.Length;
-        if (contentLenght > 30)//随便设置
+        if (text.Length > 30)//随便设置
         {
             LevelUpdateData _LevelUpdateData = JsonConvert.DeserializeObject<LevelUpdateData>(text);
             if (_LevelUpdateData.data != null)
