@@ -541,7 +541,7 @@ public class IapServerPruduct
     /// </summary>
     public IapItem ConvertToIapItem()
     {
-        IapItem iapItem = new IapItem
+        return new IapItem
         {
             productId = id,
             curHintProduct = new HintProduct(null),
@@ -550,7 +550,6 @@ public class IapServerPruduct
             productCoins = Convert.ToInt32(productCoins)
 
         };
-        return iapItem;
     }
 
 }
