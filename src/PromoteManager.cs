@@ -323,22 +323,21 @@ public class PromoteManager : MonoBehaviour
                         }
                     }
                     //返回限时促销项
-                    IapItem limitedOfferIapItem = iapStore.GetDefaultLimitedOfferIapItem();
-                    return limitedOfferIapItem;
+                    return iapStore.GetDefaultLimitedOfferIapItem();
                 }
                 continue;
             }
 
-            IapItem iapItem1 = null;
+            IapItem promoteItem = null;
             if (AppFacade.Instance.GetDataManager().PlayerData.IsRemoveAd)
-                iapItem1 = iapStore.GetPromoteItems(value, isSubscription);
+                promoteItem = iapStore.GetPromoteItems(value, isSubscription);
             else
-                iapItem1 = iapStore.GetPromoteNoAttatchItems(value, isSubscription);
-            if (iapItem1 != null)
+                promoteItem = iapStore.GetPromoteNoAttatchItems(value, isSubscription);
+            if (promoteItem != null)
             {
                 int normalizeProgress = index - progress;
                 AppFacade.Instance.GetDataManager().ShopData.PromotePopupProgress += normalizeProgress;
-                return iapItem1;
+                return promoteItem;
             }
         }
         return null;
