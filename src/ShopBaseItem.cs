@@ -146,8 +146,7 @@ public class ShopBaseItem : MonoBehaviour
     }
     protected virtual void ShowSuccessDialog()
     {
-        var typeIs = iapItem.iapType;
-        switch (typeIs)
+        switch (iapItem.iapType)
         {
             case IapType.e_NoAds://在当关实现
                 break;

@@ -42,8 +42,7 @@ public class ShopLimitSaleButton : MonoBehaviour
     private void OnPurchaseSucceed(IapItem item)
     {
         // Only e_LimitSale purchases end the sale; all other types are ignored.
-        var typeIs = item.iapType;
-        switch (typeIs)
+        switch (item.iapType)
         {
             case IapType.e_LimitSale:
                 OnClockComplete();
