@@ -188,8 +188,7 @@ public class StoreDialog : ShopBaseDialog
         // no header rows at all.
         if (count > 0)
         {
-            var instance1 = U3D.Instantiate<GameObject>(listPrefabs[(int)ShopItemType.spaceGift], scrollContent);
-            listPoolObj.Add(instance1);
+            listPoolObj.Add(U3D.Instantiate<GameObject>(listPrefabs[(int)ShopItemType.spaceGift], scrollContent));
         }
 
         for (int i = 0; i < listItems.Count; i++)
@@ -198,8 +197,7 @@ public class StoreDialog : ShopBaseDialog
             // saleCount 3 puts it after items 0, 1 and 2.
             if (count != 0 && i == saleCount)
             {
-                var instance2 = U3D.Instantiate<GameObject>(listPrefabs[(int)ShopItemType.spaceDiscountGift], scrollContent);
-                listPoolObj.Add(instance2);
+                listPoolObj.Add(U3D.Instantiate<GameObject>(listPrefabs[(int)ShopItemType.spaceDiscountGift], scrollContent));
             }
 
             GameObject item = null;
