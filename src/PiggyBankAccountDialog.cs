@@ -123,7 +123,7 @@ public class PiggyBankAccountDialog : ShopBaseDialog
 		//每次打开时清空数据
 		_rewardCoins = 0;
 		_finallyRewardedCoins = 0;
-		_planRewardCoins = Mathf.FloorToInt(flowerScore * (float)_item.coinaccumulation);
+		_planRewardCoins = Mathf.FloorToInt(flowerScore * _item.coinaccumulation);
 
 		_currentCoins = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
 		//计算achievedCoin

@@ -192,7 +192,7 @@ public class ShopPiggyBankClaimItem : ShopBaseItem
     private bool CoinIsFull()
     {
         var currencyBalance = AppFacade.Instance.GetDataManager().PiggyBankData.CurrencyBalance;
-        var limitCoins = Convert.ToInt32(iapItem.piggybanklimitcoins);
+        var limitCoins = iapItem.piggybanklimitcoins;
         return currencyBalance >= limitCoins;
     }
 }
