@@ -210,7 +210,7 @@ public class PromoteManager : MonoBehaviour
                 float totalHours = 0f;
                 totalHours += 0.5f * halfHourTimes;
                 totalHours += oneHourTimes;
-                TimeSpan totalSpan = new TimeSpan((long)(totalHours * 3.6e+10f));
+                TimeSpan totalSpan = new TimeSpan((long)(totalHours * TimeSpan.TicksPerHour));
                 AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime((int)totalSpan.TotalHours, Mathf.Clamp(totalSpan.Minutes + 1, 0, 60));
                 AppFacade.Instance.GetDataManager().SkillData.PurchaseHintHalfTime = DateTime.Now;
             }
