@@ -321,7 +321,7 @@ public class Cell : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
     public void SetCellScale(float scale)
     {
-        if ((object)cellScaleTween != null)
+        if (cellScaleTween != null)
         {
             cellScaleTween.Kill(false);
         }
