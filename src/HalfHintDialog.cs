@@ -20,7 +20,7 @@ public class HalfHintDialog : Dialog
     public override void CloseDialog()
     {
         base.CloseDialog();
-        TimeSpan timeS = new TimeSpan((long)(_halfHintTime * 36000000000f));
+        TimeSpan timeS = new TimeSpan((long)(_halfHintTime * TimeSpan.TicksPerHour));
         AppFacade.Instance.GetDataManager().SkillData.AddNormalHintHalfTime((int)timeS.TotalHours, timeS.Minutes);
         AppFacade.Instance.GetDataManager().SkillData.PurchaseHintHalfTime = System.DateTime.Now;
 
