@@ -14,27 +14,27 @@ public class HintBase : MonoBehaviour {
 	public void InitUserGuideUI(){
 		if (GetHintName().Equals ("hint1")) {
 			if (!PlayMaster.instance.classicGame.Hint1UnLocked ()) {
-				SetunLevelText ();
+				SetUnlockLevelText ();
 			}
 		}
 		if (GetHintName().Equals ("hint2")) {
 			if (!PlayMaster.instance.classicGame.Hint2Unlocked ()) {
-				SetunLevelText ();
+				SetUnlockLevelText ();
 			}
 		}
 		if (GetHintName().Equals ("hint3")) {
 			if (!PlayMaster.instance.classicGame.Hint3Unlocked ()) {
-				SetunLevelText ();
+				SetUnlockLevelText ();
 			}
 		}
 		if (GetHintName().Equals ("hint4")) {
 			if (!PlayMaster.instance.classicGame.Hint4Unlocked ()) {
-				SetunLevelText ();
+				SetUnlockLevelText ();
 			}
 		}
 	}
 
-	void SetunLevelText(){
+	void SetUnlockLevelText(){
 		unlockLevel.text = string.Format ("{0} Level\nUnlock", PlayMaster.instance.classicGame.GetHintUnlocklevel(GetHintName()) + 1);
 	}
 
