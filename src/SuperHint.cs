@@ -75,8 +75,7 @@ public class SuperHint : HintBase
 
     public void InitPrice()
     {
-        var cost = AppFacade.Instance.GetDataManager().SkillData.SuperHintCost;
-        price.text = cost.ToString();
+        price.text = AppFacade.Instance.GetDataManager().SkillData.SuperHintCost.ToString();
     }
 
     public void SetOnceFree()
@@ -91,15 +90,15 @@ public class SuperHint : HintBase
 
 
 
-        var animationIsPlaying = PlayMaster.instance.userGuide.ShowingSuperHint;
+        var userGuideMode = PlayMaster.instance.userGuide.ShowingSuperHint;
 
-        if (animationIsPlaying)
+        if (userGuideMode)
         {
             PlayMaster.instance.classicGame.ReportData("teach_superhint_use");
             PlayMaster.instance.userGuide.InitUserGuide(UserGuid.GuideType.None);
         }
 
-        Hint(animationIsPlaying);
+        Hint(userGuideMode);
     }
 
     public bool CostLogic()
@@ -117,11 +116,11 @@ public class SuperHint : HintBase
             return true;
         }
 
-        int restGold = AppFacade.Instance.GetDataManager().SkillData.SuperHintCost;
-        if (AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance >= restGold)
+        int cost = AppFacade.Instance.GetDataManager().SkillData.SuperHintCost;
+        if (AppFacade.Instance.GetDataManager().CurrencyData.CurrentBalance >= cost)
         {
-            AppFacade.Instance.GetDataManager().CurrencyData.DebitBalance(restGold);
-            AppFacade.Instance.GetDataManager().PropStatisticsData.AddConsume(0, 0, 0, 1, restGold, true, AppFacade.Instance.GetDataManager().LevelData.currentAbsLevel);
+            AppFacade.Instance.GetDataManager().CurrencyData.DebitBalance(cost);
+            AppFacade.Instance.GetDataManager().PropStatisticsData.AddConsume(0, 0, 0, 1, cost, true, AppFacade.Instance.GetDataManager().LevelData.currentAbsLevel);
             return true;
         }
         else
@@ -337,8 +336,7 @@ public class SuperHint : HintBase
                         if (index != -1)
                         {
                             Char c = fixedString[index];
-                            bool found = charList.Remove(c);
-                            if (!found)
+                            if (!charList.Remove(c))
                             {
                                 Log.Error("needfind" + c);
                                 charListSecondary.Add(c);
