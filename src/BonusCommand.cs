@@ -20,11 +20,11 @@ public class BonusCommand : ICommand
 
     private void LoadBonusData()
     {
-        string productTappingConfigPath = string.Format("{0}/{1}", "config", "bonus_config");
-        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(productTappingConfigPath, "bonus_config", OnLoadProductText);
+        string bonusConfigPath = string.Format("{0}/{1}", "config", "bonus_config");
+        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(bonusConfigPath, "bonus_config", OnLoadBonusConfig);
     }
 
-    void OnLoadProductText(TextAsset asset)
+    void OnLoadBonusConfig(TextAsset asset)
     {
         Log.Info("bonus config"+asset.text);
         if(AppFacade.Instance.GetDataManager().bonusData.dataType == 0){
@@ -45,12 +45,11 @@ public class BonusCommand : ICommand
     {
         Log.Info("bonus 在线配置获取成功"+ text);
         
-        int contentLenght = text.Length;
-        if (contentLenght > 30)//随便设置
+        if (text.Length > 30)//随便设置
         {
             AppFacade.Instance.GetDataManager().bonusData.dataType =2;
-            BonusData _BonusTimeData = JsonConvert.DeserializeObject<BonusData>(text);
-            AppFacade.Instance.GetDataManager().bonusData.bonusonlineData = _BonusTimeData.bonusonlineData;
+            BonusData responseData = JsonConvert.DeserializeObject<BonusData>(text);
+            AppFacade.Instance.GetDataManager().bonusData.bonusonlineData = responseData.bonusonlineData;
             AppFacade.Instance.GetDataManager().bonusData.ReInit();
             CommandBinder.RemoveBinding("config_bonus");
         }
