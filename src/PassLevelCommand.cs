@@ -22,11 +22,11 @@ public class PassLevelCommand : ICommand
 
     public void LoadBundleConfig()
     {
-        string productTappingConfigPath = string.Format("{0}/{1}", "config", "level_reward_config");
-        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(productTappingConfigPath, "level_reward_config", OnLoadProductText);
+        string levelRewardConfigPath = string.Format("{0}/{1}", "config", "level_reward_config");
+        AppFacade.Instance.GetResourceManager().LoadLocalAssetAsync<TextAsset>(levelRewardConfigPath, "level_reward_config", OnLoadLevelRewardConfig);
     }
 
-    void OnLoadProductText(TextAsset asset)
+    void OnLoadLevelRewardConfig(TextAsset asset)
     {
         loadLocalConfig = true;
         AppFacade.Instance.GetDataManager().PasslevelRewardData = JsonConvert.DeserializeObject<PassLevelRewardData>(asset.text);
@@ -42,13 +42,12 @@ public class PassLevelCommand : ICommand
     private void OnLoadNetData(string text, Dictionary<string, string> responseheaders)
     {
         Log.Info("PassLevelRewardData 在线配置获取成功" + text);
-        int contentLenght = text.Length;
-        if (contentLenght > 30)//随便设置
+        if (text.Length > 30)//随便设置
         {
             try
             {
-                PassLevelRewardResponseData _BonusTimeData = JsonConvert.DeserializeObject<PassLevelRewardResponseData>(text);
-                AppFacade.Instance.GetDataManager().PasslevelRewardData = _BonusTimeData.data;
+                PassLevelRewardResponseData responseData = JsonConvert.DeserializeObject<PassLevelRewardResponseData>(text);
+                AppFacade.Instance.GetDataManager().PasslevelRewardData = responseData.data;
                 EventUtil.EventDispatcher.TriggerEvent(GlobalEvents.PassLevelRewardConfigDataInit, false);
                 CommandBinder.RemoveBinding("config_passlevel");
             }
