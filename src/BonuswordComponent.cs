@@ -119,19 +119,19 @@ public class BonuswordComponent : MonoBehaviour
 
         if (!UPlayerPrefs.GetBool("noviceguidance_fillbonus", false))
         {
-            bool flag = false;
+            bool inUserGuide = false;
             if (BonusInUserGuide.ContainsKey(word))
             {
 
-                flag = BonusInUserGuide[word];
+                inUserGuide = BonusInUserGuide[word];
             }
             else
             {
-                flag = PlayMaster.instance.userGuide.BeInUserGuideMode();
-                BonusInUserGuide[word] = flag;
+                inUserGuide = PlayMaster.instance.userGuide.BeInUserGuideMode();
+                BonusInUserGuide[word] = inUserGuide;
             }
 
-            if (!flag)
+            if (!inUserGuide)
             {
                 return true;
             }
@@ -263,8 +263,7 @@ public class BonuswordComponent : MonoBehaviour
         bool beLightMax = !AppFacade.Instance.GetDataManager().bonusData.BeLightNumMax();
 
         //使用hint道具
-        bool flag = AppFacade.Instance.GetDataManager().bonusData.UseBonus();
-        if (!flag)
+        if (!AppFacade.Instance.GetDataManager().bonusData.UseBonus())
         {
             BetaLog.Log.Info("Bonus 使用不成功");
             this.BonusView.RefreshUI();
