@@ -371,8 +371,7 @@ public class ClassicGame : MonoBehaviour
             levelSaveData.letterStatusList.Add(ls);
         }
 
-        string savedString = JsonConvert.SerializeObject(levelSaveData);
-        AppFacade.Instance.GetDataManager().LevelData.LevelSaveData = savedString;
+        AppFacade.Instance.GetDataManager().LevelData.LevelSaveData = JsonConvert.SerializeObject(levelSaveData);
     }
 
     /// <summary>
