@@ -270,8 +270,7 @@ public class LevelData : IData
     public void AddBonusWordFinded(string word)
     {
         bonusWordFinded.Add(word);
-        var saveData = JsonConvert.SerializeObject(bonusWordFinded);
-        UPlayerPrefs.SetString("BonusWordSaveData", saveData);
+        UPlayerPrefs.SetString("BonusWordSaveData", JsonConvert.SerializeObject(bonusWordFinded));
     }
 
     public void ClearBonusWordFinded()
