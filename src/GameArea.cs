@@ -154,8 +154,7 @@ public class GameArea : MonoBehaviour
 			preAnswerHolder.Add (content.CheckPrepAnswers ());
 		}
 
-		var needRemove = CheckIfNeedRemove (preAnswerHolder);
-		if (needRemove) {
+		if (CheckIfNeedRemove (preAnswerHolder)) {
 			foreach (var word in preAnswerHolder[0]) {
 				freeWord.Remove (word);
 			}
