@@ -301,9 +301,7 @@ public class WordHint : HintBase
             int index = wordContent.blockList.IndexOf(b);
             char aChar = anAnswer[index];
 
-            bool remove = normalCharWaitForReplace.Remove(aChar);
-
-            if (!remove)
+            if (!normalCharWaitForReplace.Remove(aChar))
             {
                 charsShouldBeSwitch.Add(aChar);
             }
