@@ -192,15 +192,15 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = SwitchTwoLettersGuidance;
 			guideGameObject.SetActive(true);
-			FirstLevelGuide guide1 = guideGameObject.GetComponent<FirstLevelGuide>();
-			guide1.InitData(list);
+			FirstLevelGuide firstLevelGuide = guideGameObject.GetComponent<FirstLevelGuide>();
+			firstLevelGuide.InitData(list);
 			//弹板在操作前初始化block，因为有些不满足弹板条件操作不会进入
 			GameArea area = _levelMaster.classicGame.GetFirstArea ();
 			area.BreakLayout ();
 			foreach (WordContent content in area.wordContentList) {
 				content.BreakLayout ();
 			}
-			guide1.StartGuid();
+			firstLevelGuide.StartGuid();
 			break;
 		case GuideType.FirstLevelStepTwoGuide:
 			if (!_levelMaster.classicGame.GetHint4PositionBlocks (out list, "swipeTwoStepStepTwo")) {
@@ -212,15 +212,15 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = FirstLevelStepTwoGuide;
 			guideGameObject.SetActive(true);
-			FirstLevelStepTwoGuide guide4 = guideGameObject.GetComponent<FirstLevelStepTwoGuide>();
-			guide4.InitData(list);
+			FirstLevelStepTwoGuide stepTwoGuide = guideGameObject.GetComponent<FirstLevelStepTwoGuide>();
+			stepTwoGuide.InitData(list);
 			//弹板在操作前初始化block，因为有些不满足弹板条件操作不会进入
 			GameArea area4 = _levelMaster.classicGame.GetFirstArea ();
 			area4.BreakLayout ();
 			foreach (WordContent content in area4.wordContentList) {
 				content.BreakLayout ();
 			}
-			guide4.StartGuid();
+			stepTwoGuide.StartGuid();
 			break;
 		case GuideType.SwitchOnlyLettersGuidance:
 			//初始化指定弹板需要信息
@@ -229,12 +229,12 @@ public class UserGuid : MonoBehaviour {
 			EnableForbiddenControl (true);
 			guideGameObject = SwitchOnlyLettersGuidance;
 			guideGameObject.SetActive(true);
-			TwoAreaGuide guide2 = guideGameObject.GetComponent<TwoAreaGuide>();
-			guide2.InitData(_levelMaster.classicGame.gameAreaList);
+			TwoAreaGuide twoAreaGuide = guideGameObject.GetComponent<TwoAreaGuide>();
+			twoAreaGuide.InitData(_levelMaster.classicGame.gameAreaList);
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide2.StartGuid();
+			twoAreaGuide.StartGuid();
 			break;
 		case GuideType.BuyCoinsRemoveAdGuidanc:
 			//初始化指定弹板需要信息
@@ -242,11 +242,11 @@ public class UserGuid : MonoBehaviour {
 			maskImage.enabled = true;
 			guideGameObject = BuyCoinsRemoveAdGuidanc;
 			guideGameObject.SetActive(true);
-			BuyCoinsRemoveAdGuidance guide3 = guideGameObject.GetComponent<BuyCoinsRemoveAdGuidance>();
+			BuyCoinsRemoveAdGuidance buyCoinsRemoveAdGuide = guideGameObject.GetComponent<BuyCoinsRemoveAdGuidance>();
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide3.StartGuid();
+			buyCoinsRemoveAdGuide.StartGuid();
 			break;
 		case GuideType.FillBonusGuidance:
 			// 这两个总会一起调用，也可以直接判定0区域来做
@@ -255,11 +255,11 @@ public class UserGuid : MonoBehaviour {
 
 			guideGameObject = this.FillBonusGuidance;
 			guideGameObject.SetActive(true);
-			FillBonusGuidance guide5 = guideGameObject.GetComponent<FillBonusGuidance>();
+			FillBonusGuidance fillBonusGuide = guideGameObject.GetComponent<FillBonusGuidance>();
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide5.StartGuid();
+			fillBonusGuide.StartGuid();
 			break;
 		case GuideType.GetBonusWordGuidance:
 			// 这两个总会一起调用，也可以直接判定0区域来做
@@ -269,11 +269,11 @@ public class UserGuid : MonoBehaviour {
 
 			guideGameObject = this.GetBonusWordGuidance;
 			guideGameObject.SetActive(true);
-			GetBonusWordGuidance guide6 = guideGameObject.GetComponent<GetBonusWordGuidance>();
+			GetBonusWordGuidance getBonusWordGuide = guideGameObject.GetComponent<GetBonusWordGuidance>();
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide6.StartGuid();
+			getBonusWordGuide.StartGuid();
 			break;
 		case GuideType.UseHintGuidance:
 			// 提示背景黑色
@@ -286,11 +286,11 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = this.UseHintGuidance;
 			guideGameObject.SetActive(true);
-			UseHintGuidance guide7 = guideGameObject.GetComponent<UseHintGuidance>();
+			UseHintGuidance useHintGuide = guideGameObject.GetComponent<UseHintGuidance>();
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide7.StartGuid();
+			useHintGuide.StartGuid();
 			break;
 		case GuideType.PickSpaceGuidance:
 			// 提示背景黑色
@@ -303,11 +303,11 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = this.PickSpaceGuidance;
 			guideGameObject.SetActive(true);
-			PickSpaceGuidance guide8 = guideGameObject.GetComponent<PickSpaceGuidance>();
+			PickSpaceGuidance pickSpaceGuide = guideGameObject.GetComponent<PickSpaceGuidance>();
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide8.StartGuid();
+			pickSpaceGuide.StartGuid();
 			break;
 		case GuideType.RevealsWordsGuidance:
 			// 提示背景黑色
@@ -319,11 +319,11 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = this.RevealsWordsGuidance;
 			guideGameObject.SetActive(true);
-			RevealsWordsGuidance guide9 = guideGameObject.GetComponent<RevealsWordsGuidance>();
+			RevealsWordsGuidance revealsWordsGuide = guideGameObject.GetComponent<RevealsWordsGuidance>();
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide9.StartGuid();
+			revealsWordsGuide.StartGuid();
 			break;
 		case GuideType.LightningGuidance:
 			// 提示背景黑色
@@ -335,11 +335,11 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = this.LightningGuidance;
 			guideGameObject.SetActive(true);
-			LightningGuidance guide10 = guideGameObject.GetComponent<LightningGuidance>();
+			LightningGuidance lightningGuide = guideGameObject.GetComponent<LightningGuidance>();
 			//弹板在操作前初始化level的grid，因为有些不满足弹板条件操作不会进入
 			_levelMaster.classicGame.BreakLayout();
 			//开始执行引导部分
-			guide10.StartGuid();
+			lightningGuide.StartGuid();
 			break;
 		case GuideType.FixedLetterGuidance:
 			ShowMaskWithAni();
@@ -348,8 +348,8 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = FixedLetterGuidance;
 			guideGameObject.SetActive(true);
-			FixedLettersGuidance guide11 = guideGameObject.GetComponent<FixedLettersGuidance>();
-			guide11.InitData(_levelMaster.classicGame.GetAllUnFinishContentsBlocks ());
+			FixedLettersGuidance fixedLettersGuide = guideGameObject.GetComponent<FixedLettersGuidance>();
+			fixedLettersGuide.InitData(_levelMaster.classicGame.GetAllUnFinishContentsBlocks ());
 			//弹板在操作前初始化block，因为有些不满足弹板条件操作不会进入
 			GameArea area3 = _levelMaster.classicGame.GetFirstArea ();
 			area3.BreakLayout ();
@@ -357,7 +357,7 @@ public class UserGuid : MonoBehaviour {
 				content.BreakLayout ();
 			}
 			//开始执行引导部分
-			guide11.StartGuid();
+			fixedLettersGuide.StartGuid();
 			break;
 		case GuideType.GroupHintGuidance:
 			if (!_levelMaster.classicGame.GetHint4PositionBlocks (out list, "lightBulb")) {
@@ -370,16 +370,16 @@ public class UserGuid : MonoBehaviour {
 			//初始化指定弹板需要信息
 			guideGameObject = GroupHintGuidance;
 			guideGameObject.SetActive(true);
-			GroupHintGuidance guide12 = guideGameObject.GetComponent<GroupHintGuidance>();
+			GroupHintGuidance groupHintGuide = guideGameObject.GetComponent<GroupHintGuidance>();
 			GameArea area5 = _levelMaster.classicGame.GetFirstArea ();
-			guide12.InitData(list, area5.hintBulb);
+			groupHintGuide.InitData(list, area5.hintBulb);
 			//弹板在操作前初始化block，因为有些不满足弹板条件操作不会进入
 			area5.BreakLayout ();
 			foreach (WordContent content in area5.wordContentList) {
 				content.BreakLayout ();
 			}
 			//开始执行引导部分
-			guide12.StartGuid();
+			groupHintGuide.StartGuid();
 			break;
 		default:
 			EnableForbiddenControl (false);
